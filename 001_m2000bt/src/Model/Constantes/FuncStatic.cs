@@ -1,0 +1,18 @@
+using Newtonsoft.Json;
+
+namespace m2000bt.Model.Constantes
+{
+    public static class FuncStatic
+    {
+        public static T Clone<T>(this T source)
+        {
+            if (source == null)
+            {
+                return default(T);
+            }
+            var s = JsonConvert.SerializeObject(source);
+            var d = JsonConvert.DeserializeObject<T>(s);
+            return d;
+        }
+    }
+}

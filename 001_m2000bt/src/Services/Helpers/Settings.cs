@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+
+namespace m2000bt.Helpers
+{
+    /// <summary>
+    /// This is the Settings static class that can be used in your Core solution or in any
+    /// of your client applications. All settings are laid out the same exact way with getters
+    /// and setters. 
+    /// </summary>
+    public static class Settings
+    {
+        private static Plugin.Settings.Abstractions.ISettings AppSettings
+        {
+            get
+            {
+                return Plugin.Settings.CrossSettings.Current;
+            }
+        }
+
+        #region Setting Constants
+        private const string SettingsKey = "settings_key";
+        private static readonly string SettingsDefault = string.Empty;
+        #endregion
+
+        public static string GeneralSettings
+        {
+            get
+            {
+                return AppSettings.GetValueOrDefault(SettingsKey, SettingsDefault);
+            }
+            set
+            {
+                AppSettings.AddOrUpdateValue(SettingsKey, value);
+            }
+        }
+    }
+}

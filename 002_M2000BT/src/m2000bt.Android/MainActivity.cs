@@ -1,0 +1,239 @@
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.Runtime;
+using Android.OS;
+using Android.Views;
+using Android;
+using Xamarin.Forms;
+using Android.Support.V4.App;
+using Android.Support.V4.Content;
+using Android.Bluetooth;
+
+using Android.Util;
+namespace m2000bt.Droid
+{
+    [Activity(Label = "Zenvinix M2000BT", Icon = "@drawable/zenvinix_icon", Theme = "@style/MainTheme", MainLauncher = true, ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
+    public class MainActivity : global::Xamarin.Forms.Platform.Android.FormsAppCompatActivity
+    {
+
+        public override bool OnKeyUp(Keycode keyCode, KeyEvent e)
+        {
+            if (keyCode == Keycode.VolumeDown)
+            {
+                return true;
+            }
+            else if (keyCode == Keycode.VolumeUp)
+            {
+
+                return true;
+            }
+            else
+            {
+                return base.OnKeyUp(keyCode, e);
+            }
+        }
+
+        const int MY_PERMISSIONS_REQUEST_BluetoothAdmin = 90;
+        const int MY_PERMISSIONS_REQUEST_Bluetooth = 91;
+        const int MY_PERMISSIONS_REQUEST_AccessCoarseLocation = 92;
+        const int MY_PERMISSIONS_REQUEST_READEXTERNAL = 100;
+        const int MY_PERMISSIONS_REQUEST_WRITEEXTERNAL = 101;
+        const int MY_PERMISSIONS_REQUEST_VIBRATE = 101;
+        protected override void OnCreate(Bundle bundle)
+        {
+
+            double heightsizeheight = Resources.DisplayMetrics.HeightPixels / Resources.DisplayMetrics.Density;
+            App.ScreenHeight = (int)heightsizeheight;
+            int widthsize = (int)(Resources.DisplayMetrics.WidthPixels / Resources.DisplayMetrics.Density);
+            App.ScreenWidth = widthsize;
+            App.ScreenWidth80percent = App.ScreenWidth*0.8;
+
+            Window.SetFlags(WindowManagerFlags.KeepScreenOn, WindowManagerFlags.KeepScreenOn);
+
+
+            if ((int)Build.VERSION.SdkInt >= 23)
+            {
+
+                if (ContextCompat.CheckSelfPermission(this,
+                    Manifest.Permission.Bluetooth) != (int)Android.Content.PM.Permission.Granted)
+                {
+                    // Should we show an explanation?
+                    if (ActivityCompat.ShouldShowRequestPermissionRationale(this,
+                          Manifest.Permission.Bluetooth))
+                    {
+                    }
+                    else
+                    {
+
+                        // No explanation needed; request the permission
+                        ActivityCompat.RequestPermissions(this,
+                                new string[] { Manifest.Permission.Bluetooth },
+                                MY_PERMISSIONS_REQUEST_Bluetooth);
+                    }
+                }
+                else
+                {
+                    // Permission has already been granted
+                }
+                ContextCompat.CheckSelfPermission(this,
+                    Manifest.Permission.Bluetooth);
+
+
+                if (ContextCompat.CheckSelfPermission(this,
+                    Manifest.Permission.BluetoothAdmin) != (int)Android.Content.PM.Permission.Granted)
+                {
+                    // Should we show an explanation?
+                    if (ActivityCompat.ShouldShowRequestPermissionRationale(this,
+                          Manifest.Permission.BluetoothAdmin))
+                    {
+                    }
+                    else
+                    {
+
+                        // No explanation needed; request the permission
+                        ActivityCompat.RequestPermissions(this,
+                                new string[] { Manifest.Permission.BluetoothAdmin },
+                                MY_PERMISSIONS_REQUEST_BluetoothAdmin);
+                    }
+                }
+                else
+                {
+                    // Permission has already been granted
+                }
+                ContextCompat.CheckSelfPermission(this,
+                    Manifest.Permission.BluetoothAdmin);
+
+
+
+                if (ContextCompat.CheckSelfPermission(this,
+                    Manifest.Permission.AccessCoarseLocation) != (int)Android.Content.PM.Permission.Granted)
+                {
+                    // Should we show an explanation?
+                    if (ActivityCompat.ShouldShowRequestPermissionRationale(this,
+                          Manifest.Permission.AccessCoarseLocation))
+                    {
+                    }
+                    else
+                    {
+
+                        // No explanation needed; request the permission
+                        ActivityCompat.RequestPermissions(this,
+                                new string[] { Manifest.Permission.AccessCoarseLocation },
+                                MY_PERMISSIONS_REQUEST_AccessCoarseLocation);
+                    }
+                }
+                else
+                {
+                    // Permission has already been granted
+                }
+                ContextCompat.CheckSelfPermission(this,
+                    Manifest.Permission.AccessCoarseLocation);
+
+
+
+                if (ContextCompat.CheckSelfPermission(this,
+                        Manifest.Permission.Vibrate) != (int)Android.Content.PM.Permission.Granted)
+                {
+                    // Should we show an explanation?
+                    if (ActivityCompat.ShouldShowRequestPermissionRationale(this,
+                            Manifest.Permission.Vibrate))
+                    {
+                    }
+                    else
+                    {
+
+                        // No explanation needed; request the permission
+                        ActivityCompat.RequestPermissions(this,
+                                new string[] { Manifest.Permission.Vibrate },
+                                MY_PERMISSIONS_REQUEST_VIBRATE);
+                    }
+                }
+                else
+                {
+                    // Permission has already been granted
+                }
+                ContextCompat.CheckSelfPermission(this,
+                    Manifest.Permission.Vibrate);
+
+
+                if (ContextCompat.CheckSelfPermission(this,
+                        Manifest.Permission.ReadExternalStorage) != (int)Android.Content.PM.Permission.Granted)
+                {
+                    // Should we show an explanation?
+                    if (ActivityCompat.ShouldShowRequestPermissionRationale(this,
+                            Manifest.Permission.ReadExternalStorage))
+                    {
+                    }
+                    else
+                    {
+
+                        // No explanation needed; request the permission
+                        ActivityCompat.RequestPermissions(this,
+                                new string[] { Manifest.Permission.ReadExternalStorage },
+                                MY_PERMISSIONS_REQUEST_READEXTERNAL);
+                    }
+                }
+                else
+                {
+                    // Permission has already been granted
+                }
+                ContextCompat.CheckSelfPermission(this,
+                    Manifest.Permission.ReadExternalStorage);
+
+
+
+
+
+                if (ContextCompat.CheckSelfPermission(this,
+                        Manifest.Permission.WriteExternalStorage) != (int)Android.Content.PM.Permission.Granted)
+                {
+                    // Should we show an explanation?
+                    if (ActivityCompat.ShouldShowRequestPermissionRationale(this,
+                            Manifest.Permission.WriteExternalStorage))
+                    {
+                    }
+                    else
+                    {
+
+                        // No explanation needed; request the permission
+                        ActivityCompat.RequestPermissions(this,
+                                new string[] { Manifest.Permission.WriteExternalStorage },
+                                MY_PERMISSIONS_REQUEST_WRITEEXTERNAL);
+                    }
+                }
+                else
+                {
+                    // Permission has already been granted
+                }
+                ContextCompat.CheckSelfPermission(this,
+                    Manifest.Permission.WriteExternalStorage);
+
+
+
+            }
+
+
+
+
+
+
+
+
+                TabLayoutResource = Resource.Layout.Tabbar;
+            ToolbarResource = Resource.Layout.Toolbar;
+
+            base.OnCreate(bundle);
+
+            global::Xamarin.Forms.Forms.Init(this, bundle);
+
+
+
+
+
+            XamForms.Controls.Droid.Calendar.Init();
+
+            LoadApplication(new App());
+        }
+    }
+}
