@@ -135,7 +135,7 @@ namespace m2000bt.Model.Communication
                         coderetour = 3;
                     }
                     //derniere trame
-                    if (numerotrame == this._nbBlocToRecept)
+                    if (coderetour == 0 && numerotrame == this._nbBlocToRecept)
                     {
                         coderetour = 1;
                     }
