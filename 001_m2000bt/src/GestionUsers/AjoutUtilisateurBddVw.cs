@@ -33,7 +33,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
 			};
 
 			//Initialise les objets de saisie - echange avec le machine logique
-            _viewshow = new FormCentralUserVw(Constantes.CentralUser_Cst.SearchMode.AUTRE);
+            _viewshow = new FormCentralUserVw(Model.Constantes.CentralUser_Cst.SearchMode.AUTRE);
 			mainlayout.Children.Add(_viewshow);
 			setContentChildren(mainlayout);
 	    

@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using m2000bt.ViewModel.MasterDetailConfiguration;
-using m2000bt.Model.Service.Communication;
 
 namespace m2000bt.View.MasterDetailConfiguration
 {

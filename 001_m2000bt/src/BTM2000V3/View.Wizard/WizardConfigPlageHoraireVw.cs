@@ -5,7 +5,6 @@ using m2000bt.Model;
 using m2000bt.UILib.Renderer.ButtonType;
 
 using m2000bt.Model.Base;
-using m2000bt.Model.Service.Parses;
 using m2000bt.View._Base;
 using m2000bt.View.FormulaireView;
 

@@ -4,7 +4,6 @@ using m2000bt.ViewModel.Wizard;
 using m2000bt.Model;
 using m2000bt.UILib.Renderer.ButtonType;
 using m2000bt.Model.Base;
-using m2000bt.Model.Service.Parses;
 using m2000bt.View._Base;
 using m2000bt.View.FormulaireView;
 

@@ -4,8 +4,6 @@ using m2000bt.Model.ObjetModifie;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static m2000bt.Model.Constantes.DataConstante;
-using static m2000bt.Model.Constantes.FicLangue;
 
 namespace m2000bt.Model.Data.ConfigurationCentrale
 {

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using m2000bt.Model.Constantes;
 using static m2000bt.Model.Constantes.ConfRelay_Cst;
-using static m2000bt.Model.Constantes.Configuration_Cst;
-using static m2000bt.Model.Constantes.FicLangue;
+using static m2000bt.Model.FicLangue;
 
 namespace m2000bt.Model.Data.ConfigurationCentrale
 {

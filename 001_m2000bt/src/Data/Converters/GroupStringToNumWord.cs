@@ -3,9 +3,7 @@ using System.Globalization;
 using Xamarin.Forms;
 using m2000bt.Model.Base;
 using m2000bt.Model.Data.ConfigurationCentrale;
-using static m2000bt.Model.Constantes.Configuration_Cst;
 using static m2000bt.Model.Constantes.ConfGroup_Cst;
-using static m2000bt.Model.Constantes.FicLangue;
 using System.Linq;
 
 

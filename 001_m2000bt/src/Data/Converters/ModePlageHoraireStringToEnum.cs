@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using static m2000bt.Model.Constantes.FicLangue;
+using static m2000bt.Model.FicLangue;
 using static m2000bt.Model.Constantes.PlgHoraire_Cst;
 using Xamarin.Forms;
 

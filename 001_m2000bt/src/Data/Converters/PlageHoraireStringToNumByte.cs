@@ -3,9 +3,8 @@ using System.Globalization;
 using Xamarin.Forms;
 using m2000bt.Model.Base;
 using m2000bt.Model.Data.ConfPlagesHoraires;
-using static m2000bt.Model.Constantes.Configuration_Cst;
 using static m2000bt.Model.Constantes.ConfGroup_Cst;
-using static m2000bt.Model.Constantes.FicLangue;
+using static m2000bt.Model.FicLangue;
 using System.Linq;
 
 

@@ -2,9 +2,8 @@ using System;
 using System.Globalization;
 using Xamarin.Forms;
 using m2000bt.Model.Base;
-using static m2000bt.Model.Constantes.Configuration_Cst;
 using static m2000bt.Model.Constantes.ConfGroup_Cst;
-using static m2000bt.Model.Constantes.FicLangue;
+using static m2000bt.Model.FicLangue;
 
 
 namespace m2000bt.Model.Converters

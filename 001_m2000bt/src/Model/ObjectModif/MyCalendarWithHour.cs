@@ -1,6 +1,5 @@
 using m2000bt.Model.Constantes;
 using m2000bt.Model.Data.ConfPlagesHoraires;
-using m2000bt.View.BaseConfiguration;
 using System;
 using XamForms.Controls;
 

@@ -1,11 +1,6 @@
 using m2000bt.Model.Data;
-using m2000bt.ViewModel.BaseConfiguration;
 using m2000bt.Model.Constantes;
 using m2000bt.Model.Data.MasterDetailConfiguration;
-using m2000bt.View.BaseConfiguration;
-using m2000bt.ViewModel.BaseConfiguration.PageConfigurationGenerales;
-using m2000bt.ViewModel.BaseConfiguration.PageConfigurationAlarme;
-using m2000bt.ViewModel.BaseConfiguration.PageConfigurationGels;
 
 namespace m2000bt.Model.ObjetModifie
 {

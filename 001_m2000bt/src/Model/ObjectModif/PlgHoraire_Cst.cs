@@ -2,7 +2,7 @@ using m2000bt.Model.Constantes;
 
 namespace m2000bt.Model.ObjetModifie
 {
-    public class PlgHoraire_Cst
+    public class ConfModeCentrale
     {
         ConfCentrale_Cst.E_ModeM2000 _modeEnum { get; set; }
 
@@ -65,7 +65,7 @@ namespace m2000bt.Model.ObjetModifie
         /// initialiser le mode de la centrale (enum)
         /// </summary>
         /// <param name="modeEnum"></param>
-        public PlgHoraire_Cst(ConfCentrale_Cst.E_ModeM2000 modeEnum)
+        public ConfModeCentrale(ConfCentrale_Cst.E_ModeM2000 modeEnum)
         {
             ModeEnum = modeEnum;
         }
@@ -73,7 +73,7 @@ namespace m2000bt.Model.ObjetModifie
         /// <summary>
         /// constructeur par défaut (init centrale en mode autonome)
         /// </summary>
-        public PlgHoraire_Cst()
+        public ConfModeCentrale()
         {
             ModeEnum = ConfCentrale_Cst.E_ModeM2000.AUTONOME; ;
 

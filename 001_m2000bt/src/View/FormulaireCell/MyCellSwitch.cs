@@ -1,6 +1,4 @@
 using Xamarin.Forms;
-using m2000bt.Manager;
-using m2000bt.UILib.Element;
 using m2000bt.UILib;
 using m2000bt.Model;
 using m2000bt.UILib.Control;

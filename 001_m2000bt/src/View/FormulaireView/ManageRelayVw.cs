@@ -102,7 +102,7 @@ namespace m2000bt.View.FormulaireView
 
         public void AffichageRelayFonctionModeCentrale(Object sender, EventArgs ev)
         {
-            Boolean ModeCentrale = (sender as FormConfigRelayetLecteurVwMdl).ModeCentrale;
+            var ModeCentrale = (sender as FormConfigRelayetLecteurVwMdl).ModeCentrale;
             //AFFICHAGE DES CANAUX A PARAMETRER
 
 			_tabsecGroupe.Clear();

@@ -1,4 +1,3 @@
-using m2000bt.Model.Client;
 using m2000bt.Model.Data.ListeCentrale;
 using m2000bt.Model.Interface;
 using m2000bt.View;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using m2000bt.Model.Helper;
 using m2000bt.Helpers;
 using m2000bt.Model.Constantes;
 using m2000bt.Model.ObjetModifie;
@@ -12,7 +11,7 @@ namespace m2000bt.Model.Data.ConfigurationCentrale
     {
         public string _nom;
         public string _addrMacStr;
-        public PlgHoraire_Cst _modeCentrale;
+        public ConfModeCentrale _modeCentrale;
 
         public bool _isFirstInitialisation;
         public int _version;
@@ -33,7 +32,7 @@ namespace m2000bt.Model.Data.ConfigurationCentrale
 
         public ConfGenerale()
         {
-            _modeCentrale = new PlgHoraire_Cst();
+            _modeCentrale = new ConfModeCentrale();
             _login_nom = "ADMIN";
             _login_motdepasse = "ADMIN";
         }

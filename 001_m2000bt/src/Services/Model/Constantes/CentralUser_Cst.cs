@@ -16,7 +16,8 @@ namespace m2000bt.Model.Constantes
         {
             AUTRE,
             PAR_NOM,
-            PAR_ID
+            PAR_ID,
+            CreationMode = AUTRE
         };
 
 

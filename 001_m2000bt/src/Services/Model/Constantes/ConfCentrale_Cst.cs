@@ -11,7 +11,8 @@ namespace m2000bt.Model.Constantes
         {
             AUTONOME,
             MASTER,
-            SLAVE
+            SLAVE,
+            NOMAD = AUTONOME, SIMPLE = AUTONOME, EMISSION = AUTONOME, MON_EDS = AUTONOME, NOT_CONNECTED = AUTONOME
         };
     }
 }

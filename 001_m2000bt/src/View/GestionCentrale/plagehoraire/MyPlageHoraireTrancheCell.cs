@@ -1,7 +1,5 @@
 using Xamarin.Forms;
 using System.ComponentModel;
-using m2000bt.Manager;
-using m2000bt.UILib.Element;
 using m2000bt.UILib;
 using m2000bt.Model;
 using m2000bt.UILib.Renderer.SwitchType;

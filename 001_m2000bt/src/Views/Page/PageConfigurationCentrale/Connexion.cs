@@ -7,7 +7,7 @@ using m2000bt.Model.Interface;
 using m2000bt.Model.ObjetModifie;
 using m2000bt.Model.Constantes;
 using m2000bt.Model.Communication;
-using m2000bt.Model.Constantes.ProtocolZenvinix_Cst;
+using static m2000bt.Model.Constantes.ProtocolZenvinix_Cst;
 using m2000bt.ViewModel._Base;
 using m2000bt.View.Wizard;
 using m2000bt.View.MasterDetailConfiguration;

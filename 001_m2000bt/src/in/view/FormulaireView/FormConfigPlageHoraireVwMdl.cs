@@ -1,13 +1,7 @@
 using Plugin.BLE.Abstractions.Contracts;
 using m2000bt.Model;
-using m2000bt.Model.Bluetooth;
-using m2000bt.Model.ConnexionSol;
 using m2000bt.Model.Constantes;
-using m2000bt.Model.Data.Config;
-using m2000bt.Model.Data.ConfParamFonct;
 using m2000bt.Model.Data.ConfPlagesHoraires;
-using m2000bt.Model.Data.Status;
-using m2000bt.Model.Langues;
 using m2000bt.Model.ObjetModifie;
 using m2000bt.View.FormulaireView;
 using m2000bt.ViewModel._Base;

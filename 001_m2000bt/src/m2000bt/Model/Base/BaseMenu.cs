@@ -1,5 +1,4 @@
 using m2000bt.Model.Constantes;
-using m2000bt.Model.Services;
 using m2000bt.Model.Communication;
 using m2000bt.View.MasterDetailConfiguration;
 

@@ -1,6 +1,5 @@
 using m2000bt.Model.Data.ConfigurationCentrale;
 using m2000bt.Model.Constantes;
-using m2000bt.Model.Services;
 using m2000bt.Model.Communication;
 using Plugin.Settings.Abstractions;
 using Plugin.Settings;

@@ -1,6 +1,5 @@
 using m2000bt.Model;
 using m2000bt.UILib.Control;
-using m2000bt.UILib.Style;
 using m2000bt.ViewModel;
 using System.Collections.Generic;
 using Xamarin.Forms;

@@ -1,13 +1,9 @@
 using m2000bt.ViewModel.FormulaireView;
 using Xamarin.Forms;
-using m2000bt.InterfacesDependencyManager;
-using m2000bt.Model.S_Parametres;
 using m2000bt.Model.Converters;
-using m2000bt.Model.TableauRugact;
 using m2000bt.Model.ObjetModifie;
 using m2000bt.UILib.Renderer.SwitchType;
-using m2000bt.Model.Constantes.CentralUser_Cst;
-using m2000bt.Model.Data.MenuData;
+using static m2000bt.Model.Constantes.CentralUser_Cst;
 
 namespace m2000bt.View.FormulaireView
 {

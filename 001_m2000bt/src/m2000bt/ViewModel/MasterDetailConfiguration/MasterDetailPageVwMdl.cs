@@ -2,8 +2,6 @@ using m2000bt.Model;
 using m2000bt.Model.Data.MasterDetailConfiguration;
 using static m2000bt.Model.FicLangue;
 using m2000bt.Model.ObjetModifie;
-using m2000bt.View.Connexion;
-using m2000bt.View.Parametres;
 using m2000bt.View.MasterDetailConfiguration;
 using m2000bt.ViewModel._Base;
 using System;

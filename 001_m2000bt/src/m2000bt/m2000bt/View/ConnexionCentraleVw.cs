@@ -59,9 +59,9 @@ namespace m2000bt.View
                 var emailCell = new MyTabCell(emailEntry);
 
 
-                emailCell.EntreeFormulaire.FontSize = 15;
-                emailCell.EntreeFormulaire.TextColor=Color.FromHex("#204474");
-                emailCell.EntreeFormulaire.HorizontalTextAlignment = TextAlignment.Start;
+                emailEntry.FontSize = 15;
+                emailEntry.TextColor=Color.FromHex("#204474");
+                emailEntry.HorizontalTextAlignment = TextAlignment.Start;
                 emailCell.EntreeFormulaire.SetBinding(Entry.TextProperty, "LoginValue");
                 emailCell.SetValue(MyTabCell.TitleTextProperty, FicLangue.LoginString);
                 tableSection.Add(emailCell);
@@ -69,10 +69,10 @@ namespace m2000bt.View
                 var passwordEntry = new Entry();
                  var passwordCell = new MyTabCell(passwordEntry);
 
-                passwordCell.EntreeFormulaire.FontSize = 15;
-                passwordCell.EntreeFormulaire.TextColor = Color.FromHex("#204474");
-                passwordCell.EntreeFormulaire.HorizontalTextAlignment = TextAlignment.Start;
-                passwordCell.EntreeFormulaire.IsPassword = true;
+                passwordEntry.FontSize = 15;
+                passwordEntry.TextColor = Color.FromHex("#204474");
+                passwordEntry.HorizontalTextAlignment = TextAlignment.Start;
+                passwordEntry.IsPassword = true;
                 passwordCell.EntreeFormulaire.SetBinding(Entry.TextProperty, "MotPasseValue");
                 passwordCell.EntreeFormulaire.SetBinding(Entry.IsPasswordProperty, "HideMotdePasseFlag");
                 passwordCell.SetValue(MyTabCell.TitleTextProperty, FicLangue.MotPasseString);

@@ -3,8 +3,6 @@ using Xamarin.Forms;
 using m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers;
 using m2000bt.Model;
 using m2000bt.UILib;
-using m2000bt.UILib.Renderer.MyListView;
-using m2000bt.UILib.Renderer.MyScrollView;
 using m2000bt.View._Base;
 using m2000bt.UILib.Renderer.ButtonType;
 using m2000bt.UILib.Renderer.SwitchType;

@@ -3,7 +3,6 @@ using m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.GestionUser
 using m2000bt.Model;
 using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlageHoraires;
 using m2000bt.UILib;
-using m2000bt.UILib.Renderer.MyListView;
 using m2000bt.View._Base;
 
 namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers

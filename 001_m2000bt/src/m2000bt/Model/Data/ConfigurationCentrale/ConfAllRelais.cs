@@ -20,7 +20,7 @@ namespace m2000bt.Model.Data.ConfigurationCentrale
             }
         }
 
-        public List<byte> ToByte(ObjetModifie.PlgHoraire_Cst modecentrale)
+        public List<byte> ToByte(ObjetModifie.ConfModeCentrale modecentrale)
         {
             List<byte> temp = new List<byte>();
             //on copie les relais en fonction de l'utilisation
@@ -51,7 +51,7 @@ namespace m2000bt.Model.Data.ConfigurationCentrale
             return tmp;
         }
 
-        public void FromByte(List<byte> data, ObjetModifie.PlgHoraire_Cst modecentrale)
+        public void FromByte(List<byte> data, ObjetModifie.ConfModeCentrale modecentrale)
         {
             byte maxrelais = 0;
            

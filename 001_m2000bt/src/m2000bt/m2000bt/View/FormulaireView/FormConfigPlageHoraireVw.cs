@@ -8,7 +8,6 @@ using m2000bt.Model;
 using m2000bt.Model.Constantes;
 using m2000bt.Model.Converters;
 using m2000bt.UILib.Control;
-using m2000bt.View.PageSimulator;
 
 namespace m2000bt.View.FormulaireView
 {

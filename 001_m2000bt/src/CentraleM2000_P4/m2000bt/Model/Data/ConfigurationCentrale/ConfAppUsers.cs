@@ -1,8 +1,5 @@
 using m2000bt.Model.Constantes;
 using m2000bt.Model.ObjetModifie;
-using m2000bt.Model.StructBinaires;
-using m2000bt.Model.Trame;
-using m2000bt.Model.TypeVerif;
 using System;
 using System.Collections.Generic;
 using System.Linq;

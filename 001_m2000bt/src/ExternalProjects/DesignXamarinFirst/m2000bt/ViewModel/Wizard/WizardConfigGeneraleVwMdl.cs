@@ -10,8 +10,6 @@ using m2000bt.Model.Constantes;
 using m2000bt.Model.Data;
 using m2000bt.Model.Data.ConfigurationCentrale;
 using m2000bt.Model.ObjetModifie;
-using m2000bt.Model.Octets;
-using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionConfig;
 using m2000bt.View.Wizard;
 using Plugin.BLE.Abstractions.EventArgs;
 using Plugin.BLE.Abstractions.Contracts;
@@ -19,7 +17,6 @@ using Plugin.BLE.Abstractions.Contracts;
 using m2000bt.View.MasterDetailConfiguration;
 using System.Threading.Tasks;
 
-using m2000bt.View.MasterDetailConfiguration.Pages.MenuSecurite;
 using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers;
 using m2000bt.ViewModel.FormulaireView;
 using m2000bt.ViewModel._Base;

@@ -21,7 +21,6 @@ using Xamarin.Forms;
 
 using m2000bt.Model;
 using m2000bt.ViewModel._Base;
-using m2000bt.Model.Octets;
 
 namespace m2000bt.ViewModel.Wizard
 {

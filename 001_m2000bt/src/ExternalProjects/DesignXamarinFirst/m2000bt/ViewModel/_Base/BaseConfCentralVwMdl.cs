@@ -2,7 +2,6 @@ using m2000bt.Model.Base;
 using m2000bt.Model.Communication;
 using m2000bt.Model.Constantes;
 using m2000bt.Model.Data.ConfigurationCentrale;
-using m2000bt.Model.Octets;
 using m2000bt.View.MasterDetailConfiguration;
 using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers;
 using m2000bt.ViewModel._Base;

@@ -5,7 +5,6 @@ using m2000bt.Model.Constantes;
 using m2000bt.Model.Data;
 using m2000bt.Model.Data.ConfigurationCentrale;
 using m2000bt.Model.ObjetModifie;
-using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionConfig;
 using Plugin.BLE;
 using Plugin.BLE.Abstractions;
 using Plugin.BLE.Abstractions.Contracts;

@@ -6,15 +6,10 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Plugin.BLE.Abstractions.Exceptions;
 using m2000bt.Model.Communication;
-using m2000bt.Model.Bluetooth;
 using m2000bt.Model;
 using m2000bt.Model.Data;
-using m2000bt.Model.Bluetooth.Peripherique;
-using m2000bt.Model.Exceptions;
 using m2000bt.ViewModel._Base;
 using m2000bt.ViewModel.FormulaireView;
-using m2000bt.View.ContentTemplates.Custom.Appear;
-using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.AdministrationCentrale;
 using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers;
 
 namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers

@@ -4,11 +4,8 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Plugin.BLE.Abstractions.Exceptions;
 using m2000bt.Model.Communication;
-using m2000bt.Model.Bluetooth;
 using m2000bt.Model;
 using m2000bt.Model.Data;
-using m2000bt.Model.Bluetooth.Peripherique;
-using m2000bt.Model.Exceptions;
 using m2000bt.ViewModel._Base;
 
 namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
@@ -37,7 +34,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
         }
         public void ProgressTextSave(UInt32 tempo)
         {
-            ObjetModifie.ProgressValueText test = new ObjetModifie.ProgressValueText();
+            Model.ObjetModifie.ProgressValueText test = new Model.ObjetModifie.ProgressValueText();
             test.setValue(tempo);
             MessagingCenter.Send(test, "progresstext");
         }

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using m2000bt.View;
-using m2000bt.View.AccueilView;
 using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers;
 using m2000bt.Model;
 using m2000bt.Model.Communication;
@@ -16,6 +15,7 @@ using m2000bt.Model.Interface;
 using m2000bt.ViewModel.FormulaireView;
 using m2000bt.Model.ObjetModifie;
 using m2000bt.Model.Data;
+using ConfPlagesHoraires = m2000bt.Model.Data.ConfPlagesHoraires;
 
 using Plugin.BLE.Abstractions.Contracts;
 using Plugin.BLE.Abstractions.EventArgs;

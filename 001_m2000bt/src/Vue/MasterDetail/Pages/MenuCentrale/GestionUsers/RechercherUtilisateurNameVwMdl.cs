@@ -268,7 +268,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     var bytrquestion = ProtocolZenvinix.EditUser(_utilisateurFormulaire.toByte());
                     var bytereponse = await _sessionBle.SendZenvinixDataOverBle(bytrquestion);
 
-                    if (bytereponse.ElementAt(0) == AsciiCommand.NAK)
+                    if (bytereponse.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         var question = FicLangue.S_Question13 + ((bytereponse.ElementAt(1) << 8) + bytereponse.ElementAt(2)).ToString();
                         await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, question, "OK");
@@ -340,7 +340,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         var bytrquestion = ProtocolZenvinix.DeleteBlocUsers(_utilisateurFormulaire._numeroId, 1);
                         var bytereponse = await _sessionBle.SendZenvinixDataOverBle(bytrquestion);
 
-                        if (bytereponse.ElementAt(0) == AsciiCommand.NAK)
+                        if (bytereponse.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                         {
                             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question11, "OK");
                         }
@@ -396,7 +396,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         result = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.SearchUsersByName(_isNomUserTrouveOK, IndexMemoire));
                     }
 
-                    if (result.ElementAt(0) == AsciiCommand.NAK)
+                    if (result.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         if (result.Count ==1)
                         {
@@ -516,7 +516,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         result = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.SearchUsersByName(_isNomUserTrouveOK, IndexMemoire));
                     }
 
-                    if (result.ElementAt(0) == AsciiCommand.NAK)
+                    if (result.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         if (result.Count==1)
                         {
@@ -627,7 +627,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     _utilisateurFormulaire._IndexMemoire = 0;
                     var result = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.SearchUsersByIdx(IndexMemoire));
 
-                    if (result.ElementAt(0) == AsciiCommand.NAK)
+                    if (result.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         UserInfo _utilisateurFormulaireInit = new UserInfo();
                         MessagingCenter.Send((object)this, "FormCentralUserInitCMD", _utilisateurFormulaireInit);

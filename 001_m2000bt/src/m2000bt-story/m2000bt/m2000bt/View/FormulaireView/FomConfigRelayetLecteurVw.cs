@@ -2,12 +2,9 @@ using System;
 using m2000bt.ViewModel.FormulaireView;
 using Xamarin.Forms;
 using m2000bt.View.FormulaireCell;
-using m2000bt.UILib.Layout;
 using m2000bt.UILib.Renderer;
 using m2000bt.UILib.Renderer.SwitchType;
 using m2000bt.Model;
-using m2000bt.Services.Interfaces;
-using m2000bt.CustomTemplateSelector;
 
 using Xamarin.Forms.Xaml;
 

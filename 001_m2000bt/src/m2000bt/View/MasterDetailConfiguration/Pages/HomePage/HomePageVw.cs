@@ -5,16 +5,11 @@ using Xamarin.Forms.Xaml;
 using m2000bt.ViewModel.MasterDetailConfiguration.Pages.HomePage;
 using m2000bt.View.FormulaireView;
 using m2000bt.UILib.Renderer.SwitchType;
-using m2000bt.BluetoothLE;
-using m2000bt.Model.Constantes.CentralUser_Cst;
 using m2000bt.Model.Converters;
-using m2000bt.UILib.Renderer.Button;
 using m2000bt.ViewModel.FormulaireView;
 using Plugin.BLE.Abstractions.Contracts;
 using Plugin.BLE.Abstractions.Exceptions;
-using m2000bt.Models.BluetoothLE;
 using Plugin.BLE.Abstractions;
-using m2000bt.Model.Constantes.FunctionCst;
 namespace m2000bt.View.MasterDetailConfiguration.Pages.HomePage
 {
     public class HomePageVw : ContentPage

@@ -128,7 +128,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuAide
 
         protected override bool OnBackButtonPressed()
         {
-            ObjetModifie.MyAppNavigationPage.retourAccueil();
+            Model.ObjetModifie.MyAppNavigationPage.retourAccueil();
             return true;
         }
     }

@@ -5,10 +5,10 @@ namespace m2000bt.UILib.Renderer.ButtonType
 		public string _pathImgUp;
 		public string _pathImgDown;
 
-		public void setPathsImage(string pathUp, string pathDown)
+		public void setPathsImage(string pathImageUp, string pathImageDown)
 		{
-			_pathImgUp = pathUp;
-			_pathImgDown = pathDown;
+			_pathImgUp = pathImageUp;
+			_pathImgDown = pathImageDown;
 		}
     }
 

@@ -1,8 +1,6 @@
 using m2000bt.Model;
-using m2000bt.Model.Bluetooth;
 using m2000bt.Model.Communication;
 using m2000bt.Model.Data.ListeCentrale;
-using m2000bt.Model.Data.User;
 using m2000bt.Model.Interface;
 using m2000bt.View.MasterDetailConfiguration.Pages.HomePage.ListeCentrale;
 using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers;

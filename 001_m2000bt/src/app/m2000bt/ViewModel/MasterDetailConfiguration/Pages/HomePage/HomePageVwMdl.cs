@@ -48,7 +48,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.HomePage
         {
             HomePageTitle = FicLangue.AccueilTitre;
             DependencyService.Get<InterfaceFichierManipulation>().key_creation();
-            string[] myuservalue = DependencyService.Get<InterfaceFichierManipulation>().readUserData("m2000bt_vivration.txt", false).Split(new char[] { '\n', '\r' });
+            string[] myuservalue = DependencyService.Get<InterfaceFichierManipulation>().readUserData("m2000bt_vibration.txt", false).Split(new char[] { '\n', '\r' });
             if ((myuservalue[0] == "ON") || (myuservalue[0] == "VIDE"))
             {
                 _sessionUser._vibrationFeedBack = true;

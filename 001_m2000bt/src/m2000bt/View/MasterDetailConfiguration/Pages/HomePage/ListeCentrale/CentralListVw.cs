@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using m2000bt.ViewModel.MasterDetailConfiguration.Pages.HomePage.ListeCentrale;
 using m2000bt.Model.Data.ListeCentrale;
 using System.Dynamic;
 

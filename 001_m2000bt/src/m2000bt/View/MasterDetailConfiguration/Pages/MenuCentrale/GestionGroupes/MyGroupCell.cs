@@ -1,6 +1,5 @@
 using m2000bt.Model;
 using m2000bt.UILib.Control;
-using m2000bt.UILib.Renderer.Frame;
 using Xamarin.Forms;
 
 namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionGroupes

@@ -12,7 +12,6 @@ using m2000bt.ViewModel._Base;
 using m2000bt.Model;
 using m2000bt.Model.Base;
 using m2000bt.Model.Interface;
-using m2000bt.Model.Ble;
 using m2000bt.Model.Communication;
 using m2000bt.View.MasterDetailConfiguration;
 using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale;
@@ -250,7 +249,6 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
             ActiveRelai4Command = new Command(() => ActivationRelaiIndirect(4)); 
             TimeSpan interval = TimeSpan.FromMilliseconds(500);
 
-			bool txCount = _sessionBle._isDeviceTxCount;
 
 			MessagingCenter.Subscribe<object, bool>(this, "MasterDetailPageCall", (sender, arg) =>
 			{

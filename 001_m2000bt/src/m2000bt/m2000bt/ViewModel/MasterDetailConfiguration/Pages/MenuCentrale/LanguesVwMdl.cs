@@ -9,7 +9,6 @@ using m2000bt.ViewModel._Base;
 using m2000bt.Model;
 using m2000bt.Model.Base;
 using m2000bt.Model.Interface;
-using m2000bt.Model.Ble;
 using m2000bt.Model.Communication;
 using m2000bt.View.MasterDetailConfiguration;
 using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale;

@@ -261,7 +261,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 					List<byte> formattedDatatoSend = new List<byte>();
 					ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_CONFIG_USERS, dataToEcrire, formattedDatatoSend);
 					var  dataSent = await _sessionBle.SendZenvinixDataOverBle(formattedDatatoSend);
-					if (dataSent.ElementAt(0) == (byte)ProtocolZenvinix.ZENVINIX_ERROR_CODE.NAK)
+					if (dataSent.ElementAt(0) == (byte)ProtocolZenvinix_Cst.CMD_NACK)
 					{
 						await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02, FicLangue.S_Question04, "OK");
 					}
@@ -358,7 +358,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 					List<byte> crcBytesToDecimal = new List<byte>();
 					ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_CONFIG_USERS, dataToEcrire, crcBytesToDecimal);
 					var dataSent = await _sessionBle.SendZenvinixDataOverBle(crcBytesToDecimal);
-					if (dataSent.ElementAt(0) == (byte)ProtocolZenvinix.ZENVINIX_ERROR_CODE.NAK)
+					if (dataSent.ElementAt(0) == (byte)ProtocolZenvinix_Cst.CMD_NACK)
 					{
 						await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02, FicLangue.S_Question04, "OK");
 					}

@@ -119,7 +119,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 			UserInfo userTmp = new UserInfo();
 			var tempUser = 0;
 			var dataSent = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.SearchUsersByIdx((uint)tempUser));
-			if (dataSent.ElementAt(0) == (byte)ProtocolZenvinix.ZENVINIX_ERROR_CODE.NAK)
+			if (dataSent.ElementAt(0) == (byte)ProtocolZenvinix_Cst.CMD_NACK)
 			{
 				await Application.Current.MainPage.DisplayAlert(FicLangue.S_Avertissement, FicLangue.S_Question12, "OK");
 			}
@@ -159,7 +159,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 				return;
 			List<byte> tempbytelog = ProtocolZenvinix.SetEtatMixte();
 			List<byte> tempsendretbytelog = await _sessionBle.SendZenvinixDataOverBle(tempbytelog);
-			if (tempsendretbytelog.ElementAt(0) == (byte)ProtocolZenvinix.ZENVINIX_ERROR_CODE.NAK)
+			if (tempsendretbytelog.ElementAt(0) == (byte)ProtocolZenvinix_Cst.CMD_NACK)
 			{
 				await Application.Current.MainPage.DisplayAlert(FicLangue.S_Avertissement, FicLangue.S_Question12, "OK");
 				return;

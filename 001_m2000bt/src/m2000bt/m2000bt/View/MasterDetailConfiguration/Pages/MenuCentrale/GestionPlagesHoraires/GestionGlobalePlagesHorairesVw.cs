@@ -5,7 +5,6 @@ using m2000bt.UILib;
 using m2000bt.UILib.Renderer.ButtonType;
 using m2000bt.Model;
 using m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlageHoraires;
-using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.Main2000;
 #endregion
 
 namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlagesHoraires
@@ -111,7 +110,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlage
         #region OnBackButtonPressed
         protected override bool OnBackButtonPressed()
         {
-            ObjetModifie.MyAppNavigationPage.retourAccueil();
+            Model.ObjetModifie.MyAppNavigationPage.retourAccueil();
             return true;
         }
         #endregion OnBackButtonPressed

@@ -7,7 +7,6 @@ using m2000bt.Model;
 using m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlageHoraires;
 using m2000bt.View._Base;
 using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlageHoraires;
-using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.Main2000;
 #endregion
 
 namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlagesHoraires

@@ -8,7 +8,6 @@ using m2000bt.UILib.Renderer.ButtonType;
 using m2000bt.Model;
 using m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlageHoraires;
 using m2000bt.View._Base;
-using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.Main2000;
 #endregion
 
 namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlagesHoraires

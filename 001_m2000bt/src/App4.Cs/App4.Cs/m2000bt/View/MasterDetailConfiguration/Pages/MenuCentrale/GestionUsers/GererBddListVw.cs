@@ -1,14 +1,8 @@
-using App1;
 using System;
 using Xamarin.Forms;
 using System.Threading.Tasks;
 using m2000bt.Model.ObjetModifie;
-using m2000bt.Shared.Interface;
 using m2000bt.Model;
-using m2000bt.Model.DataObject;
-using m2000bt.Shared;
-using m2000bt.Model.DataManager;
-using m2000bt.UILib.StackLayout;
 using m2000bt.UILib.Renderer.ButtonType;
 using m2000bt.View._Base;
 using m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers;

@@ -1,16 +1,12 @@
 using Xamarin.Forms;
 using m2000bt.Model;
 using m2000bt.ViewModel._Base;
-using m2000bt.ViewModel.MasterDetailConfiguration.Pages.AchatMessages;
 using m2000bt.View._Base;
 using m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.GestionGroupes;
 using m2000bt.View.FormulaireView;
-using m2000bt.View.FormulaireView.FormStructureAlarmeElec;
 using m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.GestionHistorique;
-using m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlagesHoraires;
 using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlagesHoraires;
 using m2000bt.UILib.Control;
-using m2000bt.UILib.View;
 using m2000bt.UILib.Renderer.ButtonType;
 
 namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionGroupes

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using m2000bt.Model;
 using m2000bt.UILib.Control;
-using m2000bt.UILib.Renderer.Frame;
 using m2000bt.UILib.Renderer.SwitchType;
 using Xamarin.Forms;
 

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Input;
 
 using m2000bt.View;
-using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionBdd;
 
 using Xamarin.Forms;
 
@@ -877,7 +876,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                 }
 
                 // Debut Mode M2000 
-                PlgHoraire_Cst plgCst = new PlgHoraire_Cst();
+                ConfModeCentrale plgCst = new ConfModeCentrale();
 
                 plgCst.ModeEnum = ConfCentrale_Cst.E_ModeM2000.AUTONOME;
 
@@ -895,7 +894,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                     // ERREUR
-                    if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CTRL_BYTE.NACK))
+                    if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                         || (dataReceived.Count == 0))
                     {
                         await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "Check SIGNAL POWER", "OK");
@@ -1008,7 +1007,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                     // ERREUR
-                    if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CTRL_BYTE.NACK))
+                    if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                         || (dataReceived.Count == 0))
                     {
                         await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "Check SIGNAL POWER", "OK");
@@ -1172,7 +1171,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                             // ERREUR
-                            if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CTRL_BYTE.NACK))
+                            if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                                 || (dataReceived.Count == 0))
                             {
                                 if (typeDonee == 0)
@@ -1377,7 +1376,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                             // ERREUR
-                            if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CTRL_BYTE.NACK))
+                            if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                                 || (dataReceived.Count == 0))
                             {
                                 if (typeDonee == 0)
@@ -1562,7 +1561,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
 
                             dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
-                            if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CTRL_BYTE.NACK))
+                            if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                                 || (dataReceived.Count == 0))
                             {
                                 await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "CMD_ZENVINIX("
@@ -1714,7 +1713,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                                 dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                                 // ERREUR
-                                if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CTRL_BYTE.NACK))
+                                if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                                     || (dataReceived.Count == 0))
                                 {
                                     await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "CMD_ZENVINIX("

@@ -126,7 +126,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 		// -----------------------------------------------------------------------
 		public UtilisateurSlimPlusVwMdl()
 		{
-			String[] tempStr = DependencyService.Get<Model.Interface.InterfaceFichierManipulation>().readUserData("m2000bt_emetteur_utilisateur.txt").Split(';', '\r');
+			String[] tempStr = DependencyService.Get<Model.Interface.InterfaceFichierManipulation>().readUserData("m2000bt_emetteur_utilisateur.txt", false).Split(';', '\r');
 			if (tempStr.Length > 1)
 			{
 				userprenom = tempStr[0];
@@ -157,8 +157,8 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 		private async Task ajoutUserBdd()
 		{
             String userTelecommande = _isPreNomString + ";" + _isNomString + ";" + _isNoTelecommande + ";;";
-            DependencyService.Get<Model.Interface.InterfaceFichierManipulation>().saveUserDataEraseFilename("m2000bt_emetteur_utilisateur.txt");
-            DependencyService.Get<Model.Interface.InterfaceFichierManipulation>().saveUserData(userTelecommande, "m2000bt_emetteur_utilisateur.txt");            
+            DependencyService.Get<Model.Interface.InterfaceFichierManipulation>().saveUserDataEraseFilename("m2000bt_emetteur_utilisateur.txt", false);
+            DependencyService.Get<Model.Interface.InterfaceFichierManipulation>().saveUserData(userTelecommande, "m2000bt_emetteur_utilisateur.txt", false);            
             
 
 		}
