@@ -13,7 +13,7 @@ using Android.Bluetooth;
 using Android.Util;
 namespace m2000bt.Droid
 {
-    [Activity(Label = "Zenvinix M2000BT", Icon = "@drawable/zenvinix_icon", Theme = "@style/MainTheme", MainLauncher = true, ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
+    [Activity(Label = "Zenvinix M2000BT", Icon = "@drawable/zenvinix_icon", Theme = "@style/MainTheme", ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
     public class MainActivity : global::Xamarin.Forms.Platform.Android.FormsAppCompatActivity
     {
 

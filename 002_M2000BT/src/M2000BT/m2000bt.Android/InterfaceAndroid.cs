@@ -21,6 +21,7 @@ using PCLCrypto;
 using System.Security.Cryptography;
 using System.Text;
 
+[assembly: Xamarin.Forms.Dependency(typeof(m2000bt.Droid.InterfaceFichierManipulation_Android))]
 
 namespace m2000bt.Droid
 {
