@@ -1,0 +1,46 @@
+using Xunit;
+using m2000bt.Model.Communication;
+using m2000bt.Model.Constantes;
+using m2000bt.Model.Data.ConfigurationCentrale;
+using Xamarin.Forms.Internals;
+
+namespace m2000bt.Tests
+{
+    // Through the app's own BluetoothLib and ProtocolZenvinix, against the simulated central.
+    public class BluetoothTests
+    {
+        static List<byte> Connexion(string login, string motDePasse)
+        {
+            var trame = new List<byte>();
+            ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.CONNEXION, ProtocolZenvinix.addCMD_LoginPassToBytes(login, motDePasse), trame);
+            return trame;
+        }
+
+        [Fact]
+        public void LeScanTrouveLaCentraleEtSeulLeBonMotDePasseOuvreLaSessionAdministrateur()
+        {
+            Appli.Demarrer();
+            var ble = BluetoothLib.Instance;
+            var (refus, accord) = UiLoop.Invoke(async () =>
+            {
+                ble._M2000List.Clear();
+                await ble.StartScanDevice();
+                await Task.Delay(500);
+                await ble.StopScanDevice();
+                var centrale = Assert.Single(ble._M2000List);
+                Assert.True(centrale._isFirstConnexion);
+                await ble.ConnectToDevice(centrale._device);
+                Assert.True(ble._isDeviceConnected);
+                var r1 = await ble.SendZenvinixDataOverBle(Connexion("ADMIN", "ADMI"));
+                var r2 = await ble.SendZenvinixDataOverBle(Connexion("ADMIN", "ADMIN"));
+                return (r1, r2);
+            }).Result;
+            Assert.Equal(ProtocolZenvinix_Cst.CMD_NACK, refus[0]);
+            var droits = new ConfAppUsers();
+            droits.UtilisateurFromByte(accord);
+            Assert.Equal(0, droits._numProfil);
+            Assert.All(droits._droitProfil, d => Assert.Equal(0xFF, d));
+            UiLoop.Invoke(() => ble.DisconnectToDevice());
+        }
+    }
+}
