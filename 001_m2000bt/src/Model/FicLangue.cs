@@ -48,6 +48,7 @@ namespace m2000bt.Model
         public static string BackUpString => T("Sauvegarde", "Backup", "Backup");
         public static string BddCentralString => T("Sauvegarde / restauration", "Backup / restore", "Backup / ripristino");
         public static string CommandString => T("Commandes", "Commands", "Comandi");
+        public static string SlimPlusString => T("Télécommande SlimPlus", "SlimPlus remote", "Telecomando SlimPlus");
         public static string ConfigCentraleTitre => T("Configuration", "Configuration", "Configurazione");
         public static string ConfigUtilisateursTitre => T("Utilisateurs de la centrale", "Central users", "Utenti della centrale");
         public static string ContactString => T("Contact", "Contact", "Contatti");

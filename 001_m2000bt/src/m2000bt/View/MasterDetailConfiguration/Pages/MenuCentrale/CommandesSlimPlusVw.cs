@@ -136,7 +136,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale
 				HorizontalOptions = LayoutOptions.Center,
 				WidthRequest = App.ScreenWidth80percent
 			};
-			_bCmdRelai5.SetBinding(Button.CommandProperty, "ActiveRelai5Command");
+			_bCmdRelai5.SetBinding(Button.CommandProperty, "ReglageUserCommand");
 
 			_btNext = new MyButtonGray
 			{
