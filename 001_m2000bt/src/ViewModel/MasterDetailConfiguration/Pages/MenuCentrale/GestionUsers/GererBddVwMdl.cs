@@ -184,7 +184,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                             userTmp.FromBytes(monBuffer);
                             monBuffer.Clear();
-                            string validiteStr = userTmp._finValidite.ToString().Remove(10);
+                            string validiteStr = userTmp._finValidite.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                             String sauvUserStr = userTmp._nom + ";" + userTmp._prenom + ";" + userTmp._numeroId.ToString() + ";" + userTmp._etatSynchro.ToString() + ";" + userTmp._rollingCode.ToString() + ";" + userTmp._recyclant.ToString() + ";" + userTmp._codeCopie.ToString() + ";" + userTmp._numGroup.ToString() + ";" + validiteStr + ";" + (userTmp._isPermanent ? "1" : "0");
 
                             DependencyService.Get<InterfaceFichierManipulation>().saveUserData(sauvUserStr, nom_fichier_str, true);
@@ -313,7 +313,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                             userTmp.FromBytes(monBuffer);
                             monBuffer.Clear();
-                            string validiteStr = userTmp._finValidite.ToString().Remove(10);
+                            string validiteStr = userTmp._finValidite.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                             String sauvUserStr = userTmp._nom + ";" + userTmp._prenom + ";" + userTmp._numeroId.ToString() + ";" + userTmp._etatSynchro.ToString() + ";" + userTmp._rollingCode.ToString() + ";" + userTmp._recyclant.ToString() + ";" + userTmp._codeCopie.ToString() + ";" + userTmp._numGroup.ToString() + ";" + validiteStr + ";" + (userTmp._isPermanent ? "1" : "0");
 
                             DependencyService.Get<InterfaceFichierManipulation>().saveUserData(sauvUserStr, nom_fichier_str, true);
@@ -382,7 +382,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             String sauvJrFerierStr = x.ToString() + ";" +
                                                     (jrtmp._enable ? "1" : "0").ToString() + ";" +
                                                     (jrtmp._permanent ? "1" : "0").ToString() + ";" +
-                                                    jrtmp._jour.ToString().Remove(10);
+                                                    jrtmp._jour.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
                             DependencyService.Get<InterfaceFichierManipulation>().saveUserData(sauvJrFerierStr, nom_fichier_str, true);
                         }
@@ -394,8 +394,8 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             String sauvPeriodeFerieStr = pfCpt.ToString() + ";" +
                                                          (tmpPeriode._enable ? "1" : "0").ToString() + ";" +
                                                          (tmpPeriode._permanent ? "1" : "0").ToString() + ";" +
-                                                         tmpPeriode._jourDebut.ToString().Remove(10) + ";" +
-                                                         tmpPeriode._jourFin.ToString().Remove(10);
+                                                         tmpPeriode._jourDebut.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ";" +
+                                                         tmpPeriode._jourFin.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
                             DependencyService.Get<InterfaceFichierManipulation>().saveUserData(sauvPeriodeFerieStr, nom_fichier_str, true);
                         }
@@ -409,7 +409,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             String sauvJrSpecStr = x.ToString() + ";" +
                                                     (jrtmp._enable ? "1" : "0").ToString() + ";" +
                                                     (jrtmp._permanent ? "1" : "0").ToString() + ";" +
-                                                    jrtmp._jour.ToString().Remove(10);
+                                                    jrtmp._jour.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
                             DependencyService.Get<InterfaceFichierManipulation>().saveUserData(sauvJrSpecStr, nom_fichier_str, true);
                         }
@@ -421,8 +421,8 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             String sauvPeriodeSpecStr = psCpt.ToString() + ";" +
                                                          (tmpPeriode._enable ? "1" : "0").ToString() + ";" +
                                                          (tmpPeriode._permanent ? "1" : "0").ToString() + ";" +
-                                                         tmpPeriode._jourDebut.ToString().Remove(10) + ";" +
-                                                         tmpPeriode._jourFin.ToString().Remove(10);
+                                                         tmpPeriode._jourDebut.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + ";" +
+                                                         tmpPeriode._jourFin.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
                             DependencyService.Get<InterfaceFichierManipulation>().saveUserData(sauvPeriodeSpecStr, nom_fichier_str, true);
                         }
