@@ -850,7 +850,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                         byte.TryParse(UsSplit[3], out confRelais._numPlgHorGestionNormale);
 
-                        byte.TryParse(UsSplit[3], out confRelais._numPlgHorOuvertureForcee);
+                        byte.TryParse(UsSplit[4], out confRelais._numPlgHorOuvertureForcee);
 
 
                         int h1 = 0, m1 = 0, s1 = 0;
