@@ -1,0 +1,121 @@
+using m2000bt.Model.Constantes;
+using m2000bt.Model.Data;
+using m2000bt.Model.Data.ConfigurationCentrale;
+using m2000bt.Model.Data.ConfPlagesHoraires;
+using Plugin.BLE;
+using Xunit;
+
+namespace m2000bt.Tests
+{
+    // J10 export of the users, J11 full backup, J12 restore (menu Backup / restore).
+    public class ExportSauvegardeRestaurationTests
+    {
+        // An initialised central "SITE1" with relays, a time slot, holidays, 2 groups and 3 users, arranged with the
+        // commands the app sends; then the login.
+        static void CentraleInitialiseeEtConnexion()
+        {
+            Appli.Demarrer();
+            var c = Appli.Centrale;
+            c.Execute(0x39, new ConfGenerale { _nom = "SITE1" }.ToByte().ToArray());
+            c.Execute(0x35, new ConfRelais { ModeEnum = ConfRelay_Cst.E_ModeRelai.TEMPORISE, _tempoRelais = TimeSpan.FromSeconds(5), _numPlgHorGestionNormale = 1, _numPlgHorOuvertureForcee = 2 }.ToByte()
+                .Concat(new ConfRelais { _isConditionnalInputEnable = true, ModeEnum = ConfRelay_Cst.E_ModeRelai.BISTABLE }.ToByte()).ToArray());
+            var plage = new PlageHoraire(); plage.initPlageHoraire(); plage._nom = "BUREAU";
+            var tranche = plage._plage.ElementAt(0).ElementAt(0);
+            (tranche._debut, tranche._fin, tranche._isEnable) = (new TimeSpan(8, 0, 0), new TimeSpan(17, 30, 0), true);
+            c.Execute(0x34, new byte[] { 1 }.Concat(plage.ToByte()).ToArray());
+            c.Execute(0x42, new byte[] { 1 }.Concat(new ConfJour(new DateTime(2000, 12, 25), true, true).ToBytes()).ToArray());
+            c.Execute(0x72, new byte[] { 1, 1, 8, 25, 15, 8, 25 }.Concat(Enumerable.Repeat(new byte[] { 0, 1, 1, 0, 1, 1, 0 }, 4).SelectMany(p => p)).ToArray());
+            c.Execute(0x48, new byte[] { 0 }.Concat(new ConfGroup { _nom = "GROUPE A", _numPlageHoraire = 1, _typeIdentifiant = ConfGroup_Cst.E_TypeIdentifiant.EMETTEUR }.ToByte()).ToArray());
+            c.Execute(0x48, new byte[] { 1 }.Concat(new ConfGroup { _nom = "GROUPE B", _numPlageHoraire = 2, _isPassdroitEntreeConditionnelle = true }.ToByte()).ToArray());
+            foreach (var u in new[] { Utilisateur(2500, "DURAND", "LUC", 0, null), Utilisateur(1001, "DUPONT", "JEAN", 0, null), Utilisateur(1002, "MARTIN", "ANNE", 1, new DateTime(2027, 6, 30)) })
+                c.Execute(0x63, new byte[] { 0, 1 }.Concat(u.toByte()).ToArray());
+            Appli.Faire("wait 2500", "tap 2");          // scan again: the central now advertises itself as initialised
+            Appli.Connecter();
+        }
+
+        static UserInfo Utilisateur(uint id, string nom, string prenom, ushort groupe, DateTime? fin) =>
+            new UserInfo { _numeroId = id, _nom = nom, _prenom = prenom, _numGroup = groupe, _rollingCode = 7, _isPermanent = fin == null, _finValidite = fin ?? DateTime.Now };
+
+        // What the central holds (users, groups, relays, slot 1, holidays), as text.
+        static string Memoire(SimulatedCentral c) => string.Join(" ", c.Users.Select(u => u.Record).Concat(c.Groups).Concat(c.Relays)
+            .Append(c.TimeSlot(1)).Concat(c.Days(false)).Append(c.Periods(false)).Select(Convert.ToHexString));
+
+        // Menu Backup / restore, button n, then "Yes": returns the screen and the file written (the newest of its kind).
+        static (string Ecran, string[] Lignes) Sauvegarder(int bouton, string genre)
+        {
+            var ecran = Appli.Faire("menu", "tap 5", "tap " + bouton, "tap 1");
+            var fichier = Directory.GetFiles(Path.Combine(Appli.Stockage, "Download"), genre + "_SITE1_" + DateTime.Now.ToString("yyyy_MM_dd") + "*.txt").Max();
+            Appli.Faire("tap 1");
+            return (ecran, File.ReadAllLines(fichier));
+        }
+
+        // Menu Backup / restore, button n (load users / load all), first file of the list, "Yes", the work, "OK".
+        static string Restaurer(int bouton, int attente)
+        {
+            var ecran = Appli.Faire("menu", "tap 5", "tap " + bouton, "tap 2", "tap 1", "wait " + attente);
+            Appli.Faire("tap 1");
+            return ecran;
+        }
+
+        [Fact]
+        public void LExportEcritUneLigneParUtilisateurDeLaCentraleDansLeDossierDownload()
+        {
+            CentraleInitialiseeEtConnexion();
+            var (ecran, lignes) = Sauvegarder(1, "USERS");
+            Assert.Contains("== Success ==", ecran);
+            Assert.Equal(4, lignes.Length);   // the header, then the users in the central's order
+            Assert.StartsWith("DUPONT;JEAN;1001;0;7;0;0;0;", lignes[1]);
+            Assert.Equal("MARTIN;ANNE;1002;0;7;0;0;1;30/06/2027;0", lignes[2]);
+            Assert.EndsWith(";1", lignes[3]);
+        }
+
+        [Fact]
+        public void LaSauvegardeCompleteEcritLesUtilisateursEtToutLaConfigurationParSection()
+        {
+            CentraleInitialiseeEtConnexion();
+            var (ecran, lignes) = Sauvegarder(3, "BACKUP");
+            Assert.Contains("== Success ==", ecran);
+            Assert.Equal(new[] { "#UTILISATEURS", "#GENERALE", "#RELAIS", "#PLAGESHORAIRES", "#JOURSFERIES", "#PERIODESFERIEES", "#JOURSSPECIAUX", "#PERIODESPECIAUX", "#GROUPES", "#FIN" },
+                lignes.Where(l => l.StartsWith("#")));
+            string Section(string nom, int i) => lignes[Array.IndexOf(lignes, nom) + 1 + i];
+            Assert.Equal("MARTIN;ANNE;1002;0;7;0;0;1;30/06/2027;0", Section("#UTILISATEURS", 1));
+            Assert.Equal("SITE1;C4F0A2B12000;768;3;ADMIN;ADMIN;0", Section("#GENERALE", 0));
+            Assert.Equal("1;1;2;0;0;00:00:00;", Section("#RELAIS", 1));
+            Assert.StartsWith("0;BUREAU;1;1; J0; T0;08:00:00;17:30:00;1; T1;", Section("#PLAGESHORAIRES", 0));
+            Assert.Equal("0;1;1;25/12/2000", Section("#JOURSFERIES", 0));
+            Assert.Equal("0;1;0;01/08/2025;15/08/2025", Section("#PERIODESFERIEES", 0));
+            Assert.Equal("1;GROUPE B;2;2;0;1;1;4095;0;0;0;0;0;0;0;0;", Section("#GROUPES", 1));
+        }
+
+        [Fact]
+        public void UneRestaurationCompleteDansUneCentraleNeuveLuiRendCeQueLeFichierContenait()
+        {
+            CentraleInitialiseeEtConnexion();
+            var c = Appli.Centrale;
+            var avant = Memoire(c);
+            var (_, fichier) = Sauvegarder(3, "BACKUP");
+            c.Reset();                                   // the central is back to factory contents; the app is still logged in
+            Assert.Contains("== Success ==", Restaurer(4, 9000));
+            Assert.False(c.NotInitialised);
+            Assert.Equal("SITE1", c.Name);
+            Assert.Equal(avant, Memoire(c));
+            // read back through the app: log in again and save again
+            Appli.Faire("menu", "tap 11", "tap 1");
+            Appli.Connecter();
+            Assert.Equal(fichier, Sauvegarder(3, "BACKUP").Lignes);
+        }
+
+        [Fact]
+        public void UneRestaurationDesSeulsUtilisateursRemplaceLaBaseEtGardeLaConfiguration()
+        {
+            CentraleInitialiseeEtConnexion();
+            var c = Appli.Centrale;
+            var avant = Memoire(c);
+            Sauvegarder(1, "USERS");
+            c.Execute(0x2F, new byte[] { 0, 0x03, 0xE9 });                                        // 1001 deleted
+            c.Execute(0x63, new byte[] { 0, 1 }.Concat(Utilisateur(3000, "NOUVEAU", "X", 0, null).toByte()).ToArray());
+            Assert.Contains("== Success ==", Restaurer(2, 5000));
+            Assert.Equal(avant, Memoire(c));
+        }
+    }
+}
