@@ -172,6 +172,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 				{
 					if (await Application.Current.MainPage.DisplayAlert(FicLangue.S_Avertissement, FicLangue.S_Question98, FicLangue.S_OUI, FicLangue.S_NON))
 					{
+						_confjp._joursList.Clear();
 						for (Byte i = 0; i < ListeJoursFeries.Count; i++)
 						{
 							_confjp._joursList.ReplaceAt(i, ListeJoursFeries.ElementAt(i)._dateItem);
