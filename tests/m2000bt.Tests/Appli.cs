@@ -20,6 +20,7 @@ namespace m2000bt.Tests
         {
             Environment.SetEnvironmentVariable("EXTERNAL_STORAGE", Stockage);
             UiLoop.Start();
+            UiLoop.Invoke(() => { foreach (var a in PendingAlert.Open.ToList()) a.Answer(false); }); // none left from a test before
             if (BluetoothLib.Instance._isDeviceConnected) UiLoop.Invoke(() => BluetoothLib.Instance.DisconnectToDevice());
             UiLoop.WaitIdle(3000);
             if (Directory.Exists(Stockage)) Directory.Delete(Stockage, true);

@@ -11,7 +11,7 @@ namespace m2000bt.Tests
         public void LaTelecommandeEstRefuseePuisAccepteeQuandSonNumeroEstUnUtilisateur()
         {
             Appli.Demarrer();
-            var ecran = Appli.Faire("menu", "tap 2", "wait 2500");
+            var ecran = Appli.Faire("menu", "tap 6", "wait 2500");
             uint id = uint.Parse(Regex.Match(ecran, @"ID (\d+)").Groups[1].Value);
             Assert.Contains("(M2000BT)", ecran);
 

@@ -1,7 +1,6 @@
 using m2000bt.Model.Constantes;
 using m2000bt.Model.MasterDetailConfiguration;
 using m2000bt.View.MasterDetailConfiguration.Pages.HomePage;
-using m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale;
 
 namespace m2000bt.Model.Data.MasterDetailConfiguration
 {
@@ -18,7 +17,6 @@ namespace m2000bt.Model.Data.MasterDetailConfiguration
             int i = 0;
             _menu.Clear();
                 _menu.Add(new MyMenuItem() { _id = i++, _title = FicLangue.AccueilTitre, _targetType = typeof(HomePageVw), _imageSource = "ic_home", _groupMenu = "HOME" });
-                _menu.Add(new MyMenuItem() { _id = i++, _title = FicLangue.SlimPlusString, _targetType = typeof(CommandesSlimPlusPageVw), _imageSource = "SlimPlus05", _groupMenu = "HOME" });
         }
     }
 }

@@ -22,6 +22,7 @@ namespace m2000bt.Model.Data.MasterDetailConfiguration
                 _menu.Add(new MyMenuItem() { _id = i++, _title = FicLangue.ContactString, _targetType = typeof(ContactVw), _imageSource = "ic_contact", _groupMenu = "INFORMATION" });
                 _menu.Add(new MyMenuItem() { _id = i++, _title = FicLangue.AideString, _targetType = typeof(AideVw), _imageSource = "ic_help", _groupMenu = "INFORMATION" });
                 _menu.Add(new MyMenuItem() { _id = i++, _title = FicLangue.ExitString, _targetType = typeof(LanguesVw), _imageSource = "ic_edit_blue", _groupMenu = "INFORMATION" });
+                _menu.Add(new MyMenuItem() { _id = i++, _title = FicLangue.SlimPlusString, _targetType = typeof(CommandesSlimPlusPageVw), _imageSource = "SlimPlus05", _groupMenu = "INFORMATION" });
         }
 
     }
