@@ -52,7 +52,6 @@ namespace m2000bt.Model.Base
             _type = typeSession;
             _isSessionActive = true;
             _isTimeOutOccured = false;
-            _vibrationFeedBack = false;
             _config1 = config1temp;
             _config2 = config2temp;
 
@@ -99,7 +98,6 @@ namespace m2000bt.Model.Base
                 _m2000firmwareversion = null;
                 _isSessionActive = false;
                 _isTimeOutOccured = false;
-                _vibrationFeedBack = false;
                 _config1 = 0x0;
                 _config2 = 0x0;
                 IsSessionStatusChanged.Invoke(Instance, new EventArgs());

@@ -60,6 +60,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
 		public void ActivationVib()
 		{
 			sessionUser._vibrationFeedBack = !sessionUser._vibrationFeedBack;
+			DependencyService.Get<InterfaceFichierManipulation>().saveUserDataEraseFilename("m2000bt_vibration.txt", false);
 			if(sessionUser._vibrationFeedBack)
 			{
 				DependencyService.Get<InterfaceFichierManipulation>().saveUserData("ON", "m2000bt_vibration.txt", false);
