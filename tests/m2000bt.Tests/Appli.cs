@@ -16,13 +16,14 @@ namespace m2000bt.Tests
         public static ConsoleScreen Ecran { get; private set; }
         public static SimulatedCentral Centrale => SimulatedCentral.Current;
 
-        public static string Demarrer()
+        // garderStockage: a later start of the same phone (the files written so far are kept).
+        public static string Demarrer(bool garderStockage = false)
         {
             Environment.SetEnvironmentVariable("EXTERNAL_STORAGE", Stockage);
             UiLoop.Start();
             if (BluetoothLib.Instance._isDeviceConnected) UiLoop.Invoke(() => BluetoothLib.Instance.DisconnectToDevice());
             UiLoop.WaitIdle(3000);
-            if (Directory.Exists(Stockage)) Directory.Delete(Stockage, true);
+            if (!garderStockage && Directory.Exists(Stockage)) Directory.Delete(Stockage, true);
             Centrale.Reset();
             ((BleImplementation)CrossBluetoothLE.Current).SetState(BluetoothState.On);
             var avant = Xamarin.Forms.Application.Current;
