@@ -23,7 +23,7 @@ namespace Plugin.BLE
 
         static readonly byte[] Version = { 0x03, 0x00 };   // firmware 3.0 (the SlimPlus page wants > 1.1)
         const string Mac = "C4F0A2B12000";
-        const int MaxUsers = 2000, MaxGroups = 32, MaxEvents = 5000, MaxDays = 118;
+        const int MaxUsers = 2000, MaxGroups = 32, MaxEvents = 5000, MaxDays = 118, BadgeWaitMs = 4000;
         // NACK codes (16-bit, big-endian after 0x15). 10002/10004/10006/10009/10010 are the ones the app names.
         const int ErrIndex = 10001, ErrFull = 10002, ErrSpace = 10004, ErrExists = 10006, ErrNoUser = 10007,
             ErrFormat = 10008, ErrGroupIndex = 10009, ErrNoGroup = 10010, ErrNotLogged = 10011, ErrRelayOff = 10012, ErrUnknown = 10013;
@@ -96,8 +96,8 @@ namespace Plugin.BLE
         /// <summary>The central drops the BLE link: the adapter raises DeviceConnectionLost.</summary>
         public void DropLink() => ((BleImplementation)CrossBluetoothLE.Current).SimAdapter.LinkLost("The central dropped the link");
 
-        /// <summary>A badge is presented to the central's reader; the next WAIT_USER_ID returns it.</summary>
-        public void PresentBadge(uint id) { lock (_lock) _badge = id & 0xFFFFFF; }
+        /// <summary>A badge is presented to the central's reader; the pending or next WAIT_USER_ID returns it.</summary>
+        public void PresentBadge(uint id) { lock (_lock) { _badge = id & 0xFFFFFF; Monitor.PulseAll(_lock); } }
 
         /// <summary>Runs one command directly against the memory (no BLE, no login needed); returns the reply DATA or null.</summary>
         public byte[] Execute(byte cmd, byte[] data) { lock (_lock) return Run(cmd, (byte[])(data ?? new byte[0]).Clone(), true); }
@@ -324,6 +324,7 @@ namespace Plugin.BLE
                     }
                 case 0x3B:                                                                    // WAIT_USER_ID
                     {
+                        if (_badge == null) Monitor.Wait(_lock, BadgeWaitMs);   // the reader waits for a badge
                         if (_badge == null) return Nack(ErrNoUser);
                         uint id = _badge.Value; _badge = null;
                         return B(0x06, (byte)(id >> 16), (byte)(id >> 8), (byte)id);

@@ -13,12 +13,12 @@ namespace Xamarin.Forms.Platform.Android
     /// <summary>
     /// Prints the current page (the open alert on top if any): its title, then each visible element in tree order, the
     /// ones a user can act on numbered. Commands: show, tap N, type N text, toggle N, pick N i, date N yyyy-mm-dd,
-    /// time N hh:mm, menu, back, wait ms, bluetooth on|off, quit. Every command runs on the app's main thread.
+    /// time N hh:mm, menu, back, wait ms, bluetooth on|off, badge id, quit. Every command runs on the app's main thread.
     /// </summary>
     public sealed class ConsoleScreen
     {
         const int IdleMaxMs = 5000;
-        const string Help = "commands: show | tap N | type N text | toggle N | pick N i | date N yyyy-mm-dd | time N hh:mm | menu | back | wait ms | bluetooth on|off | quit";
+        const string Help = "commands: show | tap N | type N text | toggle N | pick N i | date N yyyy-mm-dd | time N hh:mm | menu | back | wait ms | bluetooth on|off | badge id | quit";
 
         /// <summary>Stand-in only: switches the phone's Bluetooth when no switch was given to the constructor (default: Plugin.BLE's stand-in).</summary>
         public static Action<bool> Bluetooth { get; set; }
@@ -93,6 +93,12 @@ namespace Xamarin.Forms.Platform.Android
                     bool on = parts[1] == "on";
                     UiLoop.Invoke(() => (_bluetooth ?? Bluetooth ?? SwitchPluginBle)(on));
                     return "Bluetooth " + parts[1];
+                case "badge":   // stand-in only: a badge held to the simulated central's reader
+                    if (parts.Length < 2 || !uint.TryParse(parts[1], out uint id)) return "usage: badge id";
+                    var central = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("Plugin.BLE.SimulatedCentral")).FirstOrDefault(x => x != null);
+                    if (central == null) return "no central stand-in is loaded";
+                    central.GetMethod("PresentBadge").Invoke(central.GetProperty("Current").GetValue(null), new object[] { id });
+                    return "badge " + id + " presented to the central's reader";
                 case "menu": return UiLoop.Invoke(Menu);
                 case "back": return UiLoop.Invoke(Back);
                 case "tap": case "type": case "toggle": case "pick": case "date": case "time":
@@ -160,6 +166,7 @@ namespace Xamarin.Forms.Platform.Android
                     if (t is Entry e)
                     {
                         e.SetFocused(true);
+                        UiLoop.WaitIdle(IdleMaxMs);   // what the focus sets off runs before the keystrokes, as on a phone
                         e.SetValueCore(Entry.TextProperty, arg);
                         e.SetFocused(false);
                         return null;

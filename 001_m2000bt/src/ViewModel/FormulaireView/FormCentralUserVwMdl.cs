@@ -118,7 +118,6 @@ namespace m2000bt.ViewModel.FormulaireView
             get { return _utilisateurFormulaire._nom; }
             set
             {
-                EnableDisableValidUpdateButton();
                 if (value == "")
                 {
                     _isNomUserOK = false;
@@ -142,6 +141,7 @@ namespace m2000bt.ViewModel.FormulaireView
                     value = value.Substring(0, 20);
                 };
 
+                EnableDisableValidUpdateButton();
                 EnableDisableAddButton();
             }
         }
@@ -151,7 +151,6 @@ namespace m2000bt.ViewModel.FormulaireView
             get { return _utilisateurFormulaire._prenom; }
             set
             {
-                EnableDisableValidUpdateButton();
                 if (value == "")
                 {
                     _isPrenomUserOK = false;
@@ -175,6 +174,7 @@ namespace m2000bt.ViewModel.FormulaireView
                     value = value.Substring(0, 20);
                 };
 
+                EnableDisableValidUpdateButton();
                 EnableDisableAddButton();
             }
         }

@@ -615,12 +615,12 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                 IsSuiButtonEnable = true;
 
-                if (IndexMemoireListPointer > 0)
+                if (IndexMemoireListPointer > 1)
                     IndexMemoireListPointer--;
                 else
                     IsPreButtonEnable = false;
 
-                IndexMemoire = IndexMemoireList[IndexMemoireListPointer];
+                IndexMemoire = IndexMemoireList[IndexMemoireListPointer - 1];
                
                 try
                 {
@@ -643,6 +643,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         SimpleVwMdl.userTmpSave = _utilisateurFormulaireInit;
                         MessagingCenter.Send((object)this, "FormCentralUserInitCMD", _utilisateurFormulaireInit);
                     }
+                    IndexMemoire++;
                 }
                 catch (Exception)
                 {
