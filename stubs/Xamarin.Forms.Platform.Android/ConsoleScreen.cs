@@ -268,7 +268,7 @@ namespace Xamarin.Forms.Platform.Android
             switch (o)
             {
                 case Label l: if (labels) Line(l.Text); return;
-                case Button b: Number(b, "(" + (string.IsNullOrEmpty(b.Text) ? "image " + b.Image : b.Text) + ")", null, enabled && b.CanClick); return;
+                case Button b: Number(b, "(" + (string.IsNullOrEmpty(b.Text) ? "image " + b.Image + ")" : b.Text + ")" + (b.Image == null ? "" : " image " + b.Image)), null, enabled && b.CanClick); return;
                 case Entry e:
                     var text = e.IsPassword ? new string('*', (e.Text ?? "").Length) : e.Text;
                     Number(e, $"[{text}_]" + (string.IsNullOrEmpty(e.Placeholder) ? "" : " " + e.Placeholder), null, enabled);

@@ -1,0 +1,77 @@
+using System.Text.RegularExpressions;
+using Xunit;
+using m2000bt.Model.Data.ConfigurationCentrale;
+
+namespace m2000bt.Tests
+{
+    // J5 relay commands, J13 groups, J14 event history, on a central already initialised.
+    public class CommandesGroupesHistoriqueTests
+    {
+        // The central initialised as the wizard leaves it (SET_CONFIG_GENERALE), the list scanned again, then the login.
+        static string DemarrerEtConnecter()
+        {
+            Appli.Demarrer();
+            Appli.Centrale.Execute(0x39, new ConfGenerale { _nom = "M2000BT" }.ToByte().ToArray());
+            Appli.Faire("wait 2500", "tap 2");
+            return Appli.Connecter();
+        }
+
+        static string Numero(string ecran, string texte) => Regex.Match(ecran, @"\[(\d+)\][^\n]*" + Regex.Escape(texte)).Groups[1].Value;
+
+        [Fact]
+        public void LesCommandesMontrentLesEntreesSortiesEtActiventLeRelais()
+        {
+            DemarrerEtConnecter();
+            var relaisBistable = new byte[] { 1, 0, 2, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0 };
+            Appli.Centrale.Execute(0x35, relaisBistable);
+            var ecran = Appli.Faire("menu", "tap 3", "wait 700");
+            Assert.Contains("== Commands ==", ecran);
+            Assert.Contains("(Relay 1) image ic_led_off3.png", ecran);
+            Assert.Contains("(VAL1) image ic_led_off3.png", ecran);   // idle inputs
+            ecran = Appli.Faire("tap 1", "wait 1200");
+            Assert.Contains("(Relay 1) image ic_led_on3.png", ecran);
+            Assert.Contains("(Relay 2) image ic_led_off3.png", ecran);
+            Assert.Contains(Appli.Centrale.Events, e => e.Type == 0x17 && e.Relay == 0);
+        }
+
+        [Fact]
+        public void UnGroupeCreePuisModifieEstGardeParLaCentraleEtListe()
+        {
+            DemarrerEtConnecter();
+            Appli.Faire("menu", "tap 6", "tap 1", "type 2 ENTREE", "pick 4 2", "toggle 7");
+            var ecran = Appli.Faire("tap 5", "toggle 1", "toggle 5", "back");
+            Assert.Contains("Relay 1 | B1 C1", ecran);
+            ecran = Appli.Faire("tap 9");
+            Assert.Contains("Group created", ecran);
+            ecran = Appli.Faire("tap 1");
+            Assert.Contains("ENTREE | On", ecran);
+            var g = Assert.Single(Appli.Centrale.Groups);
+            Assert.Equal(new byte[] { 0x44, 0x00 }, g[..2]);   // relay 1: channel 1 + reader 1
+            Assert.Equal(new byte[] { 0x01, 0x64 }, g[10..12]); // slot 1; conditional input, enabled, badge + remote
+
+            ecran = Appli.Faire("tap 1", "type 2 SORTIE", "toggle 1", "tap 9", "tap 1");
+            Assert.Contains("SORTIE | Disabled", ecran);
+            Assert.DoesNotContain("ENTREE", ecran);
+            g = Assert.Single(Appli.Centrale.Groups);
+            Assert.Equal("SORTIE", System.Text.Encoding.ASCII.GetString(g[15..]));
+        }
+
+        [Fact]
+        public void LHistoriqueListeLesEvenementsParJourEtLesSauvegarde()
+        {
+            DemarrerEtConnecter();
+            Appli.Centrale.Execute(0x3A, new byte[] { 1 });
+            var ecran = Appli.Faire("menu", "tap 7", "type 2 2", "tap 4");
+            Assert.Contains("# " + DateTime.Now.ToString("dd/MM/yyyy"), ecran);
+            Assert.Contains("| Smartphone connection", ecran);
+            Assert.Contains("| Relay 2 | Bluetooth forced opening", ecran);
+            ecran = Appli.Faire("tap " + Numero(ecran, "(Save"));
+            Assert.Contains("HISTO_M2000BT_", ecran);
+            Appli.Faire("tap 1");
+            var fichier = Assert.Single(Directory.GetFiles(Path.Combine(Appli.Stockage, "Download"), "HISTO_M2000BT_*.txt"));
+            var lignes = File.ReadAllLines(fichier).Where(l => l != "").ToArray();
+            Assert.Equal(3, lignes.Length);   // header + login + relay 2
+            Assert.EndsWith(";;;2;Bluetooth forced opening", lignes[1]);
+        }
+    }
+}
