@@ -57,6 +57,19 @@ namespace m2000bt.Tests
         }
 
         [Fact]
+        public void UnGroupeToujoursValideReluDeLaCentraleLeResteALEcran()
+        {
+            Appli.Demarrer();
+            Appli.Centrale.Execute(0x48, new byte[] { 0 }.Concat(new ConfGroup { _nom = "TOUJOURS" }.ToByte()).ToArray()); // slot 255 sent on 4 bits
+            Appli.Centrale.Execute(0x39, new ConfGenerale { _nom = "M2000BT" }.ToByte().ToArray());
+            Appli.Faire("wait 2500", "tap 2");
+            Appli.Connecter();
+            var ecran = Appli.Faire("menu", "tap 6", "tap 1");
+            Assert.Contains("[TOUJOURS_]", ecran);
+            Assert.Contains("Validity time slot: <Always>", ecran);
+        }
+
+        [Fact]
         public void LHistoriqueListeLesEvenementsParJourEtLesSauvegarde()
         {
             DemarrerEtConnecter();
