@@ -74,7 +74,7 @@ namespace m2000bt.Tests
         {
             DemarrerEtConnecter();
             Appli.Centrale.Execute(0x3A, new byte[] { 1 });
-            var ecran = Appli.Faire("menu", "tap 7", "type 2 2", "tap 4");
+            var ecran = Appli.Faire("menu", "tap 7", "type 2 2", "tap 4", "wait 1000");
             Assert.Contains("# " + DateTime.Now.ToString("dd/MM/yyyy"), ecran);
             Assert.Contains("| Smartphone connection", ecran);
             Assert.Contains("| Relay 2 | Bluetooth forced opening", ecran);
