@@ -119,7 +119,9 @@ namespace Plugin.BLE
                 for (int i = 0; i < chunk[2]; i++) _rx.Add(chunk[3 + i]);
                 if (_rxSeq == chunk[1])
                 {
-                    _frames.Add(_rx.ToArray());
+                    // Executed on receipt, as the central does: a link dropped after the write does not undo it.
+                    try { var reply = Handle(_rx.ToArray()); if (reply != null) _frames.Add(reply); }
+                    catch (Exception e) { Console.Error.WriteLine("M2000BT central stand-in: " + e); }
                     _rx.Clear(); _rxSeq = 0;
                 }
                 return true;
@@ -128,13 +130,10 @@ namespace Plugin.BLE
 
         void AnswerLoop()
         {
-            foreach (var frame in _frames.GetConsumingEnumerable())
+            foreach (var reply in _frames.GetConsumingEnumerable())
             {
                 try
                 {
-                    byte[] reply;
-                    lock (_lock) reply = Handle(frame);
-                    if (reply == null) continue;
                     foreach (var chunk in Chunks(reply))
                     {
                         lock (_lock) if (!_link || !_notify) break;

@@ -147,6 +147,10 @@ namespace m2000bt.ViewModel.Wizard
 
                 try
                 {
+                    _relais._confRelais.ElementAt(0)._tempoRelais = new TimeSpan(SimpleVwMdl.Relay1TmpInt[0], SimpleVwMdl.Relay1TmpInt[1], SimpleVwMdl.Relay1TmpInt[2]);
+                    _relais._confRelais.ElementAt(1)._tempoRelais = new TimeSpan(SimpleVwMdl.Relay2TmpInt[0], SimpleVwMdl.Relay2TmpInt[1], SimpleVwMdl.Relay2TmpInt[2]);
+                    _relais._confRelais.ElementAt(2)._tempoRelais = new TimeSpan(SimpleVwMdl.Relay3TmpInt[0], SimpleVwMdl.Relay3TmpInt[1], SimpleVwMdl.Relay3TmpInt[2]);
+                    _relais._confRelais.ElementAt(3)._tempoRelais = new TimeSpan(SimpleVwMdl.Relay4TmpInt[0], SimpleVwMdl.Relay4TmpInt[1], SimpleVwMdl.Relay4TmpInt[2]);
                     ///Preparation de la trame de configuration des relais
                     var configInfoBytes = _relais.ToByte(_currConfig._generale._modeCentrale);
                     var commandeZenvinix = new List<byte>();

@@ -80,7 +80,7 @@ namespace m2000bt.ViewModel.Wizard
                 await ValiderConfigGroup();
             });
 
-            MessagingCenter.Send<object, ConfGroup>(this, "FormConfigGroupesInitCMD", _currConfig._groups._confGroups.ElementAt(0));
+            MessagingCenter.Send<object, ConfGroup>(this, "FormConfigGroupesInitCMD", _currConfig._groups._confGroups.ElementAtOrDefault(0) ?? new ConfGroup());
             MessagingCenter.Subscribe<FormConfigGroupesVwMdl, ConfGroup>
                 (this, "FormConfigGroupesDataRESULT", (sender, arg) => { _group = (ConfGroup)arg; _isFormConfigGroupesReceived = true; });
             MessagingCenter.Subscribe<FormConfigGroupesVwMdl>
@@ -123,6 +123,8 @@ namespace m2000bt.ViewModel.Wizard
 
                 while (!_isFormConfigGroupesReceived) ;
                 _group._isGroupEnable = true;
+                _group._canalRelais[0] = SimpleVwMdl.canalRelais1;
+                _group._canalRelais[1] = SimpleVwMdl.canalRelais2;
 
                 try
                 {
