@@ -32,7 +32,7 @@ namespace Plugin.BLE
 
         readonly object _lock = new object();
         readonly string _file;
-        readonly BlockingCollection<byte[]> _frames = new BlockingCollection<byte[]>();
+        readonly BlockingCollection<Action> _work = new BlockingCollection<Action>();   // frames and link drops, in the order they come
         internal readonly SimService Uart;
         internal Guid DeviceId { get; } = Guid.Parse("00000000-0000-0000-0000-" + Mac);
 
@@ -104,7 +104,11 @@ namespace Plugin.BLE
 
         // ---- link ----
         internal void Connect() { lock (_lock) { _link = true; _notify = false; _session = -1; _rx.Clear(); _rxSeq = 0; } }
-        internal void Disconnect() { lock (_lock) { _link = false; _notify = false; _session = -1; _rx.Clear(); _rxSeq = 0; } }
+        internal void Disconnect()
+        {
+            lock (_lock) { _link = false; _notify = false; _rx.Clear(); _rxSeq = 0; }
+            _work.Add(() => { lock (_lock) if (!_link) _session = -1; });   // after the frames received before the drop
+        }
         internal void SetNotify(bool on) { lock (_lock) _notify = on && _link; }
 
         internal bool Receive(byte[] chunk)
@@ -119,9 +123,9 @@ namespace Plugin.BLE
                 for (int i = 0; i < chunk[2]; i++) _rx.Add(chunk[3 + i]);
                 if (_rxSeq == chunk[1])
                 {
-                    // Executed on receipt, as the central does: a link dropped after the write does not undo it.
-                    try { var reply = Handle(_rx.ToArray()); if (reply != null) _frames.Add(reply); }
-                    catch (Exception e) { Console.Error.WriteLine("M2000BT central stand-in: " + e); }
+                    // Executed in order by the central's thread: a link dropped after the write does not undo it.
+                    var frame = _rx.ToArray();
+                    _work.Add(() => { byte[] reply; lock (_lock) reply = Handle(frame); if (reply != null) Answer(reply); });
                     _rx.Clear(); _rxSeq = 0;
                 }
                 return true;
@@ -130,17 +134,19 @@ namespace Plugin.BLE
 
         void AnswerLoop()
         {
-            foreach (var reply in _frames.GetConsumingEnumerable())
+            foreach (var work in _work.GetConsumingEnumerable())
             {
-                try
-                {
-                    foreach (var chunk in Chunks(reply))
-                    {
-                        lock (_lock) if (!_link || !_notify) break;
-                        Uart.Rx.Notify(chunk);
-                    }
-                }
+                try { work(); }
                 catch (Exception e) { Console.Error.WriteLine("M2000BT central stand-in: " + e); }
+            }
+        }
+
+        void Answer(byte[] reply)
+        {
+            foreach (var chunk in Chunks(reply))
+            {
+                lock (_lock) if (!_link || !_notify) break;
+                Uart.Rx.Notify(chunk);
             }
         }
 
