@@ -10,4 +10,5 @@ UiLoop.Start();
 Activity.AffinityFinished += () => { Console.Out.WriteLine("(the app closed itself)"); Environment.Exit(0); };
 UiLoop.Invoke(() => Activity.Launch(typeof(m2000bt.Droid.SplashActivity)));
 System.Threading.SpinWait.SpinUntil(() => Xamarin.Forms.Application.Current != null, 5000); // the splash hands over to MainActivity
-new ConsoleScreen(Console.Out, on => ((BleImplementation)CrossBluetoothLE.Current).SetState(on ? BluetoothState.On : BluetoothState.Off)).Run(Console.In);
+new ConsoleScreen(Console.Out, on => ((BleImplementation)CrossBluetoothLE.Current).SetState(on ? BluetoothState.On : BluetoothState.Off),
+    id => SimulatedCentral.Current.PresentBadge(id)).Run(Console.In);

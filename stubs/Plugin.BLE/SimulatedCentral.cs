@@ -5,7 +5,7 @@
 // Every answer is computed from the request and the memory (ref/protocol.md sections 2-5).
 // M2000BT_CENTRAL names a file where the memory is kept between runs (text, one "key hex" line per item); unset: memory only.
 // Stand-in-only members, for tests and the screen: Current, Reset(), DropLink(), PresentBadge(id), Execute(cmd, data)
-// and the read-only views of the memory (Name, NotInitialised, Mode, Session(i), Relays, Groups, TimeSlot(n), Days,
+// and the read-only views of the memory (Name, NotInitialised, Session(i), Relays, Groups, TimeSlot(n), Days,
 // Periods, Users, Events, LoggedInSession, Connected).
 using System;
 using System.Collections.Concurrent;
@@ -66,12 +66,10 @@ namespace Plugin.BLE
         }
 
         // ---- stand-in-only API ----
-        public string MemoryFile => _file;
         public bool Connected { get { lock (_lock) return _link; } }
         public int? LoggedInSession { get { lock (_lock) return _session < 0 ? (int?)null : _session; } }
         public string Name { get { lock (_lock) return Ascii(_gen, 3, _gen[2]); } }
         public bool NotInitialised { get { lock (_lock) return _gen[0] != 0; } }
-        public byte Mode { get { lock (_lock) return _gen[1]; } }
         public (string Login, string Password, uint Rights1, uint Rights2) Session(int i)
         {
             lock (_lock) { var s = _sessions[i]; int p = 1 + s[0]; return (Ascii(s, 1, s[0]), Ascii(s, p + 1, s[p]), U32(s, s.Length - 8), U32(s, s.Length - 4)); }

@@ -20,16 +20,16 @@ namespace Xamarin.Forms.Platform.Android
         const int IdleMaxMs = 5000;
         const string Help = "commands: show | tap N | type N text | toggle N | pick N i | date N yyyy-mm-dd | time N hh:mm | menu | back | wait ms | bluetooth on|off | badge id | quit";
 
-        /// <summary>Stand-in only: switches the phone's Bluetooth when no switch was given to the constructor (default: Plugin.BLE's stand-in).</summary>
-        public static Action<bool> Bluetooth { get; set; }
-
         readonly TextWriter _output;
         readonly Action<bool> _bluetooth;
+        readonly Action<uint> _badge;
 
-        public ConsoleScreen(TextWriter output, Action<bool> bluetooth = null)
+        /// <summary>bluetooth switches the phone's Bluetooth; badge holds a badge to the central's reader (the devices around the phone).</summary>
+        public ConsoleScreen(TextWriter output, Action<bool> bluetooth, Action<uint> badge)
         {
             _output = output ?? throw new ArgumentNullException(nameof(output));
             _bluetooth = bluetooth;
+            _badge = badge;
             UiLoop.Start();
         }
 
@@ -91,13 +91,11 @@ namespace Xamarin.Forms.Platform.Android
                 case "bluetooth":
                     if (parts.Length < 2 || parts[1] != "on" && parts[1] != "off") return "usage: bluetooth on|off";
                     bool on = parts[1] == "on";
-                    UiLoop.Invoke(() => (_bluetooth ?? Bluetooth ?? SwitchPluginBle)(on));
+                    UiLoop.Invoke(() => _bluetooth(on));
                     return "Bluetooth " + parts[1];
                 case "badge":   // stand-in only: a badge held to the simulated central's reader
                     if (parts.Length < 2 || !uint.TryParse(parts[1], out uint id)) return "usage: badge id";
-                    var central = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("Plugin.BLE.SimulatedCentral")).FirstOrDefault(x => x != null);
-                    if (central == null) return "no central stand-in is loaded";
-                    central.GetMethod("PresentBadge").Invoke(central.GetProperty("Current").GetValue(null), new object[] { id });
+                    _badge(id);
                     return "badge " + id + " presented to the central's reader";
                 case "menu": return UiLoop.Invoke(Menu);
                 case "back": return UiLoop.Invoke(Back);
@@ -108,16 +106,6 @@ namespace Xamarin.Forms.Platform.Android
                     return UiLoop.Invoke(() => Act(cmd, n, arg));
                 default: return Help;
             }
-        }
-
-        static void SwitchPluginBle(bool on)
-        {
-            var cross = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType("Plugin.BLE.CrossBluetoothLE")).FirstOrDefault(t => t != null)
-                ?? throw new InvalidOperationException("no Bluetooth stand-in is loaded");
-            var ble = cross.GetProperty("Current").GetValue(null);
-            var setState = ble.GetType().GetMethod("SetState") ?? throw new InvalidOperationException("the Bluetooth stand-in has no SetState");
-            var stateType = setState.GetParameters()[0].ParameterType;
-            setState.Invoke(ble, new[] { Enum.Parse(stateType, on ? "On" : "Off") });
         }
 
         static Application App => Application.Current;
