@@ -17,15 +17,12 @@ using Plugin.BLE.Abstractions.Exceptions;
 
 namespace Plugin.BLE.Abstractions
 {
-    public enum BluetoothState { Unknown, Unavailable, Unauthorized, TurningOn, On, TurningOff, Off }
-    public enum CharacteristicWriteType { Default, WithResponse, WithoutResponse }
+    public enum BluetoothState { On, Off }
+    public enum CharacteristicWriteType { WithResponse }
 
     public struct ConnectParameters
     {
-        public ConnectParameters(bool autoConnect = false, bool forceBleTransport = false)
-        { AutoConnect = autoConnect; ForceBleTransport = forceBleTransport; }
-        public bool AutoConnect { get; }
-        public bool ForceBleTransport { get; }
+        public ConnectParameters(bool autoConnect = false, bool forceBleTransport = false) { }
     }
 
     public class AdvertisementRecord
@@ -37,7 +34,7 @@ namespace Plugin.BLE.Abstractions
 
 namespace Plugin.BLE.Abstractions.Contracts
 {
-    public enum ScanMode { Passive, LowPower, Balanced, LowLatency }
+    public enum ScanMode { LowLatency }
 
     public interface IBluetoothLE
     {
@@ -95,28 +92,20 @@ namespace Plugin.BLE.Abstractions.Contracts
 namespace Plugin.BLE.Abstractions.EventArgs
 {
     public class DeviceEventArgs : System.EventArgs { public IDevice Device { get; set; } }
-    public class DeviceErrorEventArgs : DeviceEventArgs { public string ErrorMessage { get; set; } }
+    public class DeviceErrorEventArgs : DeviceEventArgs { }
     public class CharacteristicUpdatedEventArgs : System.EventArgs
     {
         public CharacteristicUpdatedEventArgs(ICharacteristic characteristic) { Characteristic = characteristic; }
         public ICharacteristic Characteristic { get; }
     }
-    public class BluetoothStateChangedArgs : System.EventArgs
-    {
-        public BluetoothStateChangedArgs(BluetoothState oldState, BluetoothState newState) { OldState = oldState; NewState = newState; }
-        public BluetoothState OldState { get; }
-        public BluetoothState NewState { get; }
-    }
+    public class BluetoothStateChangedArgs : System.EventArgs { }
 }
 
 namespace Plugin.BLE.Abstractions.Exceptions
 {
     public class DeviceConnectionException : Exception
     {
-        public DeviceConnectionException(Guid deviceId, string deviceName, string message) : base(message)
-        { DeviceId = deviceId; DeviceName = deviceName; }
-        public Guid DeviceId { get; }
-        public string DeviceName { get; }
+        public DeviceConnectionException(string message) : base(message) { }
     }
 }
 
@@ -145,11 +134,10 @@ namespace Plugin.BLE
         /// <summary>Stand-in only: switches the phone's Bluetooth. Leaving On loses the link to the central.</summary>
         public void SetState(BluetoothState state)
         {
-            var old = State;
-            if (old == state) return;
+            if (State == state) return;
             State = state;
-            if (state != BluetoothState.On) SimAdapter.LinkLost("Bluetooth turned off");
-            StateChanged?.Invoke(this, new BluetoothStateChangedArgs(old, state));
+            if (state != BluetoothState.On) SimAdapter.LinkLost();
+            StateChanged?.Invoke(this, new BluetoothStateChangedArgs());
         }
     }
 
@@ -196,7 +184,7 @@ namespace Plugin.BLE
         {
             cancellationToken.ThrowIfCancellationRequested();
             if (_ble.State != BluetoothState.On || !(device is SimDevice sim))
-                throw new DeviceConnectionException(device?.Id ?? Guid.Empty, device?.Name, "Could not connect to the device");
+                throw new DeviceConnectionException("Could not connect to the device");
             if (_connected != sim)
             {
                 _connected = sim;
@@ -208,23 +196,25 @@ namespace Plugin.BLE
 
         public Task DisconnectDeviceAsync(IDevice device)
         {
-            var d = _connected;
-            if (d != null && d == device)
-            {
-                _connected = null;
-                d.Central.Disconnect();
-                DeviceDisconnected?.Invoke(this, new DeviceEventArgs { Device = d });
-            }
+            var d = device == null ? null : Drop(device);
+            if (d != null) DeviceDisconnected?.Invoke(this, new DeviceEventArgs { Device = d });
             return Task.CompletedTask;
         }
 
-        internal void LinkLost(string why)
+        internal void LinkLost()
+        {
+            var d = Drop();
+            if (d != null) DeviceConnectionLost?.Invoke(this, new DeviceErrorEventArgs { Device = d });
+        }
+
+        // Ends the link to the connected device (only if it is 'only', when given) and returns it; null when there was none.
+        SimDevice Drop(IDevice only = null)
         {
             var d = _connected;
-            if (d == null) return;
+            if (d == null || only != null && d != only) return null;
             _connected = null;
             d.Central.Disconnect();
-            DeviceConnectionLost?.Invoke(this, new DeviceErrorEventArgs { Device = d, ErrorMessage = why });
+            return d;
         }
 
         internal bool IsConnected(SimDevice d) => _connected == d && d != null;

@@ -92,7 +92,7 @@ namespace Plugin.BLE
         public void Reset() { lock (_lock) { Factory(); Save(); } }
 
         /// <summary>The central drops the BLE link: the adapter raises DeviceConnectionLost.</summary>
-        public void DropLink() => ((BleImplementation)CrossBluetoothLE.Current).SimAdapter.LinkLost("The central dropped the link");
+        public void DropLink() => ((BleImplementation)CrossBluetoothLE.Current).SimAdapter.LinkLost();
 
         /// <summary>A badge is presented to the central's reader; the pending or next WAIT_USER_ID returns it.</summary>
         public void PresentBadge(uint id) { lock (_lock) { _badge = id & 0xFFFFFF; Monitor.PulseAll(_lock); } }

@@ -13,7 +13,7 @@ using System.Runtime.ExceptionServices;
 
 namespace Xamarin.Forms
 {
-    public enum BindingMode { Default, TwoWay, OneWay, OneWayToSource, OneTime }
+    public enum BindingMode { Default, TwoWay, OneWay, OneWayToSource }
 
     public interface IValueConverter
     {
@@ -29,28 +29,23 @@ namespace Xamarin.Forms
 
         public string PropertyName { get; }
         public Type ReturnType { get; }
-        public Type DeclaringType { get; }
         public object DefaultValue { get; }
         public BindingMode DefaultBindingMode { get; }
         internal BindingPropertyChangedDelegate Changed;
         internal CoerceValueDelegate Coerce;
         internal ValidateValueDelegate Validate;
 
-        BindableProperty(string name, Type type, Type owner, object def, BindingMode mode)
+        BindableProperty(string name, Type type, object def, BindingMode mode)
         {
-            PropertyName = name; ReturnType = type; DeclaringType = owner; DefaultBindingMode = mode;
+            PropertyName = name; ReturnType = type; DefaultBindingMode = mode;
             DefaultValue = def ?? (type.IsValueType ? Activator.CreateInstance(type) : null);
         }
 
         public static BindableProperty Create(string propertyName, Type returnType, Type declaringType, object defaultValue = null,
             BindingMode defaultBindingMode = BindingMode.OneWay, ValidateValueDelegate validateValue = null,
             BindingPropertyChangedDelegate propertyChanged = null, CoerceValueDelegate coerceValue = null)
-            => new BindableProperty(propertyName, returnType, declaringType, defaultValue, defaultBindingMode)
+            => new BindableProperty(propertyName, returnType, defaultValue, defaultBindingMode)
             { Validate = validateValue, Changed = propertyChanged, Coerce = coerceValue };
-
-        public static BindableProperty CreateAttached(string propertyName, Type returnType, Type declaringType, object defaultValue,
-            BindingMode defaultBindingMode = BindingMode.OneWay, BindingPropertyChangedDelegate propertyChanged = null)
-            => Create(propertyName, returnType, declaringType, defaultValue, defaultBindingMode, null, propertyChanged);
 
         // shorthand for the stand-in's own properties
         internal static BindableProperty Of<TOwner, T>(string name, object def = null, BindingMode mode = BindingMode.OneWay,
@@ -68,7 +63,6 @@ namespace Xamarin.Forms
         bool _contextIsSet;
 
         public event PropertyChangedEventHandler PropertyChanged;
-        public event EventHandler BindingContextChanged;
 
         public object BindingContext
         {
@@ -83,12 +77,6 @@ namespace Xamarin.Forms
             if (ReferenceEquals(context, _context)) return;
             _context = context;
             foreach (var e in _slots.Values.Select(s => s.Expr).Where(e => e != null).ToList()) e.Apply();
-            OnBindingContextChanged();
-        }
-
-        protected virtual void OnBindingContextChanged()
-        {
-            BindingContextChanged?.Invoke(this, EventArgs.Empty);
             foreach (var kid in LogicalKids.ToList()) kid?.InheritContext(_context);
         }
 
@@ -117,7 +105,7 @@ namespace Xamarin.Forms
         internal void SetValueCore(BindableProperty p, object value, bool clearOneWay = false, bool fromBinding = false, bool raiseOnEqual = false)
         {
             var s = SlotOf(p);
-            if (clearOneWay && s.Expr != null && (s.Expr.Mode == BindingMode.OneWay || s.Expr.Mode == BindingMode.OneTime))
+            if (clearOneWay && s.Expr != null && s.Expr.Mode == BindingMode.OneWay)
             {
                 s.Expr.Detach();
                 s.Expr = null;
@@ -138,11 +126,9 @@ namespace Xamarin.Forms
             s.IsSet = true;
             if (Equals(old, value) && !raiseOnEqual) return;
             p.Changed?.Invoke(this, old, value);
-            OnPropertyChanged(p.PropertyName);
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(p.PropertyName));
             if (!fromBinding) s.Expr?.ToSource();
         }
-
-        public void ClearValue(BindableProperty property) => SetValueCore(property, property.DefaultValue, true);
 
         public void SetBinding(BindableProperty targetProperty, BindingBase binding)
         {
@@ -152,45 +138,33 @@ namespace Xamarin.Forms
             s.Expr = new BindingExpression(this, targetProperty, (Binding)binding);
             s.Expr.Apply();
         }
-
-        public void RemoveBinding(BindableProperty property)
-        {
-            if (_slots.TryGetValue(property, out var s) && s.Expr != null) { s.Expr.Detach(); s.Expr = null; }
-        }
-
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
-            => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
     }
 
     public static class BindableObjectExtensions
     {
         public static void SetBinding(this BindableObject self, BindableProperty targetProperty, string path,
-            BindingMode mode = BindingMode.Default, IValueConverter converter = null, string stringFormat = null)
-            => self.SetBinding(targetProperty, new Binding(path, mode, converter, stringFormat: stringFormat));
+            BindingMode mode = BindingMode.Default, IValueConverter converter = null)
+            => self.SetBinding(targetProperty, new Binding(path, mode, converter));
     }
 
     public abstract class BindingBase
     {
         public BindingMode Mode { get; set; }
-        public string StringFormat { get; set; }
     }
 
     public sealed class Binding : BindingBase
     {
-        public Binding() { }
         public Binding(string path, BindingMode mode = BindingMode.Default, IValueConverter converter = null,
-            object converterParameter = null, string stringFormat = null, object source = null)
+            object converterParameter = null)
         {
             Path = path; Mode = mode; Converter = converter; ConverterParameter = converterParameter;
-            StringFormat = stringFormat; Source = source;
         }
         public string Path { get; set; }
         public IValueConverter Converter { get; set; }
         public object ConverterParameter { get; set; }
-        public object Source { get; set; }
     }
 
-    /// <summary>One applied binding: source (Binding.Source or the target's BindingContext) ⇄ target property.</summary>
+    /// <summary>One applied binding: source (the target's BindingContext) ⇄ target property.</summary>
     sealed class BindingExpression
     {
         readonly BindableObject _target;
@@ -214,8 +188,8 @@ namespace Xamarin.Forms
         public void Apply()
         {
             Detach();
-            _source = _binding.Source ?? _target.BindingContext;
-            if (Mode != BindingMode.OneTime && Owner() is INotifyPropertyChanged npc)
+            _source = _target.BindingContext;
+            if (Owner() is INotifyPropertyChanged npc)
             {
                 _hooked = npc;
                 npc.PropertyChanged += OnSourceChanged;
@@ -250,7 +224,6 @@ namespace Xamarin.Forms
             object v = ok ? owner : owner == null ? null : Read(owner, Last, out ok);
             if (ok && _binding.Converter != null)
                 v = _binding.Converter.Convert(v, _property.ReturnType, _binding.ConverterParameter, CultureInfo.CurrentUICulture);
-            if (ok && _binding.StringFormat != null) v = string.Format(_binding.StringFormat, v);
             _target.SetValueCore(_property, ok ? v : _property.DefaultValue, fromBinding: true);
         }
 

@@ -30,13 +30,11 @@ namespace Xamarin.Forms
         public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
         public string Detail { get => (string)GetValue(DetailProperty); set => SetValue(DetailProperty, value); }
         public Color TextColor { get; set; }
-        public Color DetailColor { get; set; }
     }
 
     public class ImageCell : TextCell
     {
         public static readonly BindableProperty ImageSourceProperty = BindableProperty.Of<ImageCell, ImageSource>(nameof(ImageSource));
-        public ImageSource ImageSource { get => (ImageSource)GetValue(ImageSourceProperty); set => SetValue(ImageSourceProperty, value); }
     }
 
     public class SwitchCell : Cell
@@ -82,16 +80,14 @@ namespace Xamarin.Forms
     public sealed class TableRoot : TableSectionBase<TableSection>
     {
         public TableRoot() { }
-        public TableRoot(string title) : base(title) { }
     }
 
     public class TableView : View
     {
         TableRoot _root;
         public TableRoot Root { get => _root; set { _root = value; Adopt(value); } }
-        public TableIntent Intent { get; set; } = TableIntent.Data;
+        public TableIntent Intent { get; set; }
         public bool HasUnevenRows { get; set; }
-        public int RowHeight { get; set; } = -1;
         internal override IEnumerable<BindableObject> LogicalKids { get { if (_root != null) yield return _root; } }
     }
 
@@ -118,7 +114,6 @@ namespace Xamarin.Forms
     public class DataTemplate : ElementTemplate
     {
         public DataTemplate(Type type) : base(() => Activator.CreateInstance(type)) { }
-        public DataTemplate(Func<object> loadTemplate) : base(loadTemplate) { }
         public void SetValue(BindableProperty property, object value)
         {
             Values.RemoveAll(v => v.Key == property);
@@ -172,12 +167,10 @@ namespace Xamarin.Forms
         readonly Dictionary<object, Cell> _groupCells = new Dictionary<object, Cell>(RefEq.Instance);
 
         public ListView() { }
-        public ListView(ListViewCachingStrategy strategy) { CachingStrategy = strategy; }
+        public ListView(ListViewCachingStrategy strategy) { }
 
-        public ListViewCachingStrategy CachingStrategy { get; }
         public object SelectedItem { get => GetValue(SelectedItemProperty); set => SetValue(SelectedItemProperty, value); }
         public bool HasUnevenRows { get; set; }
-        public int RowHeight { get; set; } = -1;
         public Color SeparatorColor { get; set; }
         public bool IsPullToRefreshEnabled { get; set; }
         public bool IsGroupingEnabled { get; set; }

@@ -48,20 +48,14 @@ namespace Xamarin.Forms
 
         public sealed class ButtonContentLayout
         {
-            public enum ImagePosition { Left, Top, Right, Bottom }
-            public ButtonContentLayout(ImagePosition position, double spacing) { Position = position; Spacing = spacing; }
-            public ImagePosition Position { get; }
-            public double Spacing { get; }
+            public enum ImagePosition { Left, Right }
+            public ButtonContentLayout(ImagePosition position, double spacing) { }
         }
     }
 
-    public class InputView : View
+    public class Entry : View
     {
         public Keyboard Keyboard { get; set; } = Keyboard.Default;
-    }
-
-    public class Entry : InputView
-    {
         public static readonly BindableProperty TextProperty = BindableProperty.Of<Entry, string>(nameof(Text), null, BindingMode.TwoWay);
         public static readonly BindableProperty IsPasswordProperty = BindableProperty.Of<Entry, bool>(nameof(IsPassword));
         public static readonly BindableProperty PlaceholderProperty = BindableProperty.Of<Entry, string>(nameof(Placeholder));
@@ -144,7 +138,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty DateProperty = BindableProperty.Of<DatePicker, DateTime>(nameof(Date), DateTime.Today,
             BindingMode.TwoWay, null, (p, v) => ((DateTime)v).Date);
         public DateTime Date { get => (DateTime)GetValue(DateProperty); set => SetValue(DateProperty, value); }
-        public string Format { get; set; } = "d";
         public Color TextColor { get; set; }
     }
 
@@ -152,7 +145,6 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty TimeProperty = BindableProperty.Of<TimePicker, TimeSpan>(nameof(Time), null, BindingMode.TwoWay);
         public TimeSpan Time { get => (TimeSpan)GetValue(TimeProperty); set => SetValue(TimeProperty, value); }
-        public string Format { get; set; } = "t";
         public Color TextColor { get; set; }
     }
 

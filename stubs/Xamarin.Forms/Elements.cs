@@ -11,22 +11,14 @@ namespace Xamarin.Forms
         public Element Parent { get; set; }
     }
 
-    public class NavigableElement : Element
+    public class FocusEventArgs : EventArgs { }
+
+    public class VisualElement : Element
     {
         INavigation _navigation;
         /// <summary>A proxy resolving at call time, so that it works when captured before the element is parented.</summary>
         public INavigation Navigation => _navigation ?? (_navigation = new NavigationProxy(this));
-    }
 
-    public class FocusEventArgs : EventArgs
-    {
-        public FocusEventArgs(VisualElement visualElement, bool isFocused) { VisualElement = visualElement; IsFocused = isFocused; }
-        public VisualElement VisualElement { get; }
-        public bool IsFocused { get; }
-    }
-
-    public class VisualElement : NavigableElement
-    {
         public static readonly BindableProperty IsVisibleProperty = BindableProperty.Of<VisualElement, bool>(nameof(IsVisible), true);
         public static readonly BindableProperty IsEnabledProperty = BindableProperty.Of<VisualElement, bool>(nameof(IsEnabled), true);
         public static readonly BindableProperty IsFocusedProperty = BindableProperty.Of<VisualElement, bool>(nameof(IsFocused), false, BindingMode.OneWayToSource);
@@ -44,24 +36,18 @@ namespace Xamarin.Forms
         public double Scale { get; set; } = 1;
 
         public event EventHandler<FocusEventArgs> Focused;
-        public event EventHandler<FocusEventArgs> Unfocused;
-
-        public bool Focus() { SetFocused(true); return true; }
-        public void Unfocus() => SetFocused(false);
 
         internal void SetFocused(bool focused)
         {
             if (IsFocused == focused) return;
             SetValueCore(IsFocusedProperty, focused);
-            (focused ? Focused : Unfocused)?.Invoke(this, new FocusEventArgs(this, focused));
+            if (focused) Focused?.Invoke(this, new FocusEventArgs());
         }
     }
 
     public interface IGestureRecognizer { }
 
-    public class GestureRecognizer : Element, IGestureRecognizer { }
-
-    public sealed class TapGestureRecognizer : GestureRecognizer
+    public sealed class TapGestureRecognizer : Element, IGestureRecognizer
     {
         public int NumberOfTapsRequired { get; set; } = 1;
         public event EventHandler Tapped;
@@ -112,13 +98,10 @@ namespace Xamarin.Forms
     {
         public static readonly BindableProperty RowProperty = BindableProperty.Of<Grid, int>("Row");
         public static readonly BindableProperty ColumnProperty = BindableProperty.Of<Grid, int>("Column");
-        public static readonly BindableProperty RowSpanProperty = BindableProperty.Of<Grid, int>("RowSpan", 1);
-        public static readonly BindableProperty ColumnSpanProperty = BindableProperty.Of<Grid, int>("ColumnSpan", 1);
 
         public static int GetRow(BindableObject bindable) => (int)bindable.GetValue(RowProperty);
         public static void SetRow(BindableObject bindable, int value) => bindable.SetValue(RowProperty, value);
         public static int GetColumn(BindableObject bindable) => (int)bindable.GetValue(ColumnProperty);
-        public static void SetColumn(BindableObject bindable, int value) => bindable.SetValue(ColumnProperty, value);
 
         public interface IGridList<T> : IList<T> where T : View
         {
@@ -129,15 +112,13 @@ namespace Xamarin.Forms
         sealed class GridList : ElementCollection<View>, IGridList<View>
         {
             public GridList(Grid owner) : base(owner) { }
-            public void Add(View view, int left, int top) => Add(view, left, left + 1, top, top + 1);
-            public void Add(View view, int left, int right, int top, int bottom)
+            public void Add(View view, int left, int top)
             {
                 view.SetValue(ColumnProperty, left);
                 view.SetValue(RowProperty, top);
-                view.SetValue(ColumnSpanProperty, Math.Max(1, right - left));
-                view.SetValue(RowSpanProperty, Math.Max(1, bottom - top));
                 Add(view);
             }
+            public void Add(View view, int left, int right, int top, int bottom) => Add(view, left, top);
         }
 
         internal override IList<View> MakeChildren() => new GridList(this);

@@ -17,16 +17,12 @@ namespace Xamarin.Forms.Internals
         static readonly Queue<Action> Work = new Queue<Action>();
         static readonly List<KeyValuePair<long, Action>> Timers = new List<KeyValuePair<long, Action>>();
         static readonly Stopwatch Clock = Stopwatch.StartNew();
-        static readonly List<Exception> Errors = new List<Exception>();
         static Thread _thread;
         static bool _busy;
         static long _lastWork;
 
         static long Now => Clock.ElapsedMilliseconds;
         public static bool IsMainThread => Thread.CurrentThread == _thread;
-
-        /// <summary>Exceptions that escaped work on the main thread (on a phone: a crash), oldest first.</summary>
-        public static IReadOnlyList<Exception> UnhandledExceptions { get { lock (Errors) return Errors.ToList(); } }
 
         public static void Start()
         {
@@ -112,11 +108,7 @@ namespace Xamarin.Forms.Internals
                 }
             }
             try { action(); }
-            catch (Exception e)
-            {
-                lock (Errors) Errors.Add(e);
-                Console.Error.WriteLine("[main thread] unhandled exception: " + e);
-            }
+            catch (Exception e) { Console.Error.WriteLine("[main thread] unhandled exception: " + e); }
             finally { if (isWork) lock (Gate) { _busy = false; _lastWork = Now; } }
         }
 
@@ -132,7 +124,6 @@ namespace Xamarin.Forms.Internals
     public sealed class PendingAlert
     {
         static readonly List<PendingAlert> OpenList = new List<PendingAlert>();
-        static readonly List<PendingAlert> AllList = new List<PendingAlert>();
         readonly TaskCompletionSource<bool> _answer = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
 
         PendingAlert(string title, string message, string accept, string cancel)
@@ -145,17 +136,14 @@ namespace Xamarin.Forms.Internals
         /// <summary>The accept button's text; null for an alert with a single (cancel) button.</summary>
         public string Accept { get; }
         public string Cancel { get; }
-        public bool IsAnswered => _answer.Task.IsCompleted;
 
         /// <summary>Open alerts, oldest first (the last one is on top).</summary>
         public static IReadOnlyList<PendingAlert> Open { get { lock (OpenList) return OpenList.ToList(); } }
-        /// <summary>Every alert shown since the start.</summary>
-        public static IReadOnlyList<PendingAlert> All { get { lock (OpenList) return AllList.ToList(); } }
 
         internal static Task<bool> Show(string title, string message, string accept, string cancel)
         {
             var alert = new PendingAlert(title, message, accept, cancel);
-            lock (OpenList) { OpenList.Add(alert); AllList.Add(alert); }
+            lock (OpenList) OpenList.Add(alert);
             return alert._answer.Task;
         }
 
@@ -165,22 +153,17 @@ namespace Xamarin.Forms.Internals
             lock (OpenList) if (!OpenList.Remove(this)) return;
             _answer.TrySetResult(accept && Accept != null);
         }
-
-        public override string ToString() => $"{Title}: {Message} [{Accept}|{Cancel}]";
     }
 
     /// <summary>What the app made the phone do (open a URL, vibrate...): the screen prints them.</summary>
     public static class DeviceActions
     {
         static readonly List<string> Pending = new List<string>();
-        static readonly List<string> AllList = new List<string>();
 
         public static void Report(string action)
         {
-            lock (Pending) { Pending.Add(action); AllList.Add(action); }
+            lock (Pending) Pending.Add(action);
         }
-
-        public static IReadOnlyList<string> All { get { lock (Pending) return AllList.ToList(); } }
 
         /// <summary>The actions reported since the last call.</summary>
         public static IReadOnlyList<string> TakeNew()

@@ -45,16 +45,12 @@ namespace Xamarin.Forms
     public class NavigationPage : Page
     {
         readonly List<Page> _stack = new List<Page>();
-        public NavigationPage() { }
         public NavigationPage(Page root) { Push(root); }
 
         public Color BarBackgroundColor { get; set; }
-        public Color BarTextColor { get; set; }
         public Page CurrentPage => _stack.LastOrDefault();
-        public Page RootPage => _stack.FirstOrDefault();
         internal IReadOnlyList<Page> Stack => _stack.ToList();
 
-        public event EventHandler<NavigationEventArgs> Pushed;
         public event EventHandler<NavigationEventArgs> Popped;
 
         void Push(Page page)
@@ -67,7 +63,6 @@ namespace Xamarin.Forms
         public Task PushAsync(Page page)
         {
             Push(page);
-            Pushed?.Invoke(this, new NavigationEventArgs(page));
             return Task.CompletedTask;
         }
 
@@ -114,8 +109,7 @@ namespace Xamarin.Forms
         T _current;
         protected MultiPage() { Children = new PageCollection(this); }
         public IList<T> Children { get; }
-        public T CurrentPage { get => _current; set { if (!Equals(_current, value)) { _current = value; CurrentPageChanged?.Invoke(this, EventArgs.Empty); } } }
-        public event EventHandler CurrentPageChanged;
+        public T CurrentPage { get => _current; set => _current = value; }
 
         protected override bool OnBackButtonPressed()
             => CurrentPage != null && CurrentPage.SendBackButtonPressed() || base.OnBackButtonPressed();
@@ -137,7 +131,6 @@ namespace Xamarin.Forms
     public class TabbedPage : MultiPage<Page>
     {
         public Color BarBackgroundColor { get; set; }
-        public Color BarTextColor { get; set; }
     }
 
     public interface INavigation
@@ -200,8 +193,6 @@ namespace Xamarin.Forms
         protected virtual void OnSleep() { }
         protected virtual void OnResume() { }
         internal void SendStart() => OnStart();
-        internal void SendSleep() => OnSleep();
-        internal void SendResume() => OnResume();
 
         internal void PushModal(Page page)
         {

@@ -11,17 +11,13 @@ namespace Xamarin.Forms
     public class Command : ICommand
     {
         readonly Action<object> _execute;
-        readonly Func<object, bool> _canExecute;
 
         public Command(Action<object> execute) { _execute = execute ?? throw new ArgumentNullException(nameof(execute)); }
         public Command(Action execute) : this(o => execute()) { if (execute == null) throw new ArgumentNullException(nameof(execute)); }
-        public Command(Action<object> execute, Func<object, bool> canExecute) : this(execute) { _canExecute = canExecute; }
-        public Command(Action execute, Func<bool> canExecute) : this(execute) { _canExecute = o => canExecute(); }
 
-        public event EventHandler CanExecuteChanged;
-        public bool CanExecute(object parameter) => _canExecute?.Invoke(parameter) ?? true;
+        public event EventHandler CanExecuteChanged { add { } remove { } }   // never raised: nothing here changes what can execute
+        public bool CanExecute(object parameter) => true;
         public void Execute(object parameter) => _execute(parameter);
-        public void ChangeCanExecute() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 
     /// <summary>
@@ -48,8 +44,8 @@ namespace Xamarin.Forms
         public static void Subscribe<TSender, TArgs>(object subscriber, string message, Action<TSender, TArgs> callback, TSender source = null) where TSender : class
             => Add(message, typeof(TSender), typeof(TArgs), subscriber, (s, a) => { if (source == null || source == s) callback((TSender)s, (TArgs)a); });
 
-        public static void Subscribe<TSender>(object subscriber, string message, Action<TSender> callback, TSender source = null) where TSender : class
-            => Add(message, typeof(TSender), null, subscriber, (s, a) => { if (source == null || source == s) callback((TSender)s); });
+        public static void Subscribe<TSender>(object subscriber, string message, Action<TSender> callback) where TSender : class
+            => Add(message, typeof(TSender), null, subscriber, (s, a) => callback((TSender)s));
 
         public static void Unsubscribe<TSender, TArgs>(object subscriber, string message) where TSender : class
             => Remove(message, typeof(TSender), typeof(TArgs), subscriber);
@@ -92,7 +88,7 @@ namespace Xamarin.Forms
         }
     }
 
-    public enum DependencyFetchTarget { GlobalInstance, NewInstance }
+    public enum DependencyFetchTarget { GlobalInstance }
 
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     public class DependencyAttribute : Attribute
@@ -105,7 +101,6 @@ namespace Xamarin.Forms
     public static class DependencyService
     {
         static readonly List<Type> Types = new List<Type>();
-        static readonly Dictionary<Type, Type> Explicit = new Dictionary<Type, Type>();
         static readonly HashSet<Assembly> Scanned = new HashSet<Assembly>();
         static readonly Dictionary<Type, object> Globals = new Dictionary<Type, object>();
 
@@ -118,10 +113,8 @@ namespace Xamarin.Forms
                     try { Types.AddRange(a.GetCustomAttributes<DependencyAttribute>().Select(d => d.Implementor)); }
                     catch (Exception) { /* an assembly that cannot be read has no dependencies for us */ }
                 }
-                if (!Explicit.TryGetValue(typeof(T), out var impl))
-                    impl = Types.FirstOrDefault(t => typeof(T).IsAssignableFrom(t) && !t.IsInterface && !t.IsAbstract);
+                var impl = Types.FirstOrDefault(t => typeof(T).IsAssignableFrom(t) && !t.IsInterface && !t.IsAbstract);
                 if (impl == null) return null;
-                if (fetchTarget == DependencyFetchTarget.NewInstance) return (T)Activator.CreateInstance(impl);
                 if (!Globals.TryGetValue(impl, out var instance)) Globals[impl] = instance = Activator.CreateInstance(impl);
                 return (T)instance;
             }
@@ -129,8 +122,6 @@ namespace Xamarin.Forms
 
         /// <summary>Registers T as an implementation (an interface registered this way resolves to nothing by itself).</summary>
         public static void Register<T>() where T : class { lock (Types) Types.Add(typeof(T)); }
-
-        public static void Register<T, TImpl>() where T : class where TImpl : class, T { lock (Types) Explicit[typeof(T)] = typeof(TImpl); }
     }
 
     public static class Device

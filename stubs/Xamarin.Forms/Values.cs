@@ -4,13 +4,12 @@ using System.Globalization;
 
 namespace Xamarin.Forms
 {
-    public enum GridUnitType { Absolute, Star, Auto }
+    public enum GridUnitType { Absolute, Star }
     public enum TextAlignment { Start, Center, End }
-    [Flags] public enum FontAttributes { None = 0, Bold = 1, Italic = 2 }
-    public enum Aspect { AspectFit, AspectFill, Fill }
-    public enum TableIntent { Menu, Settings, Form, Data }
-    public enum ListViewCachingStrategy { RetainElement, RecycleElement }
-    public enum LayoutAlignment { Start, Center, End, Fill }
+    [Flags] public enum FontAttributes { Bold = 1, Italic = 2 }
+    public enum Aspect { AspectFit }
+    public enum TableIntent { Settings, Form }
+    public enum ListViewCachingStrategy { RecycleElement }
 
     public struct Color
     {
@@ -47,56 +46,34 @@ namespace Xamarin.Forms
 
     public struct Thickness
     {
-        public double Left { get; set; }
-        public double Top { get; set; }
-        public double Right { get; set; }
-        public double Bottom { get; set; }
-        public Thickness(double uniform) : this(uniform, uniform, uniform, uniform) { }
-        public Thickness(double left, double top, double right, double bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
+        public Thickness(double uniform) { }
+        public Thickness(double left, double top, double right, double bottom) { }
         public static implicit operator Thickness(double uniform) => new Thickness(uniform);
     }
 
     public struct GridLength
     {
-        public double Value { get; }
-        public GridUnitType GridUnitType { get; }
-        public GridLength(double value) : this(value, GridUnitType.Absolute) { }
-        public GridLength(double value, GridUnitType type) { Value = value; GridUnitType = type; }
+        public GridLength(double value) { }
+        public GridLength(double value, GridUnitType type) { }
         public static implicit operator GridLength(double absoluteValue) => new GridLength(absoluteValue);
-        public static GridLength Auto => new GridLength(1, GridUnitType.Auto);
     }
 
     public struct LayoutOptions
     {
-        public LayoutAlignment Alignment { get; }
-        public bool Expands { get; }
-        public LayoutOptions(LayoutAlignment alignment, bool expands) { Alignment = alignment; Expands = expands; }
-        public static readonly LayoutOptions Start = new LayoutOptions(LayoutAlignment.Start, false);
-        public static readonly LayoutOptions Center = new LayoutOptions(LayoutAlignment.Center, false);
-        public static readonly LayoutOptions End = new LayoutOptions(LayoutAlignment.End, false);
-        public static readonly LayoutOptions Fill = new LayoutOptions(LayoutAlignment.Fill, false);
-        public static readonly LayoutOptions StartAndExpand = new LayoutOptions(LayoutAlignment.Start, true);
-        public static readonly LayoutOptions CenterAndExpand = new LayoutOptions(LayoutAlignment.Center, true);
-        public static readonly LayoutOptions EndAndExpand = new LayoutOptions(LayoutAlignment.End, true);
-        public static readonly LayoutOptions FillAndExpand = new LayoutOptions(LayoutAlignment.Fill, true);
+        public static readonly LayoutOptions Start, Center, End, Fill, CenterAndExpand, EndAndExpand, FillAndExpand;
     }
 
     public class Keyboard
     {
-        readonly string _name;
-        Keyboard(string name) { _name = name; }
-        public static Keyboard Default { get; } = new Keyboard("Default");
-        public static Keyboard Numeric { get; } = new Keyboard("Numeric");
-        public static Keyboard Text { get; } = new Keyboard("Text");
-        public override string ToString() => _name;
+        Keyboard() { }
+        public static Keyboard Default { get; } = new Keyboard();
+        public static Keyboard Numeric { get; } = new Keyboard();
     }
 
     public class Easing
     {
-        readonly Func<double, double> _f;
-        public Easing(Func<double, double> easingFunc) { _f = easingFunc; }
-        public double Ease(double v) => _f(v);
-        public static readonly Easing Linear = new Easing(x => x);
+        Easing() { }
+        public static readonly Easing Linear = new Easing();
     }
 
     public abstract class ImageSource : Element

@@ -1,14 +1,7 @@
-// Stand-in for Xamarin.Forms written for this project: the Xaml namespace (the app imports it; App.xaml has no XAML compiler here).
-using System;
-
+// Stand-in for Xamarin.Forms written for this project: the Xaml namespace, which the app imports without using anything from it
+// (App.xaml has no XAML compiler here): one type so that the using compiles.
 namespace Xamarin.Forms.Xaml
 {
-    public enum XamlCompilationOptions { Skip = 1, Compile = 2 }
-
-    [AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Module | AttributeTargets.Class)]
-    public sealed class XamlCompilationAttribute : Attribute
-    {
-        public XamlCompilationAttribute(XamlCompilationOptions xamlCompilationOptions) { XamlCompilationOptions = xamlCompilationOptions; }
-        public XamlCompilationOptions XamlCompilationOptions { get; set; }
-    }
+    [System.AttributeUsage(System.AttributeTargets.Assembly | System.AttributeTargets.Module | System.AttributeTargets.Class)]
+    public sealed class XamlCompilationAttribute : System.Attribute { }
 }
