@@ -20,10 +20,7 @@ namespace m2000bt.Tests
         public static string Demarrer(bool garderStockage = false)
         {
             Environment.SetEnvironmentVariable("EXTERNAL_STORAGE", Stockage);
-            UiLoop.Start();
-            UiLoop.Invoke(() => { foreach (var a in PendingAlert.Open.ToList()) a.Answer(false); }); // none left from a test before
-            if (BluetoothLib.Instance._isDeviceConnected) UiLoop.Invoke(() => BluetoothLib.Instance.DisconnectToDevice());
-            UiLoop.WaitIdle(3000);
+            Deconnecter();
             if (!garderStockage && Directory.Exists(Stockage)) Directory.Delete(Stockage, true);
             Centrale.Reset();
             ((BleImplementation)CrossBluetoothLE.Current).SetState(BluetoothState.On);
@@ -34,6 +31,15 @@ namespace m2000bt.Tests
             return Faire("show");
         }
 
+        // Ends what a test before left going: its alerts, its link to the central (and the exchanges on it).
+        public static void Deconnecter()
+        {
+            UiLoop.Start();
+            UiLoop.Invoke(() => { foreach (var a in PendingAlert.Open.ToList()) a.Answer(false); });
+            if (BluetoothLib.Instance._isDeviceConnected) UiLoop.Invoke(() => BluetoothLib.Instance.DisconnectToDevice());
+            UiLoop.WaitIdle(3000);
+        }
+
         public static string Faire(params string[] commandes)
         {
             string ecran = null;
@@ -41,8 +47,21 @@ namespace m2000bt.Tests
             return ecran;
         }
 
+        // Lets time pass until the screen shows the text (or, shown false, no longer shows it): a long exchange with the
+        // central leaves the main thread idle between replies, so one wait of the screen may end before it does.
+        public static string Attendre(string texte, bool montre = true, int maxMs = 30000)
+        {
+            var ecran = Faire("show");
+            for (int t = 0; ecran.Contains(texte) != montre && t < maxMs; t += 250) ecran = Faire("wait 250");
+            Assert.True(ecran.Contains(texte) == montre, ecran);
+            return ecran;
+        }
+
         // Logs in on the central listed first (after the scan) and returns the screen once the configuration is loaded.
-        public static string Connecter(string login = "ADMIN", string motDePasse = "ADMIN") =>
+        public static string Connecter(string login = "ADMIN", string motDePasse = "ADMIN")
+        {
             Faire("wait 2500", "tap 1", "type 1 " + login, "type 2 " + motDePasse, "tap 4", "wait 1500");
+            return Attendre("progress ", false);
+        }
     }
 }

@@ -43,16 +43,18 @@ namespace m2000bt.Tests
         // Menu Backup / restore, button n, then "Yes": returns the screen and the file written (the newest of its kind).
         static (string Ecran, string[] Lignes) Sauvegarder(int bouton, string genre)
         {
-            var ecran = Appli.Faire("menu", "tap 5", "tap " + bouton, "tap 1");
+            Appli.Faire("menu", "tap 5", "tap " + bouton, "tap 1");
+            var ecran = Appli.Attendre("== Success ==");
             var fichier = Directory.GetFiles(Path.Combine(Appli.Stockage, "Download"), genre + "_SITE1_" + DateTime.Now.ToString("yyyy_MM_dd") + "*.txt").Max();
             Appli.Faire("tap 1");
             return (ecran, File.ReadAllLines(fichier));
         }
 
-        // Menu Backup / restore, button n (load users / load all), first file of the list, "Yes", the work, "OK".
-        static string Restaurer(int bouton, int attente)
+        // Menu Backup / restore, button n (load users / load all), first file of the list, "Yes", the work until its end, "OK".
+        static string Restaurer(int bouton)
         {
-            var ecran = Appli.Faire("menu", "tap 5", "tap " + bouton, "tap 2", "tap 1", "wait " + attente);
+            Appli.Faire("menu", "tap 5", "tap " + bouton, "tap 2", "tap 1");
+            var ecran = Appli.Attendre("== Success ==");
             Appli.Faire("tap 1");
             return ecran;
         }
@@ -95,7 +97,7 @@ namespace m2000bt.Tests
             var avant = Memoire(c);
             var (_, fichier) = Sauvegarder(3, "BACKUP");
             c.Reset();                                   // the central is back to factory contents; the app is still logged in
-            Assert.Contains("== Success ==", Restaurer(4, 9000));
+            Assert.Contains("== Success ==", Restaurer(4));
             Assert.False(c.NotInitialised);
             Assert.Equal("SITE1", c.Name);
             Assert.Equal(avant, Memoire(c));
@@ -114,7 +116,7 @@ namespace m2000bt.Tests
             Sauvegarder(1, "USERS");
             c.Execute(0x2F, new byte[] { 0, 0x03, 0xE9 });                                        // 1001 deleted
             c.Execute(0x63, new byte[] { 0, 1 }.Concat(Utilisateur(3000, "NOUVEAU", "X", 0, null).toByte()).ToArray());
-            Assert.Contains("== Success ==", Restaurer(2, 5000));
+            Assert.Contains("== Success ==", Restaurer(2));
             Assert.Equal(avant, Memoire(c));
         }
     }

@@ -7,6 +7,8 @@ namespace m2000bt.Tests
     // The app's frame (ProtocolZenvinix) cut into BLE chunks (ProtocoleBLE), fed back through the reception.
     public class ProtocoleTests
     {
+        public ProtocoleTests() => Appli.Deconnecter();   // no exchange of the app on the same reception meanwhile
+
         static List<List<byte>> Chunks(ProtocolZenvinix_Cst.CMD_ZENVINIX cmd, List<byte> data)
         {
             var trame = new List<byte>();
