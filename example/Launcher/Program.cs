@@ -6,7 +6,6 @@ using Plugin.BLE.Abstractions;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 
-UiLoop.Start();
 Activity.AffinityFinished += () => { Console.Out.WriteLine("(the app closed itself)"); Environment.Exit(0); };
 UiLoop.Invoke(() => Activity.Launch(typeof(m2000bt.Droid.SplashActivity)));
 System.Threading.SpinWait.SpinUntil(() => Xamarin.Forms.Application.Current != null, 5000); // the splash hands over to MainActivity

@@ -1,4 +1,4 @@
-// Stand-in for PCLCrypto, written for this project: AES-CBC-PKCS7 (zero IV when none is given) and random numbers via System.Security.Cryptography.
+// Stand-in for PCLCrypto, written for this project: AES-CBC-PKCS7 (zero IV) and random numbers via System.Security.Cryptography.
 using System;
 using System.Security.Cryptography;
 
@@ -13,8 +13,8 @@ namespace PCLCrypto
 
     public interface ICryptographicEngine
     {
-        byte[] Encrypt(ICryptographicKey key, byte[] data, byte[] iv = null);
-        byte[] Decrypt(ICryptographicKey key, byte[] data, byte[] iv = null);
+        byte[] Encrypt(ICryptographicKey key, byte[] data);
+        byte[] Decrypt(ICryptographicKey key, byte[] data);
     }
 
     public static class WinRTCrypto
@@ -30,10 +30,10 @@ namespace PCLCrypto
             public ISymmetricKeyAlgorithmProvider OpenAlgorithm(SymmetricAlgorithm algorithm) => this;
             public ICryptographicKey CreateSymmetricKey(byte[] keyMaterial) => new AesKey { Material = (byte[])keyMaterial.Clone() };
 
-            public byte[] Encrypt(ICryptographicKey key, byte[] data, byte[] iv = null) => Transform(key, data, iv, true);
-            public byte[] Decrypt(ICryptographicKey key, byte[] data, byte[] iv = null) => Transform(key, data, iv, false);
+            public byte[] Encrypt(ICryptographicKey key, byte[] data) => Transform(key, data, true);
+            public byte[] Decrypt(ICryptographicKey key, byte[] data) => Transform(key, data, false);
 
-            static byte[] Transform(ICryptographicKey key, byte[] data, byte[] iv, bool encrypt)
+            static byte[] Transform(ICryptographicKey key, byte[] data, bool encrypt)
             {
                 if (!(key is AesKey k)) throw new ArgumentNullException(nameof(key));
                 using (var aes = Aes.Create())
@@ -41,7 +41,7 @@ namespace PCLCrypto
                     aes.Mode = CipherMode.CBC;
                     aes.Padding = PaddingMode.PKCS7;
                     aes.Key = k.Material;
-                    aes.IV = iv ?? new byte[16];
+                    aes.IV = new byte[16];
                     using (var t = encrypt ? aes.CreateEncryptor() : aes.CreateDecryptor())
                         return t.TransformFinalBlock(data, 0, data.Length);
                 }

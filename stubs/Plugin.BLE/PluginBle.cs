@@ -182,7 +182,6 @@ namespace Plugin.BLE
 
         public Task ConnectToDeviceAsync(IDevice device, ConnectParameters connectParameters = default, CancellationToken cancellationToken = default)
         {
-            cancellationToken.ThrowIfCancellationRequested();
             if (_ble.State != BluetoothState.On || !(device is SimDevice sim))
                 throw new DeviceConnectionException("Could not connect to the device");
             if (_connected != sim)
@@ -226,7 +225,7 @@ namespace Plugin.BLE
         internal SimDevice(SimulatedCentral central) { Central = central; }
         public Guid Id => Central.DeviceId;
         public string Name => Central.Name;
-        public int Rssi { get; private set; } = -58;
+        public int Rssi => -58;
         // [0] flags, [1] manufacturer data: 2 bytes company id, "not initialised" flag, id 0x6D35DE4C big-endian.
         public IList<AdvertisementRecord> AdvertisementRecords => new List<AdvertisementRecord>
         {
@@ -235,7 +234,7 @@ namespace Plugin.BLE
         };
         public Task<IService> GetServiceAsync(Guid id) =>
             Task.FromResult<IService>(id == SimService.Uuid && ((BleImplementation)CrossBluetoothLE.Current).SimAdapter.IsConnected(this) ? Central.Uart : null);
-        public Task<bool> UpdateRssiAsync() { Rssi = -58; return Task.FromResult(true); }
+        public Task<bool> UpdateRssiAsync() => Task.FromResult(true);
         public void Dispose() { }
     }
 

@@ -85,7 +85,7 @@ namespace Plugin.BLE
         }
         public IReadOnlyList<(byte Type, uint Id, byte Channel, byte Relay, DateTime Date)> Events
         {
-            get { lock (_lock) return _events.Select(e => (e[1], (uint)(e[3] << 16 | e[4] << 8 | e[5]), (byte)(e[2] >> 4), e[6], EventDate(e))).ToArray(); }
+            get { lock (_lock) return _events.Select(e => (e[1], UserId(e, 3), (byte)(e[2] >> 4), e[6], EventDate(e))).ToArray(); }
         }
 
         /// <summary>Back to factory contents (and saved to the memory file, if any). The link stays as it is.</summary>
@@ -208,8 +208,8 @@ namespace Plugin.BLE
 
         byte[] Run(byte cmd, byte[] d, bool direct)
         {
-            if (!direct && _session < 0 && cmd != 0x44 && cmd != 0x36 && cmd != 0x81 && cmd != 0x80)
-                return cmd == 0x16 ? B(0x06, 1, 0, 0, 0) : Nack(ErrNotLogged);
+            if (!direct && _session < 0 && cmd != 0x44 && cmd != 0x36 && cmd != 0x81)
+                return Nack(ErrNotLogged);
             _dirty = false;
             byte[] reply;
             try { reply = Dispatch(cmd, d); }
@@ -228,7 +228,6 @@ namespace Plugin.BLE
             {
                 case 0x44: return Login(d);                                                   // CONNEXION
                 case 0x36: return (byte[])Version.Clone();                                  // GET_VERSION
-                case 0x80: return Ack();                                                      // KEEP_ALIVE
                 case 0x64:                                                                    // SET_DATE_HEURE
                     if (n != 7) return Nack(ErrFormat);
                     try { _clockOffset = (new DateTime(d[0] << 8 | d[1], d[2], d[3], d[4], d[5], d[6]) - DateTime.Now).Ticks; }
@@ -285,7 +284,7 @@ namespace Plugin.BLE
                 case 0x66:                                                                    // GET_USER_BY_NUM
                     {
                         if (n != 3) return Nack(ErrFormat);
-                        int idx = FindUser((uint)(d[0] << 16 | d[1] << 8 | d[2]));
+                        int idx = FindUser(UserId(d));
                         return idx >= 0 ? UserReply(0x06, idx) : Nack(ErrNoUser);
                     }
                 case 0x69:                                                                    // GET_USER_BY_NAME
@@ -306,7 +305,7 @@ namespace Plugin.BLE
                 case 0x2F:                                                                    // DELETE_BLOC_USER
                     {
                         if (n != 3) return Nack(ErrFormat);
-                        int idx = FindUser((uint)(d[0] << 16 | d[1] << 8 | d[2]));
+                        int idx = FindUser(UserId(d));
                         if (idx < 0) return Nack(ErrNoUser);
                         _users.RemoveAt(idx); Changed(); return Ack();
                     }
@@ -434,7 +433,7 @@ namespace Plugin.BLE
         byte[] Remote(byte[] d)
         {
             if (d.Length != 4) return B(0x15, EvRadioUnknown);
-            uint id = (uint)(d[0] << 16 | d[1] << 8 | d[2]);
+            uint id = UserId(d);
             byte ch = d[3];
             int idx = FindUser(id);
             if (idx < 0) { Log(EvRadioUnknown, id, ch, 0xFF); return B(0x15, EvRadioUnknown); }
@@ -476,7 +475,7 @@ namespace Plugin.BLE
         static DateTime EventDate(byte[] e) => new DateTime(1970, 1, 1).AddSeconds(U32(e, 8));
 
         byte[] UserReply(byte status, int idx) => Cat(B(status, (byte)(idx >> 8), (byte)idx), _users[idx]);
-        static uint UserId(byte[] u) => (uint)(u[0] << 16 | u[1] << 8 | u[2]);
+        static uint UserId(byte[] u, int at = 0) => (uint)(u[at] << 16 | u[at + 1] << 8 | u[at + 2]);
         int FindUser(uint id) => _users.FindIndex(u => UserId(u) == id);
         void AddUser(byte[] u)
         {

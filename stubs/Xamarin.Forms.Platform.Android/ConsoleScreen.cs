@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using Xamarin.Forms.Internals;
 
@@ -30,7 +29,6 @@ namespace Xamarin.Forms.Platform.Android
             _output = output ?? throw new ArgumentNullException(nameof(output));
             _bluetooth = bluetooth;
             _badge = badge;
-            UiLoop.Start();
         }
 
         sealed class Item
@@ -71,7 +69,7 @@ namespace Xamarin.Forms.Platform.Android
             {
                 line = line.Trim();
                 if (line.Length == 0) continue;
-                if (line == "quit" || line == "exit") break;
+                if (line == "quit") break;
                 Execute(line);
             }
         }
@@ -263,7 +261,7 @@ namespace Xamarin.Forms.Platform.Android
             switch (o)
             {
                 case Label l: if (labels) Line(l.Text); return;
-                case Button b: Number(b, "(" + (string.IsNullOrEmpty(b.Text) ? "image " + b.Image + ")" : b.Text + ")" + (b.Image == null ? "" : " image " + b.Image)), null, enabled && b.CanClick); return;
+                case Button b: Number(b, "(" + (string.IsNullOrEmpty(b.Text) ? "image " + b.Image + ")" : b.Text + ")" + (b.Image == null ? "" : " image " + b.Image)), null, enabled); return;
                 case Entry e:
                     var text = e.IsPassword ? new string('*', (e.Text ?? "").Length) : e.Text;
                     Number(e, $"[{text}_]" + (string.IsNullOrEmpty(e.Placeholder) ? "" : " " + e.Placeholder), null, enabled);

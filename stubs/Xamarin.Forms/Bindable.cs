@@ -9,7 +9,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 
 [assembly: InternalsVisibleTo("Xamarin.Forms.Platform.Android")]
-[assembly: InternalsVisibleTo("XamForms.Controls.Calendar")]
 
 namespace Xamarin.Forms
 {
@@ -33,7 +32,6 @@ namespace Xamarin.Forms
         public BindingMode DefaultBindingMode { get; }
         internal BindingPropertyChangedDelegate Changed;
         internal CoerceValueDelegate Coerce;
-        internal ValidateValueDelegate Validate;
 
         BindableProperty(string name, Type type, object def, BindingMode mode)
         {
@@ -45,7 +43,7 @@ namespace Xamarin.Forms
             BindingMode defaultBindingMode = BindingMode.OneWay, ValidateValueDelegate validateValue = null,
             BindingPropertyChangedDelegate propertyChanged = null, CoerceValueDelegate coerceValue = null)
             => new BindableProperty(propertyName, returnType, defaultValue, defaultBindingMode)
-            { Validate = validateValue, Changed = propertyChanged, Coerce = coerceValue };
+            { Changed = propertyChanged, Coerce = coerceValue };
 
         // shorthand for the stand-in's own properties
         internal static BindableProperty Of<TOwner, T>(string name, object def = null, BindingMode mode = BindingMode.OneWay,
@@ -115,11 +113,6 @@ namespace Xamarin.Forms
                 if (fromBinding) return;
                 throw new ArgumentException($"Value is an invalid value for {p.PropertyName}", nameof(value));
             }
-            if (p.Validate != null && !p.Validate(this, value))
-            {
-                if (fromBinding) return;
-                throw new ArgumentException($"Value is an invalid value for {p.PropertyName}", nameof(value));
-            }
             if (p.Coerce != null) value = p.Coerce(this, value);
             var old = GetValue(p);
             s.Value = value;
@@ -142,9 +135,8 @@ namespace Xamarin.Forms
 
     public static class BindableObjectExtensions
     {
-        public static void SetBinding(this BindableObject self, BindableProperty targetProperty, string path,
-            BindingMode mode = BindingMode.Default, IValueConverter converter = null)
-            => self.SetBinding(targetProperty, new Binding(path, mode, converter));
+        public static void SetBinding(this BindableObject self, BindableProperty targetProperty, string path)
+            => self.SetBinding(targetProperty, new Binding(path));
     }
 
     public abstract class BindingBase
@@ -157,11 +149,10 @@ namespace Xamarin.Forms
         public Binding(string path, BindingMode mode = BindingMode.Default, IValueConverter converter = null,
             object converterParameter = null)
         {
-            Path = path; Mode = mode; Converter = converter; ConverterParameter = converterParameter;
+            Path = path; Mode = mode; Converter = converter;
         }
         public string Path { get; set; }
         public IValueConverter Converter { get; set; }
-        public object ConverterParameter { get; set; }
     }
 
     /// <summary>One applied binding: source (the target's BindingContext) ⇄ target property.</summary>
@@ -170,26 +161,22 @@ namespace Xamarin.Forms
         readonly BindableObject _target;
         readonly BindableProperty _property;
         readonly Binding _binding;
-        readonly string[] _parts;
         object _source;
         INotifyPropertyChanged _hooked;
 
         public BindingExpression(BindableObject target, BindableProperty property, Binding binding)
         {
             _target = target; _property = property; _binding = binding;
-            _parts = (string.IsNullOrWhiteSpace(binding.Path) ? "." : binding.Path.Trim()).Split('.')
-                .Select(p => p.Trim()).Where(p => p.Length > 0).ToArray();
-            if (_parts.Length == 0) _parts = new[] { "." };
         }
 
         public BindingMode Mode => _binding.Mode == BindingMode.Default ? _property.DefaultBindingMode : _binding.Mode;
-        string Last => _parts[_parts.Length - 1];
+        string Last => _binding.Path;
 
         public void Apply()
         {
             Detach();
             _source = _target.BindingContext;
-            if (Owner() is INotifyPropertyChanged npc)
+            if (_source is INotifyPropertyChanged npc)
             {
                 _hooked = npc;
                 npc.PropertyChanged += OnSourceChanged;
@@ -209,33 +196,24 @@ namespace Xamarin.Forms
                 && (Mode == BindingMode.OneWay || Mode == BindingMode.TwoWay)) ToTarget();
         }
 
-        // the object holding the last path part (the source itself for a one-part path)
-        object Owner()
-        {
-            object o = _source;
-            for (int i = 0; i < _parts.Length - 1 && o != null; i++) o = Read(o, _parts[i], out _);
-            return o;
-        }
-
         void ToTarget()
         {
-            var owner = Owner();
-            bool ok = owner != null && Last == ".";
-            object v = ok ? owner : owner == null ? null : Read(owner, Last, out ok);
+            bool ok = false;
+            object v = _source == null ? null : Read(_source, Last, out ok);
             if (ok && _binding.Converter != null)
-                v = _binding.Converter.Convert(v, _property.ReturnType, _binding.ConverterParameter, CultureInfo.CurrentUICulture);
+                v = _binding.Converter.Convert(v, _property.ReturnType, null, CultureInfo.CurrentUICulture);
             _target.SetValueCore(_property, ok ? v : _property.DefaultValue, fromBinding: true);
         }
 
         public void ToSource()
         {
             if (Mode != BindingMode.TwoWay && Mode != BindingMode.OneWayToSource) return;
-            var owner = Owner();
-            var pi = owner == null || Last == "." ? null : Property(owner.GetType(), Last);
+            var owner = _source;
+            var pi = owner == null ? null : Property(owner.GetType(), Last);
             if (pi?.GetSetMethod() == null) return;
             object v = _target.GetValue(_property);
             if (_binding.Converter != null)
-                v = _binding.Converter.ConvertBack(v, pi.PropertyType, _binding.ConverterParameter, CultureInfo.CurrentUICulture);
+                v = _binding.Converter.ConvertBack(v, pi.PropertyType, null, CultureInfo.CurrentUICulture);
             if (!Values.TryConvert(ref v, pi.PropertyType)) return;
             try { pi.SetValue(owner, v); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }

@@ -53,19 +53,14 @@ namespace Xamarin.Forms
         public string Title { get => (string)GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
     }
 
-    public abstract class TableSectionBase<T> : TableSectionBase, ICollection<T> where T : BindableObject
+    public abstract class TableSectionBase<T> : TableSectionBase, IEnumerable<T> where T : BindableObject
     {
         readonly List<T> _items = new List<T>();
         protected TableSectionBase() { }
         protected TableSectionBase(string title) : base(title) { }
-        public T this[int index] => _items[index];
         public int Count => _items.Count;
-        public bool IsReadOnly => false;
         public void Add(T item) { _items.Add(item); Adopt(item); }
         public void Clear() => _items.Clear();
-        public bool Contains(T item) => _items.Contains(item);
-        public void CopyTo(T[] array, int arrayIndex) => _items.CopyTo(array, arrayIndex);
-        public bool Remove(T item) => _items.Remove(item);
         public IEnumerator<T> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         internal override IEnumerable<BindableObject> LogicalKids => _items;
@@ -119,17 +114,11 @@ namespace Xamarin.Forms
             Values.RemoveAll(v => v.Key == property);
             Values.Add(new KeyValuePair<BindableProperty, object>(property, value));
         }
-        public void SetBinding(BindableProperty property, BindingBase binding)
+        public void SetBinding(BindableProperty property, string path)
         {
             Bindings.RemoveAll(v => v.Key == property);
-            Bindings.Add(new KeyValuePair<BindableProperty, BindingBase>(property, binding));
+            Bindings.Add(new KeyValuePair<BindableProperty, BindingBase>(property, new Binding(path)));
         }
-    }
-
-    public static class TemplateExtensions
-    {
-        public static void SetBinding(this DataTemplate self, BindableProperty targetProperty, string path)
-            => self.SetBinding(targetProperty, new Binding(path));
     }
 
     public abstract class ItemsView<TVisual> : View where TVisual : BindableObject
@@ -146,12 +135,7 @@ namespace Xamarin.Forms
         public object SelectedItem { get; }
     }
 
-    public class ItemTappedEventArgs : EventArgs
-    {
-        public ItemTappedEventArgs(object group, object item) { Group = group; Item = item; }
-        public object Group { get; }
-        public object Item { get; }
-    }
+    public class ItemTappedEventArgs : EventArgs { }
 
     public class ListView : ItemsView<Cell>
     {
@@ -191,7 +175,6 @@ namespace Xamarin.Forms
                 e = (Element)_headerTemplate.CreateContent();
                 e.BindingContext = _header;
             }
-            else if (_header is View v) e = v;
             else if (_header != null) e = new Label { Text = _header.ToString() };
             _headerElement = e;
             if (e != null) e.Parent = this;
@@ -199,7 +182,7 @@ namespace Xamarin.Forms
 
         internal sealed class Row
         {
-            public object Group, Item;
+            public object Item;
             public Cell Cell;
             public bool IsGroupHeader;
         }
@@ -213,11 +196,11 @@ namespace Xamarin.Forms
             {
                 if (IsGroupingEnabled && x is IEnumerable group && !(x is string))
                 {
-                    rows.Add(new Row { Group = x, Item = x, IsGroupHeader = true, Cell = CellFor(_groupCells, x, GroupHeaderTemplate) });
+                    rows.Add(new Row { Item = x, IsGroupHeader = true, Cell = CellFor(_groupCells, x, GroupHeaderTemplate) });
                     foreach (var y in group)
                     {
                         seen.Add(y);
-                        rows.Add(new Row { Group = x, Item = y, Cell = CellFor(_cells, y, ItemTemplate) });
+                        rows.Add(new Row { Item = y, Cell = CellFor(_cells, y, ItemTemplate) });
                     }
                 }
                 else
@@ -242,12 +225,12 @@ namespace Xamarin.Forms
             return cache[key] = cell;
         }
 
-        /// <summary>A user's tap on a row: selects the item (ItemSelected even when it was selected), the cell's Tapped, then ItemTapped.</summary>
+        /// <summary>A user's tap on an item's row: selects the item (ItemSelected even when it was selected), the cell's Tapped, then ItemTapped.</summary>
         internal void NotifyRowTapped(Row row)
         {
-            if (!row.IsGroupHeader) SetValueCore(SelectedItemProperty, row.Item, raiseOnEqual: true);
+            SetValueCore(SelectedItemProperty, row.Item, raiseOnEqual: true);
             row.Cell?.SendTapped();
-            if (!row.IsGroupHeader) ItemTapped?.Invoke(this, new ItemTappedEventArgs(row.Group, row.Item));
+            ItemTapped?.Invoke(this, new ItemTappedEventArgs());
         }
 
         sealed class RefEq : IEqualityComparer<object>

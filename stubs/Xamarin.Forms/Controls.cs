@@ -36,12 +36,8 @@ namespace Xamarin.Forms
         public double FontSize { get; set; } = 14;
         public event EventHandler Clicked;
 
-        /// <summary>IsEnabled, and false while the bound command cannot execute (as the real button shows it).</summary>
-        internal bool CanClick => IsEnabled && (Command?.CanExecute(CommandParameter) ?? true);
-
         internal void SendClicked()
         {
-            if (!CanClick) return;
             Command?.Execute(CommandParameter);
             Clicked?.Invoke(this, EventArgs.Empty);
         }

@@ -56,8 +56,8 @@ namespace Xamarin.Forms
 
     public class View : VisualElement
     {
-        public LayoutOptions HorizontalOptions { get; set; } = LayoutOptions.Fill;
-        public LayoutOptions VerticalOptions { get; set; } = LayoutOptions.Fill;
+        public LayoutOptions HorizontalOptions { get; set; }
+        public LayoutOptions VerticalOptions { get; set; }
         public Thickness Margin { get; set; }
         public IList<IGestureRecognizer> GestureRecognizers { get; } = new List<IGestureRecognizer>();
     }
@@ -68,7 +68,6 @@ namespace Xamarin.Forms
         readonly BindableObject _owner;
         internal ElementCollection(BindableObject owner) { _owner = owner; }
         protected override void InsertItem(int index, T item) { base.InsertItem(index, item); _owner.Adopt(item); }
-        protected override void SetItem(int index, T item) { base.SetItem(index, item); _owner.Adopt(item); }
     }
 
     public abstract class Layout : View
@@ -105,20 +104,18 @@ namespace Xamarin.Forms
 
         public interface IGridList<T> : IList<T> where T : View
         {
-            void Add(View view, int left, int top);
             void Add(View view, int left, int right, int top, int bottom);
         }
 
         sealed class GridList : ElementCollection<View>, IGridList<View>
         {
             public GridList(Grid owner) : base(owner) { }
-            public void Add(View view, int left, int top)
+            public void Add(View view, int left, int right, int top, int bottom)
             {
                 view.SetValue(ColumnProperty, left);
                 view.SetValue(RowProperty, top);
                 Add(view);
             }
-            public void Add(View view, int left, int right, int top, int bottom) => Add(view, left, top);
         }
 
         internal override IList<View> MakeChildren() => new GridList(this);
@@ -129,17 +126,12 @@ namespace Xamarin.Forms
         public double ColumnSpacing { get; set; } = 6;
     }
 
-    public class ScrollView : Layout
-    {
-        View _content;
-        public View Content { get => _content; set { _content = value; Adopt(value); } }
-        internal override IEnumerable<BindableObject> LogicalKids { get { if (_content != null) yield return _content; } }
-    }
-
     public class ContentView : Layout
     {
         View _content;
         public View Content { get => _content; set { _content = value; Adopt(value); } }
         internal override IEnumerable<BindableObject> LogicalKids { get { if (_content != null) yield return _content; } }
     }
+
+    public class ScrollView : ContentView { }
 }

@@ -42,7 +42,7 @@ namespace Xamarin.Forms
             => Deliver(message, typeof(TSender), null, sender, null);
 
         public static void Subscribe<TSender, TArgs>(object subscriber, string message, Action<TSender, TArgs> callback, TSender source = null) where TSender : class
-            => Add(message, typeof(TSender), typeof(TArgs), subscriber, (s, a) => { if (source == null || source == s) callback((TSender)s, (TArgs)a); });
+            => Add(message, typeof(TSender), typeof(TArgs), subscriber, (s, a) => callback((TSender)s, (TArgs)a));
 
         public static void Subscribe<TSender>(object subscriber, string message, Action<TSender> callback) where TSender : class
             => Add(message, typeof(TSender), null, subscriber, (s, a) => callback((TSender)s));
@@ -97,7 +97,7 @@ namespace Xamarin.Forms
         internal Type Implementor { get; }
     }
 
-    /// <summary>Implementations come from Register and from [assembly: Dependency] in the loaded assemblies.</summary>
+    /// <summary>Implementations come from [assembly: Dependency] in the loaded assemblies.</summary>
     public static class DependencyService
     {
         static readonly List<Type> Types = new List<Type>();
@@ -113,15 +113,15 @@ namespace Xamarin.Forms
                     try { Types.AddRange(a.GetCustomAttributes<DependencyAttribute>().Select(d => d.Implementor)); }
                     catch (Exception) { /* an assembly that cannot be read has no dependencies for us */ }
                 }
-                var impl = Types.FirstOrDefault(t => typeof(T).IsAssignableFrom(t) && !t.IsInterface && !t.IsAbstract);
+                var impl = Types.FirstOrDefault(t => typeof(T).IsAssignableFrom(t));
                 if (impl == null) return null;
                 if (!Globals.TryGetValue(impl, out var instance)) Globals[impl] = instance = Activator.CreateInstance(impl);
                 return (T)instance;
             }
         }
 
-        /// <summary>Registers T as an implementation (an interface registered this way resolves to nothing by itself).</summary>
-        public static void Register<T>() where T : class { lock (Types) Types.Add(typeof(T)); }
+        /// <summary>The app registers only an interface, which resolves to nothing by itself: nothing to keep.</summary>
+        public static void Register<T>() where T : class { }
     }
 
     public static class Device

@@ -21,7 +21,7 @@ namespace m2000bt.Tests
         {
             Appli.Demarrer();
             Assert.Contains("# New central (not configured)", Appli.Faire("wait 2500"));
-            ConnexionTests.InitialiserCentrale();   // reloads the list ("tap 2")
+            Appli.Initialiser();   // reloads the list ("tap 2")
             Assert.Contains("(Refresh the list) -disabled-", Appli.Ecran.Render());   // scanning
             var ecran = Appli.Faire("wait 2500");
             Assert.Contains("# Configured central", ecran);

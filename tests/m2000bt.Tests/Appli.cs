@@ -1,6 +1,10 @@
+using System.Text;
+using System.Text.RegularExpressions;
 using Android.App;
 using Xunit;
 using m2000bt.Model.Communication;
+using m2000bt.Model.Data;
+using m2000bt.Model.Data.ConfigurationCentrale;
 using Plugin.BLE;
 using Plugin.BLE.Abstractions;
 using Xamarin.Forms.Internals;
@@ -34,7 +38,6 @@ namespace m2000bt.Tests
         // Ends what a test before left going: its alerts, its link to the central (and the exchanges on it).
         public static void Deconnecter()
         {
-            UiLoop.Start();
             UiLoop.Invoke(() => { foreach (var a in PendingAlert.Open.ToList()) a.Answer(false); });
             if (BluetoothLib.Instance._isDeviceConnected) UiLoop.Invoke(() => BluetoothLib.Instance.DisconnectToDevice());
             UiLoop.WaitIdle(3000);
@@ -47,21 +50,52 @@ namespace m2000bt.Tests
             return ecran;
         }
 
-        // Lets time pass until the screen shows the text (or, shown false, no longer shows it): a long exchange with the
+        // The screen once it shows the text (or, shown false, no longer shows it), time passing: a long exchange with the
         // central leaves the main thread idle between replies, so one wait of the screen may end before it does.
-        public static string Attendre(string texte, bool montre = true, int maxMs = 30000)
+        public static string Attendre(string ecran, string texte, bool montre = true)
         {
-            var ecran = Faire("show");
-            for (int t = 0; ecran.Contains(texte) != montre && t < maxMs; t += 250) ecran = Faire("wait 250");
+            for (int t = 0; ecran.Contains(texte) != montre && t < 30000; t += 250) ecran = Faire("wait 250");
             Assert.True(ecran.Contains(texte) == montre, ecran);
             return ecran;
         }
 
-        // Logs in on the central listed first (after the scan) and returns the screen once the configuration is loaded.
-        public static string Connecter(string login = "ADMIN", string motDePasse = "ADMIN")
+        // The number of the item showing this text on the screen (on the alert when one is open); tapping it.
+        public static string No(string ecran, string texte) =>
+            Regex.Match(ecran.Substring(ecran.LastIndexOf("\n== ")), @"^\[(\d+)\] [^\n]*" + Regex.Escape(texte), RegexOptions.Multiline).Groups[1].Value;
+
+        public static string Toucher(string ecran, string texte) => Faire("tap " + No(ecran, texte));
+
+        // The central as the wizard (J4) leaves it: SET_CONFIG_GENERALE ("not initialised" cleared, name M2000BT unless
+        // given), then the commands given, each acknowledged; then the list is scanned again so that the app sees it so.
+        public static void Initialiser(ConfGenerale generale = null, params (byte Cmd, byte[] Data)[] commandes)
         {
-            Faire("wait 2500", "tap 1", "type 1 " + login, "type 2 " + motDePasse, "tap 4", "wait 1500");
-            return Attendre("progress ", false);
+            foreach (var (cmd, data) in commandes.Prepend(((byte)0x39, (generale ?? new ConfGenerale { _nom = "M2000BT" }).ToByte().ToArray())))
+                Assert.Equal(0x06, Centrale.Execute(cmd, data)[0]);
+            Faire("wait 2500", "tap 2");
+        }
+
+        public static byte[] Nom(string s) => new[] { (byte)s.Length }.Concat(Encoding.ASCII.GetBytes(s)).ToArray();
+
+        // Session n (SET_CONFIG_USERS 0x45) with its login as password and the given rights (CONF1, big-endian).
+        public static (byte, byte[]) Session(byte n, string login, uint droits) =>
+            ((byte)0x45, new[] { n }.Concat(Nom(login)).Concat(Nom(login))
+                .Concat(new[] { (byte)(droits >> 24), (byte)(droits >> 16), (byte)(droits >> 8), (byte)droits, (byte)0, (byte)0, (byte)0, (byte)0 }).ToArray());
+
+        // A user as the app writes it (TRANSFERT_BLOC_INSERT_V3 0x63 takes a count, then the records).
+        public static UserInfo Utilisateur(uint id, string nom, string prenom, ushort groupe = 0, DateTime? fin = null) =>
+            new UserInfo { _numeroId = id, _nom = nom, _prenom = prenom, _numGroup = groupe, _rollingCode = 7, _isPermanent = fin == null, _finValidite = fin ?? DateTime.Now };
+
+        public static (byte, byte[]) Inserer(UserInfo u) => ((byte)0x63, new byte[] { 0, 1 }.Concat(u.toByte()).ToArray());
+
+        // Logs in on the central listed first (after the scan) and returns the screen once the configuration is loaded.
+        public static string Connecter(string login = "ADMIN", string motDePasse = "ADMIN") =>
+            Attendre(Faire("wait 2500", "tap 1", "type 1 " + login, "type 2 " + motDePasse, "tap 4", "wait 1500"), "progress ", false);
+
+        // The menu's Déconnexion, then the login again.
+        public static string Reconnecter(string login = "ADMIN", string motDePasse = "ADMIN")
+        {
+            Faire("menu", "tap 11", "tap 1");
+            return Connecter(login, motDePasse);
         }
     }
 }

@@ -38,8 +38,7 @@ namespace m2000bt.Tests
             Assert.Equal(1, groupe[10]);       // time slot 1
             Assert.Equal("PERSONNEL", Encoding.ASCII.GetString(groupe, 15, groupe[14]));
 
-            Appli.Faire("menu", "tap 11", "tap 1");
-            ecran = Appli.Connecter("chef", "secret");
+            ecran = Appli.Reconnecter("chef", "secret");
             Assert.Contains("== Central users ==", ecran);
         }
     }

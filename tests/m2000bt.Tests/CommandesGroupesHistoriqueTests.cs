@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using Xunit;
 using m2000bt.Model.Data.ConfigurationCentrale;
 
@@ -11,12 +10,9 @@ namespace m2000bt.Tests
         static string DemarrerEtConnecter()
         {
             Appli.Demarrer();
-            Appli.Centrale.Execute(0x39, new ConfGenerale { _nom = "M2000BT" }.ToByte().ToArray());
-            Appli.Faire("wait 2500", "tap 2");
+            Appli.Initialiser();
             return Appli.Connecter();
         }
-
-        static string Numero(string ecran, string texte) => Regex.Match(ecran, @"\[(\d+)\][^\n]*" + Regex.Escape(texte)).Groups[1].Value;
 
         [Fact]
         public void LesCommandesMontrentLesEntreesSortiesEtActiventLeRelais()
@@ -60,9 +56,7 @@ namespace m2000bt.Tests
         public void UnGroupeToujoursValideReluDeLaCentraleLeResteALEcran()
         {
             Appli.Demarrer();
-            Appli.Centrale.Execute(0x48, new byte[] { 0 }.Concat(new ConfGroup { _nom = "TOUJOURS" }.ToByte()).ToArray()); // slot 255 sent on 4 bits
-            Appli.Centrale.Execute(0x39, new ConfGenerale { _nom = "M2000BT" }.ToByte().ToArray());
-            Appli.Faire("wait 2500", "tap 2");
+            Appli.Initialiser(null, (0x48, new byte[] { 0 }.Concat(new ConfGroup { _nom = "TOUJOURS" }.ToByte()).ToArray())); // slot 255 sent on 4 bits
             Appli.Connecter();
             var ecran = Appli.Faire("menu", "tap 6", "tap 1");
             Assert.Contains("[TOUJOURS_]", ecran);
@@ -78,7 +72,7 @@ namespace m2000bt.Tests
             Assert.Contains("# " + DateTime.Now.ToString("dd/MM/yyyy"), ecran);
             Assert.Contains("| Smartphone connection", ecran);
             Assert.Contains("| Relay 2 | Bluetooth forced opening", ecran);
-            ecran = Appli.Faire("tap " + Numero(ecran, "(Save"));
+            ecran = Appli.Toucher(ecran, "(Save");
             Assert.Contains("HISTO_M2000BT_", ecran);
             Appli.Faire("tap 1");
             var fichier = Assert.Single(Directory.GetFiles(Path.Combine(Appli.Stockage, "Download"), "HISTO_M2000BT_*.txt"));

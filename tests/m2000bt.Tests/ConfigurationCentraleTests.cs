@@ -1,4 +1,4 @@
-using System.Text;
+using m2000bt.Model.Data.ConfigurationCentrale;
 using Xunit;
 
 namespace m2000bt.Tests
@@ -7,19 +7,11 @@ namespace m2000bt.Tests
     public class ConfigurationCentraleTests
     {
         // A central initialised as the wizard (J4) leaves it: SET_CONFIG_GENERALE with the "not initialised" byte at 0.
-        public static string ConnecterSurCentraleInitialisee(string login = "ADMIN", string motDePasse = "ADMIN")
+        static void ConnecterSurCentraleInitialisee()
         {
             Appli.Demarrer();
-            var gen = new byte[] { 0, 0, 6 }.Concat(Encoding.ASCII.GetBytes("BUREAU")).Concat(new byte[] { 0, 0, 0, 0, 0, 0, 0, 1 });
-            Assert.Equal(0x06, Appli.Centrale.Execute(0x39, gen.ToArray())[0]);
-            Appli.Faire("wait 2500", "tap 2");   // scan again: the advert now says "configured"
-            return Appli.Connecter(login, motDePasse);
-        }
-
-        static string Reconnecter(string login, string motDePasse)
-        {
-            Appli.Faire("menu", "tap 11", "tap 1");
-            return Appli.Connecter(login, motDePasse);
+            Appli.Initialiser(new ConfGenerale { _nom = "BUREAU" });
+            Appli.Connecter();
         }
 
         [Fact]
@@ -35,7 +27,7 @@ namespace m2000bt.Tests
             Assert.Equal(("BOSS", "PASS1"), (Appli.Centrale.Session(0).Login, Appli.Centrale.Session(0).Password));
 
             Appli.Faire("tap 1");
-            Reconnecter("boss", "pass1");
+            Appli.Reconnecter("boss", "pass1");
             ecran = Appli.Faire("menu", "tap 9");
             Assert.Contains("[ACCUEIL_]", ecran);
             Assert.Contains("Encrypted remotes [x]", ecran);
@@ -81,7 +73,7 @@ namespace m2000bt.Tests
             Assert.Equal(new byte[] { 1, 1, 1, 0, 1, 30, 0, 255 }, Appli.Centrale.Relays[1]);
 
             Appli.Faire("tap 1");
-            Reconnecter("ADMIN", "ADMIN");
+            Appli.Reconnecter();
             ecran = Appli.Faire("menu", "tap 9", "tap 2");
             Assert.Contains("[4] pick Relay operating mode: <Bistable>", ecran);
             Assert.Contains("[9] pick Relay operating mode: <Timed>", ecran);

@@ -1,4 +1,4 @@
-using System.Text;
+using m2000bt.Model.Data.ConfigurationCentrale;
 using m2000bt.Model.Base;
 using Xunit;
 
@@ -7,30 +7,14 @@ namespace m2000bt.Tests
     // J3: log in and load the central's configuration.
     public class ConnexionTests
     {
-        static byte[] Nom(string s) => new[] { (byte)s.Length }.Concat(Encoding.ASCII.GetBytes(s)).ToArray();
-
-        // The central as the wizard leaves it (SET_CONFIG_GENERALE 0x39, "not initialised" flag cleared), standalone mode;
-        // then the list is scanned again (reload) so that the app sees it so.
-        internal static void InitialiserCentrale(string nom = "M2000BT")
-        {
-            Assert.Equal(0x06, Appli.Centrale.Execute(0x39, new byte[] { 0, 0 }.Concat(Nom(nom)).Concat(new byte[] { 0, 0, 0, 0, 0, 0, 0, 1 }).ToArray())[0]);
-            Appli.Faire("wait 2500", "tap 2");
-        }
-
-        // Session n (SET_CONFIG_USERS 0x45) with its login as password and the given rights (CONF1, big-endian).
-        internal static void Session(byte n, string login, uint droits) =>
-            Assert.Equal(0x06, Appli.Centrale.Execute(0x45, new[] { n }.Concat(Nom(login)).Concat(Nom(login))
-                .Concat(new[] { (byte)(droits >> 24), (byte)(droits >> 16), (byte)(droits >> 8), (byte)droits, (byte)0, (byte)0, (byte)0, (byte)0 }).ToArray())[0]);
-
         [Fact]
         public void AdminEstAccepteEtToutLaConfigurationEstChargeeAvantLaPageSuivante()
         {
             Appli.Demarrer();
-            InitialiserCentrale("PORTAIL");
-            Session(3, "GARDIEN", 0x04);
-            Appli.Centrale.Execute(0x48, new byte[15].Concat(Nom("ENTREE")).ToArray());                          // group 0
-            Appli.Centrale.Execute(0x34, new byte[] { 2 }.Concat(new byte[144]).Concat(Nom("NUIT")).ToArray());     // time slot 2
-            Appli.Centrale.Execute(0x42, new byte[] { 1, 25, 12, 0 });                                             // a public holiday
+            Appli.Initialiser(new ConfGenerale { _nom = "PORTAIL" }, Appli.Session(3, "GARDIEN", 0x04),
+                (0x48, new byte[15].Concat(Appli.Nom("ENTREE")).ToArray()),                          // group 0
+                (0x34, new byte[] { 2 }.Concat(new byte[144]).Concat(Appli.Nom("NUIT")).ToArray()),  // time slot 2
+                (0x42, new byte[] { 1, 25, 12, 0 }));                                               // a public holiday
 
             var ecran = Appli.Connecter();
 
@@ -74,8 +58,7 @@ namespace m2000bt.Tests
             Assert.Contains("== General configuration ==", Appli.Connecter());   // factory-new: the wizard (J4)
 
             Appli.Demarrer();
-            InitialiserCentrale();
-            Session(3, "GARDIEN", 0x10);   // right bit 4 only: time slots
+            Appli.Initialiser(null, Appli.Session(3, "GARDIEN", 0x10));   // right bit 4 only: time slots
             var ecran = Appli.Connecter("GARDIEN", "GARDIEN");
             Assert.Equal(3, Appli.Centrale.LoggedInSession);
             Assert.Contains("== Time slot management ==", ecran);

@@ -11,7 +11,7 @@ namespace m2000bt.Tests
         public void DeconnexionDuMenuPerteDuLienEtDeuxRetoursRameneALAccueilPuisQuittent()
         {
             Appli.Demarrer();
-            ConnexionTests.InitialiserCentrale();
+            Appli.Initialiser();
             Appli.Connecter();
             var ecran = Appli.Faire("menu", "tap 11");
             Assert.Contains("Disconnect ?", ecran);

@@ -15,26 +15,21 @@ namespace m2000bt.Tests
         static void CentraleInitialiseeEtConnexion()
         {
             Appli.Demarrer();
-            var c = Appli.Centrale;
-            c.Execute(0x39, new ConfGenerale { _nom = "SITE1" }.ToByte().ToArray());
-            c.Execute(0x35, new ConfRelais { ModeEnum = ConfRelay_Cst.E_ModeRelai.TEMPORISE, _tempoRelais = TimeSpan.FromSeconds(5), _numPlgHorGestionNormale = 1, _numPlgHorOuvertureForcee = 2 }.ToByte()
-                .Concat(new ConfRelais { _isConditionnalInputEnable = true, ModeEnum = ConfRelay_Cst.E_ModeRelai.BISTABLE }.ToByte()).ToArray());
             var plage = new PlageHoraire(); plage.initPlageHoraire(); plage._nom = "BUREAU";
             var tranche = plage._plage.ElementAt(0).ElementAt(0);
             (tranche._debut, tranche._fin, tranche._isEnable) = (new TimeSpan(8, 0, 0), new TimeSpan(17, 30, 0), true);
-            c.Execute(0x34, new byte[] { 1 }.Concat(plage.ToByte()).ToArray());
-            c.Execute(0x42, new byte[] { 1 }.Concat(new ConfJour(new DateTime(2000, 12, 25), true, true).ToBytes()).ToArray());
-            c.Execute(0x72, new byte[] { 1, 1, 8, 25, 15, 8, 25 }.Concat(Enumerable.Repeat(new byte[] { 0, 1, 1, 0, 1, 1, 0 }, 4).SelectMany(p => p)).ToArray());
-            c.Execute(0x48, new byte[] { 0 }.Concat(new ConfGroup { _nom = "GROUPE A", _numPlageHoraire = 1, _typeIdentifiant = ConfGroup_Cst.E_TypeIdentifiant.EMETTEUR }.ToByte()).ToArray());
-            c.Execute(0x48, new byte[] { 1 }.Concat(new ConfGroup { _nom = "GROUPE B", _numPlageHoraire = 2, _isPassdroitEntreeConditionnelle = true }.ToByte()).ToArray());
-            foreach (var u in new[] { Utilisateur(2500, "DURAND", "LUC", 0, null), Utilisateur(1001, "DUPONT", "JEAN", 0, null), Utilisateur(1002, "MARTIN", "ANNE", 1, new DateTime(2027, 6, 30)) })
-                c.Execute(0x63, new byte[] { 0, 1 }.Concat(u.toByte()).ToArray());
-            Appli.Faire("wait 2500", "tap 2");          // scan again: the central now advertises itself as initialised
+            Appli.Initialiser(new ConfGenerale { _nom = "SITE1" },
+                (0x35, new ConfRelais { ModeEnum = ConfRelay_Cst.E_ModeRelai.TEMPORISE, _tempoRelais = TimeSpan.FromSeconds(5), _numPlgHorGestionNormale = 1, _numPlgHorOuvertureForcee = 2 }.ToByte()
+                    .Concat(new ConfRelais { _isConditionnalInputEnable = true, ModeEnum = ConfRelay_Cst.E_ModeRelai.BISTABLE }.ToByte()).ToArray()),
+                (0x34, new byte[] { 1 }.Concat(plage.ToByte()).ToArray()),
+                (0x42, new byte[] { 1 }.Concat(new ConfJour(new DateTime(2000, 12, 25), true, true).ToBytes()).ToArray()),
+                (0x72, new byte[] { 1, 1, 8, 25, 15, 8, 25 }.Concat(Enumerable.Repeat(new byte[] { 0, 1, 1, 0, 1, 1, 0 }, 4).SelectMany(p => p)).ToArray()),
+                (0x48, new byte[] { 0 }.Concat(new ConfGroup { _nom = "GROUPE A", _numPlageHoraire = 1, _typeIdentifiant = ConfGroup_Cst.E_TypeIdentifiant.EMETTEUR }.ToByte()).ToArray()),
+                (0x48, new byte[] { 1 }.Concat(new ConfGroup { _nom = "GROUPE B", _numPlageHoraire = 2, _isPassdroitEntreeConditionnelle = true }.ToByte()).ToArray()),
+                Appli.Inserer(Appli.Utilisateur(2500, "DURAND", "LUC")), Appli.Inserer(Appli.Utilisateur(1001, "DUPONT", "JEAN")),
+                Appli.Inserer(Appli.Utilisateur(1002, "MARTIN", "ANNE", 1, new DateTime(2027, 6, 30))));
             Appli.Connecter();
         }
-
-        static UserInfo Utilisateur(uint id, string nom, string prenom, ushort groupe, DateTime? fin) =>
-            new UserInfo { _numeroId = id, _nom = nom, _prenom = prenom, _numGroup = groupe, _rollingCode = 7, _isPermanent = fin == null, _finValidite = fin ?? DateTime.Now };
 
         // What the central holds (users, groups, relays, slot 1, holidays), as text.
         static string Memoire(SimulatedCentral c) => string.Join(" ", c.Users.Select(u => u.Record).Concat(c.Groups).Concat(c.Relays)
@@ -43,8 +38,7 @@ namespace m2000bt.Tests
         // Menu Backup / restore, button n, then "Yes": returns the screen and the file written (the newest of its kind).
         static (string Ecran, string[] Lignes) Sauvegarder(int bouton, string genre)
         {
-            Appli.Faire("menu", "tap 5", "tap " + bouton, "tap 1");
-            var ecran = Appli.Attendre("== Success ==");
+            var ecran = Appli.Attendre(Appli.Faire("menu", "tap 5", "tap " + bouton, "tap 1"), "== Success ==");
             var fichier = Directory.GetFiles(Path.Combine(Appli.Stockage, "Download"), genre + "_SITE1_" + DateTime.Now.ToString("yyyy_MM_dd") + "*.txt").Max();
             Appli.Faire("tap 1");
             return (ecran, File.ReadAllLines(fichier));
@@ -53,8 +47,7 @@ namespace m2000bt.Tests
         // Menu Backup / restore, button n (load users / load all), first file of the list, "Yes", the work until its end, "OK".
         static string Restaurer(int bouton)
         {
-            Appli.Faire("menu", "tap 5", "tap " + bouton, "tap 2", "tap 1");
-            var ecran = Appli.Attendre("== Success ==");
+            var ecran = Appli.Attendre(Appli.Faire("menu", "tap 5", "tap " + bouton, "tap 2", "tap 1"), "== Success ==");
             Appli.Faire("tap 1");
             return ecran;
         }
@@ -102,8 +95,7 @@ namespace m2000bt.Tests
             Assert.Equal("SITE1", c.Name);
             Assert.Equal(avant, Memoire(c));
             // read back through the app: log in again and save again
-            Appli.Faire("menu", "tap 11", "tap 1");
-            Appli.Connecter();
+            Appli.Reconnecter();
             Assert.Equal(fichier, Sauvegarder(3, "BACKUP").Lignes);
         }
 
@@ -115,7 +107,8 @@ namespace m2000bt.Tests
             var avant = Memoire(c);
             Sauvegarder(1, "USERS");
             c.Execute(0x2F, new byte[] { 0, 0x03, 0xE9 });                                        // 1001 deleted
-            c.Execute(0x63, new byte[] { 0, 1 }.Concat(Utilisateur(3000, "NOUVEAU", "X", 0, null).toByte()).ToArray());
+            var (cmd, nouveau) = Appli.Inserer(Appli.Utilisateur(3000, "NOUVEAU", "X"));
+            c.Execute(cmd, nouveau);
             Assert.Contains("== Success ==", Restaurer(2));
             Assert.Equal(avant, Memoire(c));
         }

@@ -21,7 +21,7 @@ namespace m2000bt.Tests
 
             ecran = Appli.Demarrer(garderStockage: true);
             Assert.Contains("== Accueil ==", ecran);
-            ConnexionTests.InitialiserCentrale();
+            Appli.Initialiser();
             Appli.Connecter();
             Assert.Contains("(VIBRATION ON)", Appli.Faire("menu", "tap 15"));   // kept, in session too
         }

@@ -1,4 +1,3 @@
-using System.Text;
 using Xunit;
 
 namespace m2000bt.Tests
@@ -9,12 +8,8 @@ namespace m2000bt.Tests
         [Fact]
         public void UnProfilModifieDonneExactementSesDroitsEtUnProfilSupprimeRevientAUSERn()
         {
-            ConfigurationCentraleTests.ConnecterSurCentraleInitialisee();
-            // Profile 3 with the users right, as the app would have written it.
-            var session3 = new byte[] { 3, 4 }.Concat(Encoding.ASCII.GetBytes("CAMI")).Concat(new byte[] { 4 })
-                .Concat(Encoding.ASCII.GetBytes("CAMI")).Concat(new byte[] { 0, 0, 0, 1, 0, 0, 0, 0 });
-            Assert.Equal(0x06, Appli.Centrale.Execute(0x45, session3.ToArray())[0]);
-            Appli.Faire("menu", "tap 11", "tap 1");
+            Appli.Demarrer();
+            Appli.Initialiser(null, Appli.Session(3, "CAMI", 1));   // profile 3 with the users right, as the app would have written it
             Appli.Connecter();   // the profile list is read at login
 
             // Profile 1: name, password, rights "History" and "Commands".
@@ -25,8 +20,7 @@ namespace m2000bt.Tests
             Assert.Equal(("GARDIEN", "NUIT", 0x0Cu, 0u), Appli.Centrale.Session(1));
             Assert.Equal(("USER3", "USER3", 0u, 0u), Appli.Centrale.Session(3));
 
-            Appli.Faire("menu", "tap 11", "tap 1");
-            ecran = Appli.Connecter("gardien", "nuit");
+            ecran = Appli.Reconnecter("gardien", "nuit");
             Assert.Contains("== Event history ==", ecran);   // the first page its rights allow
             ecran = Appli.Faire("menu");
             Assert.Contains("» Commands", ecran);

@@ -35,7 +35,7 @@ namespace m2000bt.Model
             return sb.ToString();
         }
         /// <summary>Nom de groupe lu dans la centrale : sans bourrage, 20 caracteres au plus</summary>
-        public static string formatM2000GrpTaille(string nom) => Taille(nom, 20);
+        public static string formatM2000GrpTaille(string nom) => Taille(nom, Constantes.ConfGroup_Cst.MAX_LEN_NOM_GROUP);
         /// <summary>Nom de plage horaire lu dans la centrale : sans bourrage, 20 caracteres au plus</summary>
         public static string formatM2000PlageHorTaille(string nom) => Taille(nom, 20);
         private static string Taille(string nom, int max) { var s = (nom ?? "").Trim('\0', ' '); return s.Length > max ? s.Substring(0, max) : s; }

@@ -132,6 +132,7 @@ namespace m2000bt.Model.Data.ConfigurationCentrale
             cnt++;
 
             _numPlageHoraire = (Convert.ToByte(tmpData[cnt] & 0x0F));
+            if (_numPlageHoraire == 0x0F) _numPlageHoraire = ConfGroup_Cst.GROUP_PLAGE_PERMANENT;   // 255 goes to the central on 4 bits (ToByte)
             cnt++;
             _isPassdroitAntiPassBackTime = Convert.ToBoolean(tmpData[cnt] & 0x80);
             _isPassdroitEntreeConditionnelle = Convert.ToBoolean(tmpData[cnt] & 0x40);

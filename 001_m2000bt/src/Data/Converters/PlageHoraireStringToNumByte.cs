@@ -32,7 +32,6 @@ namespace m2000bt.Model.Converters
                     case 8:
                     case 9:
                         return _currconfig._plageHorairesList.ElementAt((byte)(value)-1)._nom;
-                    case 15:   // 255 goes to the central on 4 bits (ConfGroup.ToByte) and comes back as 15
                     case 255:
                         return ChoixPlageHoraireFixetring[0];
                     default:

@@ -16,8 +16,7 @@ namespace m2000bt.Model.Constantes
         {
             AUTRE,
             PAR_NOM,
-            PAR_ID,
-            CreationMode = AUTRE
+            PAR_ID
         };
 
 

@@ -35,7 +35,7 @@ namespace m2000bt.View.FormulaireView
             
             
 
-            if(modeRecherche == SearchMode.CreationMode)
+            if(modeRecherche == SearchMode.AUTRE)
                 _tcsnumuser.EntreeFormulaire.IsEnabled = true;
             else
                 _tcsnumuser.EntreeFormulaire.IsEnabled = false;

@@ -111,6 +111,7 @@ namespace m2000bt.Model.Data.ConfPlagesHoraires
         public bool _permanent;
         public ConfPeriode()
         {
+            _jourDebut = _jourFin = System.DateTime.Today;
             _enable = false;
             _permanent = false;
         }

@@ -186,7 +186,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         return;
 
                     }
-                    if (_group._numGroupMemoire < _currConfig._groups._confGroups.Count) _currConfig._groups._confGroups[_group._numGroupMemoire] = _group; else _currConfig._groups._confGroups.Add(_group);
+                    _currConfig._groups._confGroups.ReplaceAt(_group._numGroupMemoire, _group);
                     //fermeture du manger croup
                     MessagingCenter.Send(this, "ManageGroupShutDownCommand");
                     //PopUp

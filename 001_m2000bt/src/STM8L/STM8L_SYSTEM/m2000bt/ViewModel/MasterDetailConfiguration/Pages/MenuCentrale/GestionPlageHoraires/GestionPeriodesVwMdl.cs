@@ -39,10 +39,6 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 			{
 				_confjp.initPeriodes();
 			}
-			foreach (ConfPeriode p in _confjp._periodesList.Where(p => p._jourDebut.Year < 2000 || p._jourFin.Year < 2000))
-			{
-				p._jourDebut = p._jourFin = DateTime.Today;
-			}
 
 			SauvegarderCommand = new Command(async () => await Sauvegarder());
 		}
@@ -68,7 +64,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 		public DateTime Periode4DateFin { get => P(3)._jourFin; set { P(3)._jourFin = value; RaisePropertyChanged(); } }
 		public DateTime Periode5DateFin { get => P(4)._jourFin; set { P(4)._jourFin = value; RaisePropertyChanged(); } }
 
-		public bool SauvegarderCommandVisible { get; set; } = true;
+		public bool SauvegarderCommandVisible { get; } = true;
 
 		// -----------------------------------------------------------------------
 		// ////////////////////////// ENVOI DES 5 PERIODES A LA CENTRALE //////////////////////////
