@@ -12,6 +12,7 @@ namespace m2000bt.Tests
             Appli.Demarrer();
             var ecran = Appli.Connecter();
             Assert.Contains("== General configuration ==", ecran);
+            Assert.DoesNotContain("(Next)", Appli.Faire("type 1"));   // an empty name
             ecran = Appli.Faire("type 1 Bureau", "toggle 2", "type 5 chef", "type 6 secret", "tap 8");
             Assert.Contains("Configure the time slots now?", ecran);
             // Time slot 1: its name and Monday 08:00-12:00.

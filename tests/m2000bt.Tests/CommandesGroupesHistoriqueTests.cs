@@ -35,14 +35,14 @@ namespace m2000bt.Tests
         {
             DemarrerEtConnecter();
             Appli.Faire("menu", "tap 6", "tap 1", "type 2 ENTREE", "pick 4 2", "toggle 7");
-            var ecran = Appli.Faire("tap 5", "toggle 1", "toggle 5", "back");
-            Assert.Contains("Relay 1 | B1 C1", ecran);
+            var ecran = Appli.Faire("tap 5", "toggle 2", "toggle 5", "back", "tap 6", "toggle 1", "back");
+            Assert.Contains("Relay 1 | B1 C2", ecran);   // relay 2's channel 1 leaves relay 1 as it was
             ecran = Appli.Faire("tap 9");
             Assert.Contains("Group created", ecran);
             ecran = Appli.Faire("tap 1");
             Assert.Contains("ENTREE | On", ecran);
             var g = Assert.Single(Appli.Centrale.Groups);
-            Assert.Equal(new byte[] { 0x44, 0x00 }, g[..2]);   // relay 1: channel 1 + reader 1
+            Assert.Equal(new byte[] { 0x48, 0x10 }, g[..2]);   // relay 1: channel 2 + reader 1; relay 2: channel 1
             Assert.Equal(new byte[] { 0x01, 0x64 }, g[10..12]); // slot 1; conditional input, enabled, badge + remote
 
             ecran = Appli.Faire("tap 1", "type 2 SORTIE", "toggle 1", "tap 9", "tap 1");

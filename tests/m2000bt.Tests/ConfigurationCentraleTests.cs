@@ -10,7 +10,7 @@ namespace m2000bt.Tests
         static void ConnecterSurCentraleInitialisee()
         {
             Appli.Demarrer();
-            Appli.Initialiser(new ConfGenerale { _nom = "BUREAU" });
+            Appli.Initialiser(new ConfGenerale { _nom = "BUREAU", _antipassbacktime = 90 });
             Appli.Connecter();
         }
 
@@ -20,10 +20,13 @@ namespace m2000bt.Tests
             ConnecterSurCentraleInitialisee();
             var ecran = Appli.Faire("menu", "tap 9", "type 3 " + new string('N', 21));
             Assert.Contains("[BUREAU_]", ecran);   // a name over 20 characters is not taken
+            Assert.DoesNotContain("(Confirm)", Appli.Faire("type 3"));   // an empty name
             ecran = Appli.Faire("type 3 Accueil", "toggle 5", "type 7 boss", "type 8 pass1", "tap 12", "wait 1500");
             Assert.Contains("Configuration saved", ecran);
             Assert.Equal("ACCUEIL", Appli.Centrale.Name);
-            Assert.Equal(2, Appli.Centrale.Execute(0x38, new byte[] { 0 }).Last());   // encrypted remotes only
+            var generale = Appli.Centrale.Execute(0x38, new byte[] { 0 });
+            Assert.Equal(2, generale[^1]);   // encrypted remotes only
+            Assert.Equal(new byte[] { 0, 90 }, generale[^7..^5]);   // the anti-passback time the page doesn't show
             Assert.Equal(("BOSS", "PASS1"), (Appli.Centrale.Session(0).Login, Appli.Centrale.Session(0).Password));
 
             Appli.Faire("tap 1");

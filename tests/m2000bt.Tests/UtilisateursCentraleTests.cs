@@ -26,7 +26,8 @@ namespace m2000bt.Tests
             ecran = Appli.Toucher(ecran, "(Read a badge)");
             Assert.Contains("Present the badge", ecran);
             Appli.Attendre(Appli.Faire("badge 1234"), "[1] [1234_]");
-            Appli.Faire("type 2 Dupont", "type 3 Jean", "toggle 5", "date 6 2027-03-15");
+            Assert.DoesNotContain("(Add)", Appli.Faire("type 3 Jean", "type 2 " + new string('D', 21)));   // a last name over 20 letters
+            Appli.Faire("type 2 Dupont", "toggle 5", "date 6 2027-03-15");
             Appli.Attendre(Appli.Faire("tap 11"), "User(s) added");
             Appli.Faire("tap 1", "type 1 2000", "toggle 5", "type 7 3");
             Appli.Attendre(Appli.Faire("tap 10"), "User(s) added");
@@ -55,13 +56,17 @@ namespace m2000bt.Tests
         [Fact]
         public void UnUtilisateurTrouveParSonIdOuParcouruSeModifieEtSeSupprime()
         {
-            var ecran = ConnecterCentraleInitialisee(false, Appli.Utilisateur(10, "DUPONT", "JEAN"), Appli.Utilisateur(20, "MARTIN", "PAUL"), Appli.Utilisateur(30, "DURAND", "ALICE"));
+            var ecran = ConnecterCentraleInitialisee(false, Appli.Utilisateur(10, "DUPONT", "JEAN"), Appli.Utilisateur(20, "MARTIN", "PAUL", fin: new DateTime(2027, 3, 15)), Appli.Utilisateur(30, "DURAND", "ALICE"));
             Assert.DoesNotContain("Anti-passback", ecran); // the option is off
             ecran = Appli.Attendre(Appli.Toucher(ecran, "(Search by ID)"), "[DUPONT_]");
             ecran = Appli.Attendre(Appli.Toucher(ecran, "(Next)"), "[MARTIN_]");
             ecran = Appli.Attendre(Appli.Toucher(ecran, "(Next)"), "[DURAND_]");
             ecran = Appli.Attendre(Appli.Toucher(ecran, "(Previous)"), "[MARTIN_]");
-            ecran = Appli.Faire("type 5 Paulo");
+            Assert.DoesNotContain("(Confirm)", ecran);
+            ecran = Appli.Faire("date 8 2027-06-30");   // the end date alone
+            Appli.Attendre(Appli.Toucher(ecran, "(Confirm)"), "User saved");
+            Assert.Equal(new byte[] { 30 << 3 | 6 >> 1, (6 & 1) << 7 | 27 }, Appli.Centrale.Users[1].Record[10..12]);
+            ecran = Appli.Faire("tap 1", "type 5 Paulo");
             Appli.Attendre(Appli.Toucher(ecran, "(Confirm)"), "User saved");
             Assert.Equal("PAULO", Appli.Centrale.Users[1].FirstName);
 

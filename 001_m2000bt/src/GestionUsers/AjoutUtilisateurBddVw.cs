@@ -113,6 +113,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
 			};
 			Button_Save.setPathsImage("ic_adduser_blue_up", "ic_adduser_blue_down");
 			Button_Save.SetBinding(Button.CommandProperty, "AjoutCommand");
+			Button_Save.SetBinding(IsVisibleProperty, "IsAddButtonEnable");
 
 			MainGrid.Children.Add(label_NbUtilisateurs, 0, 1, 0, 1);
 			MainGrid.Children.Add(Text_NbUtilisateurs, 1, 2, 0, 1);	

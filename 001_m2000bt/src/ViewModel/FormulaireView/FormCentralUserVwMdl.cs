@@ -237,8 +237,6 @@ namespace m2000bt.ViewModel.FormulaireView
             get { return _utilisateurFormulaire._finValidite; }
             set
             {
-                EnableDisableValidUpdateButton();
-
                 if (IsPermanent)
                 {
                     _utilisateurFormulaire._finValidite = DateTime.Now;
@@ -250,6 +248,8 @@ namespace m2000bt.ViewModel.FormulaireView
                     RaisePropertyChanged("DateFinValiditeUser");
                     EnableDatePicker();
                 }
+
+                EnableDisableValidUpdateButton();
             }
         }
 
@@ -286,6 +286,11 @@ namespace m2000bt.ViewModel.FormulaireView
                 };
 
                 if (SimpleVwMdl.userTmpSave._isPermanent != _utilisateurFormulaire._isPermanent)
+                {
+                    vRetour = true;
+                };
+
+                if (!_utilisateurFormulaire._isPermanent && SimpleVwMdl.userTmpSave._finValidite != _utilisateurFormulaire._finValidite)
                 {
                     vRetour = true;
                 };

@@ -69,6 +69,11 @@ namespace m2000bt.ViewModel.FormulaireView
                     value = value.Substring(0, 20);
                 };
 
+                if (_isFocusTeste)
+                {
+                    MessagingCenter.Send<object>(this, "ConfigCentralActiveSave");
+                };
+
                 RaisePropertyChanged("NomCentrale");
             }
         }
@@ -181,6 +186,8 @@ namespace m2000bt.ViewModel.FormulaireView
             NomCentrale = _currConfig._generale._nom;
 
             ModeCentrale = _currConfig._generale._modeCentrale.ModeString;
+            _confGenerale._antipassbacktime = _currConfig._generale._antipassbacktime;
+            _confGenerale._heureete_timeshift = _currConfig._generale._heureete_timeshift;
 
             if (_currConfig._generale._heureete)
             {

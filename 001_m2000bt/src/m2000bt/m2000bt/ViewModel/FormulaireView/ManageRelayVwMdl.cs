@@ -19,18 +19,7 @@ namespace m2000bt.ViewModel.FormulaireView
 		public bool IsChannel1Enable
 		{
 			get { return _isChannel1Enable; }
-			set { 
-				int newCanal = SimpleVwMdl.canalRelais1;
-				int mask = 0x01;
-				_isChannel1Enable = value; 
-				if (_isChannel1Enable) {
-					newCanal |= mask;
-				} else {
-					newCanal &= mask^0xFFFF;
-				}
-				SimpleVwMdl.canalRelais1 = (byte)newCanal;
-                RaisePropertyChanged("IsChannel1Enable");
-            }
+			set { _isChannel1Enable = value; RaisePropertyChanged("IsChannel1Enable"); }
 		}
 		bool _isChannel2Enable { get; set; }
 		public bool IsChannel2Enable

@@ -109,7 +109,7 @@ namespace m2000bt.ViewModel.Wizard
 
             MessagingCenter.Subscribe<object>(this, "ConfigCentralActiveSave", (sender) =>
             {
-                IsValidButtonEnabled = true;
+                IsValidButtonEnabled = isFormValidConfigGenerale;
             });
         }
 

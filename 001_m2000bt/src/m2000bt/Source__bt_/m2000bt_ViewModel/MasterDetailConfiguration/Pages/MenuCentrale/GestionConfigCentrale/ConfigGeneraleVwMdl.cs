@@ -113,7 +113,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
             //reception event MenuCentrale
             MessagingCenter.Subscribe<Object>(this, "ConfigCentralActiveSave", (sender) =>
             {
-                IsValidButtonEnabled = true;
+                IsValidButtonEnabled = isFormValidConfigGenerale;
             });
         }
 

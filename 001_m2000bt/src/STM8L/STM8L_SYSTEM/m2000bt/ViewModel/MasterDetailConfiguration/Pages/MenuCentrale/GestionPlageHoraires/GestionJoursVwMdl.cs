@@ -135,7 +135,6 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
 			MyDateTimeItem item = e.SelectedItem as MyDateTimeItem;
 
-			item._dateItem._enable = false;
 			UpdateJoursCentral.Execute(item);
 
 			lv.SelectedItem = null;
@@ -172,6 +171,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 				{
 					if (await Application.Current.MainPage.DisplayAlert(FicLangue.S_Avertissement, FicLangue.S_Question98, FicLangue.S_OUI, FicLangue.S_NON))
 					{
+						dateItem._dateItem._enable = false;
 						_confjp._joursList.Clear();
 						for (Byte i = 0; i < ListeJoursFeries.Count; i++)
 						{
@@ -185,6 +185,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 						List<byte> frameReponse = await _sessionBle.SendZenvinixDataOverBle(dataOutputEncap);
 						if (frameReponse.ElementAt(0) == 21)
 						{
+							dateItem._dateItem._enable = true;
 							await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question97, "OK");
 							
 						}

@@ -52,17 +52,17 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 		public bool Periode4Enable { get => P(3)._enable; set { P(3)._enable = value; RaisePropertyChanged(); } }
 		public bool Periode5Enable { get => P(4)._enable; set { P(4)._enable = value; RaisePropertyChanged(); } }
 
-		public DateTime Periode1DateDebut { get => P(0)._jourDebut; set { P(0)._jourDebut = value; RaisePropertyChanged(); } }
-		public DateTime Periode2DateDebut { get => P(1)._jourDebut; set { P(1)._jourDebut = value; RaisePropertyChanged(); } }
-		public DateTime Periode3DateDebut { get => P(2)._jourDebut; set { P(2)._jourDebut = value; RaisePropertyChanged(); } }
-		public DateTime Periode4DateDebut { get => P(3)._jourDebut; set { P(3)._jourDebut = value; RaisePropertyChanged(); } }
-		public DateTime Periode5DateDebut { get => P(4)._jourDebut; set { P(4)._jourDebut = value; RaisePropertyChanged(); } }
+		public DateTime Periode1DateDebut { get => P(0)._jourDebut; set { P(0)._jourDebut = value; P(0)._permanent = false; RaisePropertyChanged(); } }
+		public DateTime Periode2DateDebut { get => P(1)._jourDebut; set { P(1)._jourDebut = value; P(1)._permanent = false; RaisePropertyChanged(); } }
+		public DateTime Periode3DateDebut { get => P(2)._jourDebut; set { P(2)._jourDebut = value; P(2)._permanent = false; RaisePropertyChanged(); } }
+		public DateTime Periode4DateDebut { get => P(3)._jourDebut; set { P(3)._jourDebut = value; P(3)._permanent = false; RaisePropertyChanged(); } }
+		public DateTime Periode5DateDebut { get => P(4)._jourDebut; set { P(4)._jourDebut = value; P(4)._permanent = false; RaisePropertyChanged(); } }
 
-		public DateTime Periode1DateFin { get => P(0)._jourFin; set { P(0)._jourFin = value; RaisePropertyChanged(); } }
-		public DateTime Periode2DateFin { get => P(1)._jourFin; set { P(1)._jourFin = value; RaisePropertyChanged(); } }
-		public DateTime Periode3DateFin { get => P(2)._jourFin; set { P(2)._jourFin = value; RaisePropertyChanged(); } }
-		public DateTime Periode4DateFin { get => P(3)._jourFin; set { P(3)._jourFin = value; RaisePropertyChanged(); } }
-		public DateTime Periode5DateFin { get => P(4)._jourFin; set { P(4)._jourFin = value; RaisePropertyChanged(); } }
+		public DateTime Periode1DateFin { get => P(0)._jourFin; set { P(0)._jourFin = value; P(0)._permanent = false; RaisePropertyChanged(); } }
+		public DateTime Periode2DateFin { get => P(1)._jourFin; set { P(1)._jourFin = value; P(1)._permanent = false; RaisePropertyChanged(); } }
+		public DateTime Periode3DateFin { get => P(2)._jourFin; set { P(2)._jourFin = value; P(2)._permanent = false; RaisePropertyChanged(); } }
+		public DateTime Periode4DateFin { get => P(3)._jourFin; set { P(3)._jourFin = value; P(3)._permanent = false; RaisePropertyChanged(); } }
+		public DateTime Periode5DateFin { get => P(4)._jourFin; set { P(4)._jourFin = value; P(4)._permanent = false; RaisePropertyChanged(); } }
 
 		public bool SauvegarderCommandVisible { get; } = true;
 
