@@ -10,4 +10,4 @@ Activity.AffinityFinished += () => { Console.Out.WriteLine("(the app closed itse
 UiLoop.Invoke(() => Activity.Launch(typeof(m2000bt.Droid.SplashActivity)));
 System.Threading.SpinWait.SpinUntil(() => Xamarin.Forms.Application.Current != null, 5000); // the splash hands over to MainActivity
 new ConsoleScreen(Console.Out, on => ((BleImplementation)CrossBluetoothLE.Current).SetState(on ? BluetoothState.On : BluetoothState.Off),
-    id => SimulatedCentral.Current.PresentBadge(id)).Run(Console.In);
+    id => SimulatedCentral.Current.PresentBadge(id), () => SimulatedCentral.Current.Busy).Run(Console.In);

@@ -4,7 +4,7 @@
 // and answers, framed and chunked the same way, as RX notifications from its own thread, as a device would.
 // Every answer is computed from the request and the memory (ref/protocol.md sections 2-5).
 // M2000BT_CENTRAL names a file where the memory is kept between runs (text, one "key hex" line per item); unset: memory only.
-// Stand-in-only members, for tests and the screen: Current, Reset(), DropLink(), PresentBadge(id), Execute(cmd, data)
+// Stand-in-only members, for tests and the screen: Current, Reset(), DropLink(), PresentBadge(id), Busy, Execute(cmd, data)
 // and the read-only views of the memory (Name, NotInitialised, Session(i), Relays, Groups, TimeSlot(n), Days,
 // Periods, Users, Events, LoggedInSession, Connected).
 using System;
@@ -54,6 +54,8 @@ namespace Plugin.BLE
         readonly List<byte> _rx = new List<byte>();
         int _rxSeq;
         uint? _badge;
+        int _inFlight;                                 // frames received and not answered yet
+        bool _waitingBadge;
         readonly DateTime[] _relayUntil = new DateTime[4];
         readonly bool[] _relayLatched = new bool[4];
 
@@ -67,6 +69,8 @@ namespace Plugin.BLE
 
         // ---- stand-in-only API ----
         public bool Connected { get { lock (_lock) return _link; } }
+        /// <summary>A frame is being answered (not while the reader waits for a badge, which waits for a person).</summary>
+        public bool Busy { get { lock (_lock) return _inFlight > 0 && !_waitingBadge; } }
         public int? LoggedInSession { get { lock (_lock) return _session < 0 ? (int?)null : _session; } }
         public string Name { get { lock (_lock) return Ascii(_gen, 3, _gen[2]); } }
         public bool NotInitialised { get { lock (_lock) return _gen[0] != 0; } }
@@ -123,7 +127,12 @@ namespace Plugin.BLE
                 {
                     // Executed in order by the central's thread: a link dropped after the write does not undo it.
                     var frame = _rx.ToArray();
-                    _work.Add(() => { byte[] reply; lock (_lock) reply = Handle(frame); if (reply != null) Answer(reply); });
+                    _inFlight++;
+                    _work.Add(() =>
+                    {
+                        try { byte[] reply; lock (_lock) reply = Handle(frame); if (reply != null) Answer(reply); }
+                        finally { lock (_lock) _inFlight--; }
+                    });
                     _rx.Clear(); _rxSeq = 0;
                 }
                 return true;
@@ -326,7 +335,7 @@ namespace Plugin.BLE
                     }
                 case 0x3B:                                                                    // WAIT_USER_ID
                     {
-                        if (_badge == null) Monitor.Wait(_lock, BadgeWaitMs);   // the reader waits for a badge
+                        if (_badge == null) { _waitingBadge = true; Monitor.Wait(_lock, BadgeWaitMs); _waitingBadge = false; }   // the reader waits for a badge
                         if (_badge == null) return Nack(ErrNoUser);
                         uint id = _badge.Value; _badge = null;
                         return B(0x06, (byte)(id >> 16), (byte)(id >> 8), (byte)id);

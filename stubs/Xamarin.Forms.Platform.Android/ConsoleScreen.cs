@@ -22,13 +22,16 @@ namespace Xamarin.Forms.Platform.Android
         readonly TextWriter _output;
         readonly Action<bool> _bluetooth;
         readonly Action<uint> _badge;
+        readonly Func<bool> _deviceBusy;
 
-        /// <summary>bluetooth switches the phone's Bluetooth; badge holds a badge to the central's reader (the devices around the phone).</summary>
-        public ConsoleScreen(TextWriter output, Action<bool> bluetooth, Action<uint> badge)
+        /// <summary>bluetooth switches the phone's Bluetooth; badge holds a badge to the central's reader; deviceBusy tells
+        /// that the central is answering, so the screen waits for it (the devices around the phone).</summary>
+        public ConsoleScreen(TextWriter output, Action<bool> bluetooth, Action<uint> badge, Func<bool> deviceBusy)
         {
             _output = output ?? throw new ArgumentNullException(nameof(output));
             _bluetooth = bluetooth;
             _badge = badge;
+            _deviceBusy = deviceBusy;
         }
 
         sealed class Item
@@ -49,7 +52,7 @@ namespace Xamarin.Forms.Platform.Android
             string note;
             try { note = Run(commandLine.Trim()); }
             catch (Exception e) { note = "app error: " + e.GetType().Name + ": " + e.Message; }
-            UiLoop.WaitIdle(IdleMaxMs);
+            UiLoop.WaitIdle(IdleMaxMs, _deviceBusy);
             if (!string.IsNullOrEmpty(note)) sb.AppendLine("(" + note + ")");
             sb.Append(Render());
             var text = sb.ToString();
@@ -61,7 +64,7 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>Reads commands until quit or the end of the input, printing the screen after each.</summary>
         public void Run(TextReader input)
         {
-            UiLoop.WaitIdle(IdleMaxMs);
+            UiLoop.WaitIdle(IdleMaxMs, _deviceBusy);
             _output.Write(Render());
             _output.Flush();
             string line;
@@ -152,7 +155,7 @@ namespace Xamarin.Forms.Platform.Android
                     if (t is Entry e)
                     {
                         e.SetFocused(true);
-                        UiLoop.WaitIdle(IdleMaxMs);   // what the focus sets off runs before the keystrokes, as on a phone
+                        UiLoop.WaitIdle(IdleMaxMs, _deviceBusy);   // what the focus sets off runs before the keystrokes, as on a phone
                         e.SetValueCore(Entry.TextProperty, arg);
                         e.SetFocused(false);
                         return null;

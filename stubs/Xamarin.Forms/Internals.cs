@@ -75,15 +75,17 @@ namespace Xamarin.Forms.Internals
             while (Now < end) RunOne(end);
         }
 
-        /// <summary>Blocks until the main thread has had nothing but timer ticks to do for ~300 ms, or maxMs passed.</summary>
-        public static void WaitIdle(int maxMs)
+        /// <summary>Blocks until the main thread has had nothing but timer ticks to do, and deviceBusy (a device the app
+        /// waits for) has been false, for ~300 ms, or maxMs passed.</summary>
+        public static void WaitIdle(int maxMs, Func<bool> deviceBusy = null)
         {
             Start();
-            long end = Now + maxMs;
+            long end = Now + maxMs, lastBusy = 0;
             while (Now < end)
             {
+                if (deviceBusy?.Invoke() == true) lastBusy = Now;
                 lock (Gate)
-                    if ((!_busy || IsMainThread) && Work.Count == 0 && Now - _lastWork >= QuietMs) return;
+                    if ((!_busy || IsMainThread) && Work.Count == 0 && Now - Math.Max(_lastWork, lastBusy) >= QuietMs) return;
                 if (IsMainThread) RunOne(Math.Min(end, Now + 20)); else Thread.Sleep(10);
             }
         }

@@ -31,7 +31,7 @@ namespace m2000bt.Tests
             var avant = Xamarin.Forms.Application.Current;
             UiLoop.Invoke(() => Activity.Launch(typeof(m2000bt.Droid.SplashActivity)));
             Assert.True(SpinWait.SpinUntil(() => Xamarin.Forms.Application.Current != avant, 5000), "the splash did not start the app");
-            Ecran = new ConsoleScreen(TextWriter.Null, on => ((BleImplementation)CrossBluetoothLE.Current).SetState(on ? BluetoothState.On : BluetoothState.Off), Centrale.PresentBadge);
+            Ecran = new ConsoleScreen(TextWriter.Null, on => ((BleImplementation)CrossBluetoothLE.Current).SetState(on ? BluetoothState.On : BluetoothState.Off), Centrale.PresentBadge, () => Centrale.Busy);
             return Faire("show");
         }
 
