@@ -25,7 +25,7 @@ namespace m2000bt.Tests
             Assert.Contains("Configuration saved", ecran);
             Assert.Equal("ACCUEIL", Appli.Centrale.Name);
             var generale = Appli.Centrale.Execute(0x38, new byte[] { 0 });
-            Assert.Equal(2, generale[^1]);   // encrypted remotes only
+            Assert.Equal(2, generale.Last());   // encrypted remotes only
             Assert.Equal(new byte[] { 0, 90 }, generale[^7..^5]);   // the anti-passback time the page doesn't show
             Assert.Equal(("BOSS", "PASS1"), (Appli.Centrale.Session(0).Login, Appli.Centrale.Session(0).Password));
 
