@@ -180,7 +180,7 @@ namespace m2000bt.ViewModel.Wizard
                 MessagingCenter.Send<object>(this, "FormConfigGeneraleDataCMD");
                 MessagingCenter.Send<object>(this, "FormConfigUserAdminDataCMD");
 
-                while ((!_isFormConfigGeneraleReceived) && (!_isFormConfigUserReceived)) ;
+                while ((!_isFormConfigGeneraleReceived) || (!_isFormConfigUserReceived)) await Task.Delay(1);
 
                 try
                 {

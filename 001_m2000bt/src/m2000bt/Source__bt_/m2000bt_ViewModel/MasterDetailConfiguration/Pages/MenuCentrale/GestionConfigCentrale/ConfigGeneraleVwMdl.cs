@@ -181,7 +181,8 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                 do
                 {
-                } while ((_isFormConfigGeneraleReceived == false) && (_isFormConfigUserReceived == false));
+                    await Task.Delay(1);
+                } while ((_isFormConfigGeneraleReceived == false) || (_isFormConfigUserReceived == false));
 
                 if (_configFormulaire._appUsers._loginAdmin.Count() > 20 || _configFormulaire._appUsers._loginAdmin.Count() < 1)
                 {
