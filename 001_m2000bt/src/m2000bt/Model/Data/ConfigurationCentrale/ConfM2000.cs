@@ -30,12 +30,15 @@ namespace m2000bt.Model.Data.ConfigurationCentrale
             _relais = confTMP._relais;
             _appUsers = confTMP._appUsers;
             _groups = confTMP._groups;
+            _sessions = confTMP._sessions;
             byte i = 0;
             foreach (ConfPlagesHoraires.PlageHoraire ph in confTMP._plageHorairesList)
             {
                 _plageHorairesList.ReplaceAt(i, ph);
                 i++;
             }
+            _feriers = confTMP._feriers;
+            _speciaux = confTMP._speciaux;
         }
 
     }
