@@ -173,7 +173,7 @@ namespace m2000bt.ViewModel.Wizard
                             await _navigation.PushAsync(new WizardConfigGroupesVw());
                             break;
                     }
-                }catch(Exception) { }
+                }catch(Exception) { await Application.Current.MainPage.DisplayAlert("ERREUR CONNECTIVITE CENTRALE", "ERREUR DE CONFIGURATION DES RELAIS", "OK"); }
 
                 SimpleVwMdl.isCommandBusy = false;
             }

@@ -227,6 +227,7 @@ namespace m2000bt.ViewModel.Wizard
                 }
                 catch (Exception)
                 {
+                    await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02, FicLangue.S_Question03, "OK");
                 }
 
                 isCommandBusy = false;

@@ -152,6 +152,7 @@ namespace m2000bt.ViewModel.Wizard
                 }
                 catch (Exception ) 
                 { 
+                    await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question13 + FicLangue.S_Question80, "OK");
                 }
 
                 isCommandBusy = false;

@@ -240,7 +240,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                 }
                 catch (System.Exception ex)
                 {
-
+                    await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02, FicLangue.S_Question03, "OK");
                 }
                 SimpleVwMdl.isCommandBusy = false;
                 IsValidButtonEnabled = false;

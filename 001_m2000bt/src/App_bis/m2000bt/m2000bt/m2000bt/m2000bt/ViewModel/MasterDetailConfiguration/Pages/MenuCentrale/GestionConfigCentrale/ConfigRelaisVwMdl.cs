@@ -162,7 +162,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
 
                     }
                     catch (Exception)
-                    { }
+                    { await Application.Current.MainPage.DisplayAlert("ERREUR CONNECTIVITE CENTRALE", "ERREUR DE CONFIGURATION DES RELAIS", "OK"); }
                     isCommandBusy = false;
                     IsValidButtonEnabled = false;
                 }
