@@ -236,7 +236,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                     _currConfig._appUsers = _configFormulaire._appUsers;
 
-                    _isFormulaireEnable = false;
+                    IsFormulaireEnable = false;
                 }
                 catch (System.Exception ex)
                 {
