@@ -266,7 +266,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
 				{
 					if(ativa_relay == 0)
 	                    statusReadM2000();
-					else
+					else if (!SimpleVwMdl.isCommandBusy)
 					{
 						ActivationRelai(ativa_relay);
 						ativa_relay = 0;
@@ -294,6 +294,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
             {
                 if (!SimpleVwMdl.isCommandBusy)
                 {
+                    SimpleVwMdl.isCommandBusy = true;
                     List<byte> buffRetourlist = new List<byte>();
                     buffRetourlist = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.getIOstatus()); //byte data
 
@@ -359,7 +360,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
             }
             catch (Exception ex)
             {
-
+                SimpleVwMdl.isCommandBusy = false;
             }
         }
 
@@ -378,6 +379,8 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
             if (!SimpleVwMdl.isCommandBusy)
             {
                 SimpleVwMdl.isCommandBusy = true;
+                try
+                {
                 List<byte> buffRetourlist = new List<byte>();
                 buffRetourlist = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.ActiveRelai((byte)(numRelai - 1))); //byte data
 
@@ -387,6 +390,11 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
                 {
 					string mesg = "Activation relai numéro " + numRelai + " échouée";
 					await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, mesg, "OK");
+                }
+                }
+                catch (Exception)
+                {
+					await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "Activation relai numéro " + numRelai + " échouée", "OK");
                 }
 
                 
