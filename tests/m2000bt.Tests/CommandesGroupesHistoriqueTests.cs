@@ -79,6 +79,16 @@ namespace m2000bt.Tests
             var lignes = File.ReadAllLines(fichier).Where(l => l != "").ToArray();
             Assert.Equal(3, lignes.Length);   // header + login + relay 2
             Assert.EndsWith(";;;2;Bluetooth forced opening", lignes[1]);
+
+            // the central refuses the request (its session ended): one alert, then the read ends and can be asked again
+            Appli.Centrale.Execute(0x44, Appli.Nom("X").Concat(Appli.Nom("X")).ToArray());
+            ecran = Appli.Toucher(Appli.Faire("show"), "(Read the events");
+            Assert.Contains("History read error", ecran);
+            ecran = Appli.Faire("tap 1");
+            Assert.DoesNotContain("History read error", ecran);
+            ecran = Appli.Toucher(ecran, "(Read the events");
+            Assert.Contains("History read error", ecran);
+            Appli.Faire("tap 1");
         }
     }
 }

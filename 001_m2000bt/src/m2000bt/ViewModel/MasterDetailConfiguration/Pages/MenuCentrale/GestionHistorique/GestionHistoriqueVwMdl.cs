@@ -140,6 +140,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         if (dataReceived.ElementAt(0) == 0x15)
                         {
                             await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question26, "OK");
+                            flagDernierLot = true;
                             continue;
                         }
 
