@@ -31,6 +31,19 @@ namespace m2000bt.Tests
         }
 
         [Fact]
+        public void EnModeMasterLesCommandesMontrentChaqueRelaisUneFois()
+        {
+            Appli.Demarrer();
+            var generale = new ConfGenerale { _nom = "M2000BT" };
+            generale._modeCentrale.ModeEnum = m2000bt.Model.Constantes.ConfCentrale_Cst.E_ModeM2000.MASTER;
+            Appli.Initialiser(generale);
+            Appli.Connecter();
+            var ecran = Appli.Faire("menu", "tap 3", "wait 700");
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(ecran, @"\(Relay 1\)"));
+            Assert.Contains("[3] (Input status)", ecran);   // below the two relays
+        }
+
+        [Fact]
         public void UnGroupeCreePuisModifieEstGardeParLaCentraleEtListe()
         {
             DemarrerEtConnecter();

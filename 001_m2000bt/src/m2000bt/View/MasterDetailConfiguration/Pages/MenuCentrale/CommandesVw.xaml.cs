@@ -328,8 +328,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale
                 _bCmdRelai1.Clicked += _bCmdRelai1_Clicked;
                 _bCmdRelai2.Clicked += _bCmdRelai2_Clicked;
             }
-
-            if (confm2000._generale._modeCentrale.ModeEnum == ConfCentrale_Cst.E_ModeM2000.MASTER)
+            else if (confm2000._generale._modeCentrale.ModeEnum == ConfCentrale_Cst.E_ModeM2000.MASTER)
             {
                 _layoutFooter.Children.Add(_bCmdRelai1, 0, 2, 1, 2);
                 _layoutFooter.Children.Add(_bCmdRelai2, 2, 4, 1, 2);
