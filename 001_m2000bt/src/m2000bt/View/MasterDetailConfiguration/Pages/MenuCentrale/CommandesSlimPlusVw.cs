@@ -146,7 +146,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale
 				VerticalOptions = LayoutOptions.FillAndExpand,
 			};
 			_btNext.setPathsImage("ic_suivant_blue_up", "ic_suivant_blue_down");
-			_btNext.SetBinding(Button.CommandProperty, "PrecedentUserCommand");
+			_btNext.SetBinding(Button.CommandProperty, "SuivantUserCommand");
 			_btPrev = new MyButtonGray
 			{
 				Image = "ic_precedent_blue_up.png",
@@ -155,7 +155,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale
 				VerticalOptions = LayoutOptions.FillAndExpand,
 			};
 			_btPrev.setPathsImage("ic_precedent_blue_up", "ic_precedent_blue_up");
-			_btPrev.SetBinding(Button.CommandProperty, "SuivantUserCommand");
+			_btPrev.SetBinding(Button.CommandProperty, "PrecedentUserCommand");
 			_btConM2000 = new MyButtonGray
 			{
 				Text = FicLangue.S_Recherche + " M2000BT",
