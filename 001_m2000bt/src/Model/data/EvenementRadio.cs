@@ -114,7 +114,7 @@ namespace m2000bt.Model.Data
                 tmp = data.ElementAt(count++);
                 this._canal = (byte)(tmp >> 4);
                 /*********** Numero Id 4 octets ************************************/
-                this._numeroId = (((uint)data.ElementAt(count++)) << 16) + (((uint)data.ElementAt(count++)) << 8) + ((uint)data.ElementAt(count++));
+                this._numeroId = (((uint)(tmp & 0x0F)) << 24) + (((uint)data.ElementAt(count++)) << 16) + (((uint)data.ElementAt(count++)) << 8) + ((uint)data.ElementAt(count++));
                 /*********** Numero Relais 1 octets ********************************/
                 this._numeroRelais = (byte)data.ElementAt(count++);
 
