@@ -73,6 +73,8 @@ namespace m2000bt.ViewModel.FormulaireView
                 if (value.Length > 20)
                 {
                     value = value.Substring(0, 20);
+                    _confGroup._nom = FicLangue.formatM2000nom(value);
+                    RaisePropertyChanged("NomGroup");
                 }
 
                 EnableDisableValidButton();
