@@ -154,7 +154,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale
 				WidthRequest = App.ScreenWidth80percent,
 				VerticalOptions = LayoutOptions.FillAndExpand,
 			};
-			_btPrev.setPathsImage("ic_precedent_blue_up", "ic_precedent_blue_up");
+			_btPrev.setPathsImage("ic_precedent_blue_up", "ic_precedent_blue_down");
 			_btPrev.SetBinding(Button.CommandProperty, "PrecedentUserCommand");
 			_btConM2000 = new MyButtonGray
 			{

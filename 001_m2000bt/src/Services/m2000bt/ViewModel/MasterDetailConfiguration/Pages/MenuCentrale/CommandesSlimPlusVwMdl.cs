@@ -74,7 +74,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
                     Relai0Status = fichierpuissance(_configCentrale._devRssi);
 
                     RefreshM2000BTName = _configCentrale._nom;
-                    comptM2000 = 0;
+                    comptM2000 = _sessionBle._M2000List.IndexOf(_configCentrale);
                 }
 				return false; 
 			});
@@ -396,6 +396,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
                 {
                     SimpleVwMdl.isCommandBusy = false;
                     _sessionBle.DisconnectToDevice();
+                    await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question17, "OK");
                 }
 
             }
