@@ -108,7 +108,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale
               BackgroundColor = colorDesactive,
               VerticalOptions = LayoutOptions.FillAndExpand,
               HorizontalOptions = LayoutOptions.Center,
-              Text = FicLangue.NomRelai[1],
+              Text = FicLangue.NomRelai[2],
               WidthRequest = App.ScreenWidth80percent,
               };
           _bCmdRelai3.SetBinding(Button.CommandProperty, "ActiveRelai3Command");
