@@ -485,7 +485,7 @@ namespace m2000bt.ViewModel.FormulaireView
             MessagingCenter.Unsubscribe<Object, bool>(this, "FormConfigGroupesFormEnableStatusCMD");
             MessagingCenter.Unsubscribe<Object>(this, "FormConfigGroupesDataCMD");
             MessagingCenter.Unsubscribe<Object, ConfCentrale_Cst.E_ModeM2000>(this, "ModeCentraleCMD");
-            
+            MessagingCenter.Unsubscribe<ManageRelayVwMdl, Boolean>(this, "ManageRelayEcranFerme");
 
         }
 

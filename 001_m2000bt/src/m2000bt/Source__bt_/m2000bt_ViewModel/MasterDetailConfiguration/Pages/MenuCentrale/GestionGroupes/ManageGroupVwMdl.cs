@@ -117,6 +117,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
         {
             MessagingCenter.Unsubscribe<FormConfigGroupesVwMdl>(this, "FormConfigGroupesValidButtonCMD");
             MessagingCenter.Unsubscribe<FormConfigGroupesVwMdl, ConfGroup>(this, "FormConfigGroupesDataRESULT");
+            MessagingCenter.Unsubscribe<ManageRelayVwMdl, Boolean>(this, "ManageRelayEcranFerme");
         }
 
         //methode popAsync
@@ -206,7 +207,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                 }
                 catch (System.Exception ex)
                 {
-
+                    await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question13 + FicLangue.S_Question80, "OK");
                 }
                 SimpleVwMdl.isCommandBusy = false;
             }
