@@ -86,6 +86,8 @@ namespace m2000bt.ViewModel.FormulaireView
                 if (value.Length > 20)
                 {
                     value = value.Substring(0, 20);
+                    _confGroup._nom = FicLangue.formatM2000nom(value);
+                    RaisePropertyChanged("NomGroup");
                 }
                 EnableDisableValidButton();
             }
@@ -483,7 +485,7 @@ namespace m2000bt.ViewModel.FormulaireView
             MessagingCenter.Unsubscribe<Object, bool>(this, "FormConfigGroupesFormEnableStatusCMD");
             MessagingCenter.Unsubscribe<Object>(this, "FormConfigGroupesDataCMD");
             MessagingCenter.Unsubscribe<Object, ConfCentrale_Cst.E_ModeM2000>(this, "ModeCentraleCMD");
-            
+            MessagingCenter.Unsubscribe<ManageRelayVwMdl, Boolean>(this, "ManageRelayEcranFerme");
 
         }
 
