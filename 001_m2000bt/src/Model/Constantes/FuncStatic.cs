@@ -11,7 +11,7 @@ namespace m2000bt.Model.Constantes
                 return default(T);
             }
             var s = JsonConvert.SerializeObject(source);
-            var d = JsonConvert.DeserializeObject<T>(s);
+            var d = JsonConvert.DeserializeObject<T>(s, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
             return d;
         }
     }

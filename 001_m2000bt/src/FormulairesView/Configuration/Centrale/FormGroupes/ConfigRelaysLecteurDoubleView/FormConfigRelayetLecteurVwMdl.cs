@@ -471,7 +471,7 @@ namespace m2000bt.ViewModel.FormulaireView
                 (SimpleVwMdl.groupTempSave._isPassdroitAntiPassBackTime != _confGroup._isPassdroitAntiPassBackTime) ||
                 (SimpleVwMdl.groupTempSave._isPassdroitEntreeConditionnelle != _confGroup._isPassdroitEntreeConditionnelle) ||
                 (SimpleVwMdl.groupTempSave._typeIdentifiant != _confGroup._typeIdentifiant) ||
-                (!SimpleVwMdl.groupTempSave._canalRelais.Skip(SimpleVwMdl.groupTempSave._canalRelais.Count - 2).SequenceEqual(_confGroup._canalRelais)))   // R1, R2: the last two of the saved copy (the JSON clone appends them to the two a new ConfGroup starts with)
+                (!SimpleVwMdl.groupTempSave._canalRelais.SequenceEqual(_confGroup._canalRelais)))
             {
                 IsValidButtonEnabled = true;
             }
