@@ -45,7 +45,7 @@ namespace m2000bt.ViewModel.FormulaireView
                 {                 
                     _jourHoraireTMP.ElementAt(0)._debut = value;
 
-                    if (value >= FinT1)
+                    if (value >= FinT1 && value < ValueFailHigh)
                     {
                         FinT1 = value.Add(new TimeSpan(0,1,0));
                     }
@@ -126,11 +126,11 @@ namespace m2000bt.ViewModel.FormulaireView
                 {
                     _jourHoraireTMP.ElementAt(1)._debut = value;
 
-                    if (value <= FinT1)
+                    if (value <= FinT1 && value > ValueFailLow)
                     {
                         FinT1 = value.Subtract(new TimeSpan(0, 1, 0));
                     }
-                    if (value >= FinT2)
+                    if (value >= FinT2 && value < ValueFailHigh)
                     {
                         FinT2 = value.Add(new TimeSpan(0, 1, 0));
                     }
@@ -156,7 +156,7 @@ namespace m2000bt.ViewModel.FormulaireView
                     {
                         _jourHoraireTMP.ElementAt(1)._fin = value;
 
-                        if (value <= DebutT2)
+                        if (value <= DebutT2 && value > ValueFailLow)
                         {
                             DebutT2 = value.Subtract(new TimeSpan(0, 1, 0));
                         }
@@ -170,7 +170,7 @@ namespace m2000bt.ViewModel.FormulaireView
                         {
                             _jourHoraireTMP.ElementAt(1)._fin = value;
 
-                            if (value <= DebutT2)
+                            if (value <= DebutT2 && value > ValueFailLow)
                             {
                                 DebutT2 = value.Subtract(new TimeSpan(0, 1, 0));
                             }
@@ -213,11 +213,11 @@ namespace m2000bt.ViewModel.FormulaireView
                 {
                     _jourHoraireTMP.ElementAt(2)._debut = value;
 
-                    if (value <= FinT2)
+                    if (value <= FinT2 && value > ValueFailLow)
                     {
                         FinT2 = value.Subtract(new TimeSpan(0, 1, 0));
                     }
-                    if (value >= FinT3)
+                    if (value >= FinT3 && value < ValueFailHigh)
                     {
                         FinT3 = value.Add(new TimeSpan(0, 1, 0));
                     }
@@ -243,7 +243,7 @@ namespace m2000bt.ViewModel.FormulaireView
                     {
                         _jourHoraireTMP.ElementAt(2)._fin = value;
 
-                        if (value <= DebutT3)
+                        if (value <= DebutT3 && value > ValueFailLow)
                         {
                             DebutT3 = value.Subtract(new TimeSpan(0, 1, 0));
                         }
@@ -257,7 +257,7 @@ namespace m2000bt.ViewModel.FormulaireView
                         {
                             _jourHoraireTMP.ElementAt(2)._fin = value;
 
-                            if (value <= DebutT3)
+                            if (value <= DebutT3 && value > ValueFailLow)
                             {
                                 DebutT3 = value.Subtract(new TimeSpan(0, 1, 0));
                             }
@@ -299,11 +299,11 @@ namespace m2000bt.ViewModel.FormulaireView
                 {
                     _jourHoraireTMP.ElementAt(3)._debut = value;
 
-                    if (value <= FinT3 && value < ValueFailHigh)
+                    if (value <= FinT3 && value > ValueFailLow && value < ValueFailHigh)
                     {
                         FinT3 = value.Subtract(new TimeSpan(0, 1, 0));
                     }
-                    if (value >= FinT4)
+                    if (value >= FinT4 && value < ValueFailHigh)
                     {
                         FinT4 = value.Add(new TimeSpan(0, 1, 0));
                     }
@@ -324,7 +324,7 @@ namespace m2000bt.ViewModel.FormulaireView
                 {
                     _jourHoraireTMP.ElementAt(3)._fin = value;
 
-                    if (value <= DebutT4)
+                    if (value <= DebutT4 && value > ValueFailLow)
                     {
                         DebutT4 = value.Subtract(new TimeSpan(0, 1, 0));
                     }
