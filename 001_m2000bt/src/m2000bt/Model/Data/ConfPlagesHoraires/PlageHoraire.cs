@@ -180,14 +180,14 @@ namespace m2000bt.Model.Data.ConfPlagesHoraires
                 case 1://semaine
                     for (byte i = 0; i < 7; i++)
                     {
-                        _plage.ElementAt(selectionPlage).ReplaceAt(selectionTranche, intervalle);
+                        _plage.ElementAt(i).ReplaceAt(selectionTranche, intervalle);
                     }
                     break;
 
                 case 2: //weekend
                     for (byte i = 7; i < 9; i++)
                     {
-                        _plage.ElementAt(selectionPlage).ReplaceAt(selectionTranche, intervalle);
+                        _plage.ElementAt(i).ReplaceAt(selectionTranche, intervalle);
                     }
                     break;
 
