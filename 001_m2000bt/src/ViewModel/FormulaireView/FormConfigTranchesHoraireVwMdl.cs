@@ -16,6 +16,7 @@ namespace m2000bt.ViewModel.FormulaireView
     {
         #region Constructor: FormConfigTranchesHoraireVwMdl
         public MList<TrancheHoraire> _jourHoraireTMP;
+        MList<TrancheHoraire> _jourHoraireOrigine;
         public MyPlageHoraireShowTabVwMdl _jourHoraireVwMdl;
 
         public string _nomJour;        
@@ -348,7 +349,8 @@ namespace m2000bt.ViewModel.FormulaireView
             _navigation = nav;
             _jourHoraireVwMdl = jourHoraire;
 
-            _jourHoraireTMP = jourHoraire._jour;
+            _jourHoraireOrigine = jourHoraire._jour;
+            _jourHoraireTMP = Model.Constantes.FuncStatic.Clone(jourHoraire._jour);
 
             //
             //  On initialise la premiere tranche horaire
@@ -404,6 +406,7 @@ namespace m2000bt.ViewModel.FormulaireView
         {
             try
             {
+                _jourHoraireVwMdl.setData(_jourHoraireOrigine);
                 await _navigation.PopAsync();
             }
             catch (Exception)

@@ -209,8 +209,16 @@ namespace m2000bt.ViewModel.FormulaireCell
 
 			try
 			{
-				DebutT1 = jourHoraire.ElementAt(0)._debut.ToString(format);
-				FinT1 = jourHoraire.ElementAt(0)._fin.ToString(format);
+				if (jourHoraire.ElementAt(0)._isEnable)
+				{
+					DebutT1 = jourHoraire.ElementAt(0)._debut.ToString(format);
+					FinT1 = jourHoraire.ElementAt(0)._fin.ToString(format);
+				}
+				else
+				{
+					DebutT1 = "---";
+					FinT1 = "---";
+				}
 
 				if (jourHoraire.ElementAt(1)._isEnable)
 				{
