@@ -205,7 +205,11 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
 					await Task.Delay(1);
 				}
-                catch (Exception ex) { }
+                catch (Exception ex)
+                {
+                    dateItem._dateItem._enable = true;
+                    await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question97, "OK");
+                }
                 SimpleVwMdl.isCommandBusy = false;
 			}
 		}
