@@ -127,6 +127,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 							List<byte> frameReponse = await _sessionBle.SendZenvinixDataOverBle(dataOutputEncap);
 							if (frameReponse.ElementAt(0) == 21)
 							{
+								_confjp._joursList.Remove(conf);
 								await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "Jour non ajouté", "OK");
 								SimpleVwMdl.isCommandBusy = false;
 								return;
@@ -142,7 +143,11 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 							MessagingCenter.Send<CalendrierJoursVwMdl>(this, "CalendarShutDownCommand");
 							await _navigation.PopModalAsync();
 						}
-						catch (Exception ex) { }
+						catch (Exception ex)
+						{
+							_confjp._joursList.Remove(conf);
+							await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "Jour non ajouté", "OK");
+						}
 
 					}
 					else
