@@ -103,7 +103,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 					{
 						index++;
 					}
-					if ((element._jour == DateJour) || ((element._jour.Day == DateJour.Day) && (element._jour.Month == DateJour.Month) && (element._permanent || IsPermanent))) { isFound = true; }
+					if (element._enable && ((element._jour == DateJour) || ((element._jour.Day == DateJour.Day) && (element._jour.Month == DateJour.Month) && (element._permanent || IsPermanent)))) { isFound = true; }
 				}
 				if (index < 15)
 				{
