@@ -178,7 +178,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     }
                     catch (Exception )
                     {
-
+                        await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_DonneesErronee, "OK");
                     }
 
                 }

@@ -93,7 +93,10 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 						}
 					}
 				}
-				catch (Exception) { }
+				catch (Exception)
+				{
+					await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "CMD_ZENVINIX(" + _cmd.ToString() + ") Check SIGNAL POWER", "OK");
+				}
 				SimpleVwMdl.isCommandBusy = false;
 			}
 		}
