@@ -143,6 +143,7 @@ namespace m2000bt.ViewModel.FormulaireView
         public FormConfigPlageHoraireVwMdl(INavigation nav)
         {
             _navigation = nav;
+            enableValidButtonLastStatus = false;
 
             _plagehoraire = new PlageHoraire();
             _plagehoraire.initPlageHoraire();
