@@ -68,7 +68,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                 int.TryParse(IdUserEmeteur, out newId);
             });
 
-            MessagingCenter.Subscribe<object, bool>(this, "FormCentralUserNumeroIdChangedCMDFlag", (sender, arg) =>
+            MessagingCenter.Subscribe<object, bool>(this, "FormCentralUserNumeroIdChangedCMDFlag", async (sender, arg) =>
             {
                 if (arg)
                 {
@@ -76,7 +76,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     int.TryParse(IdUserEmeteur, out newId);
 
                     Task taskTMP = rechercherUserIdAuto(newId);
-                    do { } while (taskTMP.IsCompleted);
+                    do { await Task.Delay(1); } while (!taskTMP.IsCompleted);
                 }
             });
             #endregion
