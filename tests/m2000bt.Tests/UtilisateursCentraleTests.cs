@@ -94,6 +94,11 @@ namespace m2000bt.Tests
             ecran = Appli.Toucher(ecran, "(Delete)");
             Appli.Attendre(Appli.Toucher(ecran, "(Yes)"), "Suppression réussie");
             Assert.Equal(new uint[] { 20, 30 }, Appli.Centrale.Users.Select(x => x.Id));
+
+            // 51 users of the same name: Next shows each of them, past the fiftieth
+            Assert.Equal(0x06, Appli.Centrale.Execute(0x63, new byte[] { 0, 51 }.Concat(Appli.Utilisateur(100, "LEROY", "LUC").toByte()).ToArray())[0]);
+            ecran = Appli.Attendre(Appli.Faire("tap 1", "type 2 le", "tap 1"), "[100_]");
+            for (int id = 101; id <= 150; id++) ecran = Appli.Attendre(Appli.Toucher(ecran, "(Next)"), "[" + id + "_]");
         }
 
         [Fact]

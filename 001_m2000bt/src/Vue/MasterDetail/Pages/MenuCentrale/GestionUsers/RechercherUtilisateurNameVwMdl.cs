@@ -17,7 +17,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
     {
         uint IndexMemoire;
         static uint IndexMemoireListPointer;
-        static uint[] IndexMemoireList = new uint[50];
+        static uint[] IndexMemoireList = new uint[2000];
 
         bool alertNomNonTrouveFlag = false;
 
