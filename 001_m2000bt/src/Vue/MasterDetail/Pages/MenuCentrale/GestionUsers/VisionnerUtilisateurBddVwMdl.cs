@@ -64,7 +64,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
         {
 
             _navigation = nav;
-            IsFormulaireEnable = true;
+            IsFormulaireEnable = false;
             EditerCommand = new Command(async () => await editerUser());
             ValidCommand = new Command(async () => await ValiderEdition());
             SupprimerUserCommand = new Command(async () => await supprimerUser());
