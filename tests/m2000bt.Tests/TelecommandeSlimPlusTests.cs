@@ -31,6 +31,22 @@ namespace m2000bt.Tests
             ecran = Appli.Faire("tap 6");
             Assert.Contains("[DUPONT_]", ecran);
             Assert.Contains("[JEAN_]", ecran);
+
+            // Read a badge without a link to the central: the failure is told
+            ecran = Appli.Attendre(Appli.Toucher(ecran, "(Read a badge)"), "BLUETOOTH CODE TM 01");
+            Appli.Attendre(Appli.Toucher(ecran, "(OK)"), "No badge read");
+        }
+
+        [Fact]
+        public void LaPageUtilisateurLitUnBadgeSurLaCentraleConnectee()
+        {
+            Appli.Demarrer();
+            Appli.Initialiser();
+            Appli.Connecter();
+            var ecran = Appli.Faire("menu");
+            ecran = Appli.Faire("tap " + Appli.No(ecran, "SlimPlus remote"), "wait 2500", "tap 6");
+            Appli.Toucher(ecran, "(Read a badge)");
+            Appli.Attendre(Appli.Faire("badge 4321"), "  4321");
         }
     }
 }

@@ -73,6 +73,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
                 ContentLayout = new Button.ButtonContentLayout(Button.ButtonContentLayout.ImagePosition.Right, 0)
             };
             _ButtonLecture.setPathsImage("ic_emission_blue_up", "ic_emission_blue_down");
+            _ButtonLecture.SetBinding(Button.CommandProperty, "LectureIdUtilisateurCommand");
             _ButtonAdd = new MyButtonGray
             {
                 Image = "ic_adduser_blue_up.png",

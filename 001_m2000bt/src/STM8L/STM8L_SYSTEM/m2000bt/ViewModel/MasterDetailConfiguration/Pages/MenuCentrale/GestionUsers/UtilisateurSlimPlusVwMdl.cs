@@ -206,9 +206,14 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 					frameReponse.RemoveAt(0);
 					NumeroUser = (Convert.ToString(ProtocolZenvinix.addCMD_BytesToUint32ID(frameReponse)));
 					MessagingCenter.Send<Object, string>(this, "FormCentralUserNumeroIdChangedCMD", NumeroUser);
+					NoTelecommande = NumeroUser;
 				}
 
-				catch (Exception ex) { }
+				catch (Exception ex)
+				{
+					MessagingCenter.Send<Object>(this, "FormCentralWaitScreen");
+					await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question59, "OK");
+				}
 				SimpleVwMdl.isCommandBusy = false;
 			}
 		}
