@@ -246,7 +246,11 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     MessagingCenter.Send<object, string>(this, "FormCentralUserNumeroIdChangedCMD", NumeroUser);
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception ex)
+            {
+                MessagingCenter.Send<object>(this, "FormCentralWaitScreen");
+                await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question59, "OK");
+            }
             isCommandBusy = false;
         }
 

@@ -357,7 +357,11 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         MessagingCenter.Send<object, UserInfo>(this, "FormCentralUserInitCMD", userTmp);
                     }
                 }
-                catch (Exception) { }
+                catch (Exception)
+                {
+                    MessagingCenter.Send<object>(this, "FormCentralWaitScreen");
+                    await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question59, "OK");
+                }
                 SimpleVwMdl.isCommandBusy = false;
             }
         }
