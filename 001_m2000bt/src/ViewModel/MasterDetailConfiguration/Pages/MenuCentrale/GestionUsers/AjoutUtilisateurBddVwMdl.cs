@@ -224,7 +224,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
         {
             if (isCommandBusy) return;
             isCommandBusy = true;
-            _navigation.PushAsync(new EcranTempsVw());
+            await _navigation.PushAsync(new EcranTempsVw());
             try
             {
                 List<Byte> response = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.getUserId());

@@ -318,7 +318,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
             if (SimpleVwMdl.isCommandBusy != true)
             {
                 SimpleVwMdl.isCommandBusy = true;
-                _navigation.PushAsync(new EcranTempsVw());
+                await _navigation.PushAsync(new EcranTempsVw());
 
                 try
                 {
