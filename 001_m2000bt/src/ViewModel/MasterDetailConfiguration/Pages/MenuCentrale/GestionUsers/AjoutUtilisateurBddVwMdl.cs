@@ -190,7 +190,10 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     }
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception ex)
+            {
+                await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question13 + FicLangue.S_Question80, "OK");
+            }
             isCommandBusy = false;
         }
 

@@ -280,6 +280,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                 }
                 catch (Exception)
                 {
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question13 + FicLangue.S_Question80, "OK");
                 }
 
                 SimpleVwMdl.isCommandBusy = false; // release    
