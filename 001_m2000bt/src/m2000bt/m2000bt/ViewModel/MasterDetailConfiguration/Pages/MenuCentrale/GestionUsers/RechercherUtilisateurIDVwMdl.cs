@@ -92,12 +92,12 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
         public void cleanUp()
         {
-            MessagingCenter.Unsubscribe<FormCentralUserVwMdl, UserInfo>(this, "FormCentralUserInitCMD");
+            MessagingCenter.Unsubscribe<object, UserInfo>(this, "FormCentralUserInitCMD");
             MessagingCenter.Unsubscribe<FormCentralUserVwMdl, UserInfo>(this, "FormCentralUserDataRESULT");
             MessagingCenter.Unsubscribe<FormCentralUserVwMdl, bool>(this, "FormCentralUserValidButtonCMD");
             MessagingCenter.Unsubscribe<FormCentralUserVwMdl, bool>(this, "FormCentralUserValidUpdateButtonCMD");
-            MessagingCenter.Unsubscribe<RechercherUtilisateurIDVwMdl, string>(this, "FormCentralUserNumeroIdChangedCMD");
-            MessagingCenter.Unsubscribe<RechercherUtilisateurIDVwMdl, bool>(this, "FormCentralUserNumeroIdChangedCMDFlag");
+            MessagingCenter.Unsubscribe<object, string>(this, "FormCentralUserNumeroIdChangedCMD");
+            MessagingCenter.Unsubscribe<object, bool>(this, "FormCentralUserNumeroIdChangedCMDFlag");
         }
 
         #region CHAMPS de la vue
