@@ -166,7 +166,10 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     }
                     await _navigation.PopAsync();
                 }
-                catch (Exception) { }
+                catch (Exception)
+                {
+                    await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question13 + FicLangue.S_Question80, "OK");
+                }
 
                 await Task.Delay(1);
                 SimpleVwMdl.isCommandBusy = false;
@@ -200,7 +203,10 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         await Application.Current.MainPage.DisplayAlert("Information", FicLangue.S_Question36, "OK");
                     }
                 }
-                catch (Exception) { }
+                catch (Exception)
+                {
+                    await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question13 + FicLangue.S_Question80, "OK");
+                }
                 SimpleVwMdl.isCommandBusy = false;
             }
         }
