@@ -190,7 +190,10 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     }
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception ex)
+            {
+                await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question13 + FicLangue.S_Question80, "OK");
+            }
             isCommandBusy = false;
         }
 
@@ -224,7 +227,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
         {
             if (isCommandBusy) return;
             isCommandBusy = true;
-            _navigation.PushAsync(new EcranTempsVw());
+            await _navigation.PushAsync(new EcranTempsVw());
             try
             {
                 List<Byte> response = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.getUserId());
@@ -246,7 +249,11 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     MessagingCenter.Send<object, string>(this, "FormCentralUserNumeroIdChangedCMD", NumeroUser);
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception ex)
+            {
+                MessagingCenter.Send<object>(this, "FormCentralWaitScreen");
+                await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question59, "OK");
+            }
             isCommandBusy = false;
         }
 

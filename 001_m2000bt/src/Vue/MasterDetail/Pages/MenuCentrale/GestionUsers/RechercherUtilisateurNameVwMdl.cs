@@ -17,7 +17,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
     {
         uint IndexMemoire;
         static uint IndexMemoireListPointer;
-        static uint[] IndexMemoireList = new uint[50];
+        static uint[] IndexMemoireList = new uint[2000];
 
         bool alertNomNonTrouveFlag = false;
 
@@ -280,6 +280,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                 }
                 catch (Exception)
                 {
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question13 + FicLangue.S_Question80, "OK");
                 }
 
                 SimpleVwMdl.isCommandBusy = false; // release    

@@ -68,7 +68,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                 int.TryParse(IdUserEmeteur, out newId);
             });
 
-            MessagingCenter.Subscribe<object, bool>(this, "FormCentralUserNumeroIdChangedCMDFlag", (sender, arg) =>
+            MessagingCenter.Subscribe<object, bool>(this, "FormCentralUserNumeroIdChangedCMDFlag", async (sender, arg) =>
             {
                 if (arg)
                 {
@@ -76,7 +76,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     int.TryParse(IdUserEmeteur, out newId);
 
                     Task taskTMP = rechercherUserIdAuto(newId);
-                    do { } while (taskTMP.IsCompleted);
+                    do { await Task.Delay(1); } while (!taskTMP.IsCompleted);
                 }
             });
             #endregion
@@ -92,12 +92,12 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
         public void cleanUp()
         {
-            MessagingCenter.Unsubscribe<FormCentralUserVwMdl, UserInfo>(this, "FormCentralUserInitCMD");
+            MessagingCenter.Unsubscribe<object, UserInfo>(this, "FormCentralUserInitCMD");
             MessagingCenter.Unsubscribe<FormCentralUserVwMdl, UserInfo>(this, "FormCentralUserDataRESULT");
             MessagingCenter.Unsubscribe<FormCentralUserVwMdl, bool>(this, "FormCentralUserValidButtonCMD");
             MessagingCenter.Unsubscribe<FormCentralUserVwMdl, bool>(this, "FormCentralUserValidUpdateButtonCMD");
-            MessagingCenter.Unsubscribe<RechercherUtilisateurIDVwMdl, string>(this, "FormCentralUserNumeroIdChangedCMD");
-            MessagingCenter.Unsubscribe<RechercherUtilisateurIDVwMdl, bool>(this, "FormCentralUserNumeroIdChangedCMDFlag");
+            MessagingCenter.Unsubscribe<object, string>(this, "FormCentralUserNumeroIdChangedCMD");
+            MessagingCenter.Unsubscribe<object, bool>(this, "FormCentralUserNumeroIdChangedCMDFlag");
         }
 
         #region CHAMPS de la vue
@@ -166,7 +166,10 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     }
                     await _navigation.PopAsync();
                 }
-                catch (Exception) { }
+                catch (Exception)
+                {
+                    await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question13 + FicLangue.S_Question80, "OK");
+                }
 
                 await Task.Delay(1);
                 SimpleVwMdl.isCommandBusy = false;
@@ -200,7 +203,10 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         await Application.Current.MainPage.DisplayAlert("Information", FicLangue.S_Question36, "OK");
                     }
                 }
-                catch (Exception) { }
+                catch (Exception)
+                {
+                    await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question13 + FicLangue.S_Question80, "OK");
+                }
                 SimpleVwMdl.isCommandBusy = false;
             }
         }
@@ -318,7 +324,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
             if (SimpleVwMdl.isCommandBusy != true)
             {
                 SimpleVwMdl.isCommandBusy = true;
-                _navigation.PushAsync(new EcranTempsVw());
+                await _navigation.PushAsync(new EcranTempsVw());
 
                 try
                 {
@@ -357,7 +363,11 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         MessagingCenter.Send<object, UserInfo>(this, "FormCentralUserInitCMD", userTmp);
                     }
                 }
-                catch (Exception) { }
+                catch (Exception)
+                {
+                    MessagingCenter.Send<object>(this, "FormCentralWaitScreen");
+                    await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question59, "OK");
+                }
                 SimpleVwMdl.isCommandBusy = false;
             }
         }
