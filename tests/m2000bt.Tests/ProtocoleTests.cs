@@ -1,5 +1,6 @@
 using m2000bt.Model.Communication;
 using m2000bt.Model.Constantes;
+using m2000bt.Model.ObjetModifie;
 using Xunit;
 
 namespace m2000bt.Tests
@@ -64,6 +65,23 @@ namespace m2000bt.Tests
             trame[5] ^= 0xFF;
             Assert.False(ProtocolZenvinix.DecapsulationZenvinix(trame));
             ProtocolZenvinix.reset();
+
+            var data = Enumerable.Range(0, 300).Select(i => (byte)i).ToList();   // a long reply (history): its CRC covers all 300 bytes
+            trame = new List<byte>();
+            ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_EVENEMENT_RADIO, data, trame);
+            Assert.True(ProtocolZenvinix.DecapsulationZenvinix(trame));
+            Assert.Equal(data, ProtocolZenvinix._data);
+            ProtocolZenvinix.reset();
+        }
+
+        [Fact]
+        public void ReplaceAtAuDelaDeLaFinRemplitLesPositionsManquantes()
+        {
+            var liste = new MList<byte> { 1 };
+            liste.ReplaceAt(3, 4);
+            Assert.Equal(new byte[] { 1, 0, 0, 4 }, liste);
+            liste.ReplaceAt(1, 2);
+            Assert.Equal(new byte[] { 1, 2, 0, 4 }, liste);
         }
     }
 }

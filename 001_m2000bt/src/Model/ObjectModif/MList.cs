@@ -22,6 +22,8 @@ namespace m2000bt.Model.ObjetModifie
         {
             if (index >= this.Count)
             {
+                while (this.Count < index)
+                    this.Add(default(T));
                 this.Insert(index, item);
             }
             else

@@ -488,7 +488,7 @@ namespace m2000bt.Model.Communication
                     byte l1 = trame.ElementAt(index++);
                     crctemp = (UInt16)((UInt16)(l2) + ((UInt16)(l1 << 8)));         // CRC dans la trame
 
-                    UInt16 ptemp = CalculCRC16Trame(datatemp.ToArray(), (byte)datatemp.Count());
+                    UInt16 ptemp = CalculCRC16Trame(datatemp.ToArray(), (UInt16)datatemp.Count());
                     if (crctemp != ptemp)                                           // Compare le CRC calculé et le CRC dans la trame
                     {
                         _crcOK = false;
