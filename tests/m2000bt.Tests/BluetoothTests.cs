@@ -3,6 +3,10 @@ using m2000bt.Model.Communication;
 using m2000bt.Model.Constantes;
 using m2000bt.Model.Data.ConfigurationCentrale;
 using Xamarin.Forms.Internals;
+using Plugin.BLE;
+using Plugin.BLE.Abstractions;
+using Plugin.BLE.Abstractions.Contracts;
+using Plugin.BLE.Abstractions.EventArgs;
 
 namespace m2000bt.Tests
 {
@@ -41,6 +45,36 @@ namespace m2000bt.Tests
             Assert.Equal(0, droits._numProfil);
             Assert.All(droits._droitProfil, d => Assert.Equal(0xFF, d));
             UiLoop.Invoke(() => ble.DisconnectToDevice());
+        }
+
+        // A Bluetooth device that connects but has no UART service.
+        sealed class AppareilSansUart : IDevice
+        {
+            public Guid Id { get; } = Guid.NewGuid();
+            public string Name => "AUTRE";
+            public int Rssi => -60;
+            public IList<AdvertisementRecord> AdvertisementRecords { get; } = new List<AdvertisementRecord>();
+            public Task<IService> GetServiceAsync(Guid id) => Task.FromResult<IService>(null);
+            public Task<bool> UpdateRssiAsync() => Task.FromResult(true);
+            public void Dispose() { }
+        }
+
+        [Fact]
+        public void SansServiceUartOuSiLeLienTombePendantLaConnexionRienNeResteBloque()
+        {
+            Appli.Demarrer();
+            Appli.Faire("wait 2500", "tap 1");   // the login page, which follows the loss of the link
+            var ble = BluetoothLib.Instance;
+            var centrale = Assert.Single(ble._M2000List)._device;
+
+            var sansUart = Task.Run(() => ble.Adapter_DeviceConnected(null, new DeviceEventArgs { Device = new AppareilSansUart() }));
+            Assert.True(sansUart.Wait(3000), "the connection handler never returned");
+
+            EventHandler<DeviceEventArgs> perte = (s, e) => Appli.Centrale.DropLink();   // the link drops as it is set up
+            CrossBluetoothLE.Current.Adapter.DeviceConnected += perte;
+            try { Assert.True(UiLoop.Invoke(() => ble.ConnectToDevice(centrale)).Wait(15000), "the connection never ended"); }
+            finally { CrossBluetoothLE.Current.Adapter.DeviceConnected -= perte; }
+            Assert.False(ble._isDeviceConnected);
         }
     }
 }

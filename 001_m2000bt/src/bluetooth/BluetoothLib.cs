@@ -209,11 +209,11 @@ namespace m2000bt.Model.Communication
         {
             _deviceConnected = e.Device;
             _UartService = await GetUartService(e.Device);
-            while (_UartService == null);
+            if (_UartService == null) return;
             _UartTXcharac = await GetTXcharacteristic();
-            while (_UartTXcharac == null);
+            if (_UartTXcharac == null) return;
             _UartRXcharac = await GetRXcharacteristic();
-            while (_UartRXcharac == null);
+            if (_UartRXcharac == null) return;
             _UartTXcharac.WriteType = CharacteristicWriteType.WithResponse;
         }
 
@@ -283,11 +283,13 @@ namespace m2000bt.Model.Communication
             {
                 contaLoop = 0;
                 await _adapter.ConnectToDeviceAsync(device, parameters, cancellationToken);
-                while (_UartRXcharac == null)
+                while (_UartRXcharac == null && contaLoop < Constantes.ProtocolZenvinix_Cst.BLE_MAX_TIMEOUT)
                 {
                     contaLoop++;
                     await Task.Delay(1000);
                 }
+                if (_UartRXcharac == null)
+                    return;
                 await StartUpdateRXCharacteristic();
 
                 _isDeviceConnected = true;
