@@ -430,6 +430,9 @@ namespace m2000bt.ViewModel
                         {
                             await Application.Current.MainPage.DisplayAlert("Erreur de configuration", "Mise à jour de la date échoué"
                                                     , "OK");
+                            await this._navigation.PopModalAsync();
+                            _sessionBle.DisconnectToDevice();
+                            isCommandBusy = false;
                             return;
                         }
 
@@ -546,6 +549,7 @@ namespace m2000bt.ViewModel
                                     FicLangue.S_DonneesErronee, "OK");
                                     await this._navigation.PopModalAsync();
                                     _sessionBle.DisconnectToDevice();
+                                    isCommandBusy = false;
                                     return;
                                 }
 
@@ -604,6 +608,7 @@ namespace m2000bt.ViewModel
                                     FicLangue.S_DonneesErronee, "OK");
                                     await this._navigation.PopModalAsync();
                                     _sessionBle.DisconnectToDevice();
+                                    isCommandBusy = false;
                                     return;
                                 }
 
@@ -681,6 +686,7 @@ namespace m2000bt.ViewModel
                                     FicLangue.S_DonneesErronee, "OK");
                                     await this._navigation.PopModalAsync();
                                     _sessionBle.DisconnectToDevice();
+                                    isCommandBusy = false;
                                     return;
                                 }
 
@@ -729,6 +735,7 @@ namespace m2000bt.ViewModel
                                 FicLangue.S_DonneesErronee, "OK");
                                 await this._navigation.PopModalAsync();
                                 _sessionBle.DisconnectToDevice();
+                                isCommandBusy = false;
                                 return;
                             }
 
@@ -778,6 +785,7 @@ namespace m2000bt.ViewModel
                                 FicLangue.S_DonneesErronee, "OK");
                                 await this._navigation.PopModalAsync();
                                 _sessionBle.DisconnectToDevice();
+                                isCommandBusy = false;
                                 return;
                             }
 
