@@ -54,6 +54,8 @@ namespace m2000bt.Droid
 
             if ((int)Build.VERSION.SdkInt >= 23)
             {
+                // One request for all of them: Android drops a request made while another one is pending
+                var permissionsDemandees = new System.Collections.Generic.List<string>();
 
                 if (ContextCompat.CheckSelfPermission(this,
                     Manifest.Permission.Bluetooth) != (int)Android.Content.PM.Permission.Granted)
@@ -67,9 +69,7 @@ namespace m2000bt.Droid
                     {
 
                         // No explanation needed; request the permission
-                        ActivityCompat.RequestPermissions(this,
-                                new string[] { Manifest.Permission.Bluetooth },
-                                MY_PERMISSIONS_REQUEST_Bluetooth);
+                        permissionsDemandees.Add(Manifest.Permission.Bluetooth);
                     }
                 }
                 else
@@ -92,9 +92,7 @@ namespace m2000bt.Droid
                     {
 
                         // No explanation needed; request the permission
-                        ActivityCompat.RequestPermissions(this,
-                                new string[] { Manifest.Permission.BluetoothAdmin },
-                                MY_PERMISSIONS_REQUEST_BluetoothAdmin);
+                        permissionsDemandees.Add(Manifest.Permission.BluetoothAdmin);
                     }
                 }
                 else
@@ -118,9 +116,7 @@ namespace m2000bt.Droid
                     {
 
                         // No explanation needed; request the permission
-                        ActivityCompat.RequestPermissions(this,
-                                new string[] { Manifest.Permission.AccessCoarseLocation },
-                                MY_PERMISSIONS_REQUEST_AccessCoarseLocation);
+                        permissionsDemandees.Add(Manifest.Permission.AccessCoarseLocation);
                     }
                 }
                 else
@@ -144,9 +140,7 @@ namespace m2000bt.Droid
                     {
 
                         // No explanation needed; request the permission
-                        ActivityCompat.RequestPermissions(this,
-                                new string[] { Manifest.Permission.Vibrate },
-                                MY_PERMISSIONS_REQUEST_VIBRATE);
+                        permissionsDemandees.Add(Manifest.Permission.Vibrate);
                     }
                 }
                 else
@@ -169,9 +163,7 @@ namespace m2000bt.Droid
                     {
 
                         // No explanation needed; request the permission
-                        ActivityCompat.RequestPermissions(this,
-                                new string[] { Manifest.Permission.ReadExternalStorage },
-                                MY_PERMISSIONS_REQUEST_READEXTERNAL);
+                        permissionsDemandees.Add(Manifest.Permission.ReadExternalStorage);
                     }
                 }
                 else
@@ -197,9 +189,7 @@ namespace m2000bt.Droid
                     {
 
                         // No explanation needed; request the permission
-                        ActivityCompat.RequestPermissions(this,
-                                new string[] { Manifest.Permission.WriteExternalStorage },
-                                MY_PERMISSIONS_REQUEST_WRITEEXTERNAL);
+                        permissionsDemandees.Add(Manifest.Permission.WriteExternalStorage);
                     }
                 }
                 else
@@ -208,6 +198,12 @@ namespace m2000bt.Droid
                 }
                 ContextCompat.CheckSelfPermission(this,
                     Manifest.Permission.WriteExternalStorage);
+
+                if (permissionsDemandees.Count > 0)
+                {
+                    ActivityCompat.RequestPermissions(this, permissionsDemandees.ToArray(),
+                            MY_PERMISSIONS_REQUEST_AccessCoarseLocation);
+                }
 
 
 

@@ -200,8 +200,7 @@ namespace m2000bt.Droid
             if ((int)Build.VERSION.SdkInt >= 23)
             {
                 Activity activity = (Activity)Forms.Context;
-                activity.RequestPermissions(new string[] { Manifest.Permission.ReadExternalStorage }, 100);
-                activity.RequestPermissions(new string[] { Manifest.Permission.WriteExternalStorage }, 101);
+                activity.RequestPermissions(new string[] { Manifest.Permission.ReadExternalStorage, Manifest.Permission.WriteExternalStorage }, 100);
             }
         }
 
