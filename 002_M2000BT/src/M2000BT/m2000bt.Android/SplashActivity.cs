@@ -22,9 +22,9 @@ namespace m2000bt.Droid
     {
 
         static readonly string TAG = "X:" + typeof(SplashActivity).Name;
-        public override void OnCreate(Bundle savedInstanceState, PersistableBundle persistentState)
+        protected override void OnCreate(Bundle savedInstanceState)
         {
-            base.OnCreate(savedInstanceState, persistentState);
+            base.OnCreate(savedInstanceState);
             Xamarin.Essentials.Platform.Init(this, savedInstanceState);
         }
 

@@ -141,10 +141,7 @@ namespace m2000bt.View
                 {
                     ProgressValue progress = arg;
 
-                    await Task.Run(() =>
-                    {
-                        progressBarLogin.ProgressTo(progress._value, progress._tempo, Easing.Linear);
-                    });
+                    await progressBarLogin.ProgressTo(progress._value, progress._tempo, Easing.Linear);
                 });
 
                 this.BindingContext = _viewModel;

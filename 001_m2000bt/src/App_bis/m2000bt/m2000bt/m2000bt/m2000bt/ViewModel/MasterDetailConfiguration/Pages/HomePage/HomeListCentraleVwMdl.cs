@@ -107,7 +107,9 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.HomePage
                     }
                 }
                 catch (Exception)
-                { }
+                {
+                    await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question17, "OK");
+                }
                 isCommandBusy = false;
             }
         }
