@@ -8,8 +8,8 @@ namespace m2000bt.Model.Communication
     public class BufferRxBle
     {
         public List<byte> _dataBuffer;
-        public volatile bool _isTrameErreur;
-        public volatile bool _isTrameComplete;
+        public bool _isTrameErreur;
+        public bool _isTrameComplete;
 
         /// <summary>
         /// Constructeur 
