@@ -2,7 +2,10 @@ using m2000bt.Model.Constantes;
 using m2000bt.Model.Data;
 using m2000bt.Model.Data.ConfigurationCentrale;
 using m2000bt.Model.Data.ConfPlagesHoraires;
+using System.Text.RegularExpressions;
 using Plugin.BLE;
+using XF = Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace m2000bt.Tests
@@ -35,10 +38,20 @@ namespace m2000bt.Tests
         static string Memoire(SimulatedCentral c) => string.Join(" ", c.Users.Select(u => u.Record).Concat(c.Groups).Concat(c.Relays)
             .Append(c.TimeSlot(1)).Concat(c.Days(false)).Append(c.Periods(false)).Select(Convert.ToHexString));
 
+        // Each view of the page shown is in one layout only, the one that is its parent.
+        static void UnParentParVue()
+        {
+            var page = (XF.ContentPage)UiLoop.Invoke(() => ((XF.NavigationPage)((XF.MasterDetailPage)XF.Application.Current.MainPage).Detail).CurrentPage);
+            void Verifier(XF.Layout<XF.View> l) { foreach (var v in l.Children) { Assert.Same(l, v.Parent); if (v is XF.Layout<XF.View> k) Verifier(k); } }
+            Verifier((XF.Layout<XF.View>)page.Content);
+        }
+
         // Menu Backup / restore, button n, then "Yes": returns the screen and the file written (the newest of its kind).
         static (string Ecran, string[] Lignes) Sauvegarder(int bouton, string genre)
         {
-            var ecran = Appli.Attendre(Appli.Faire("menu", "tap 5", "tap " + bouton, "tap 1"), "== Success ==");
+            Appli.Faire("menu", "tap 5");
+            UnParentParVue();
+            var ecran = Appli.Attendre(Appli.Faire("tap " + bouton, "tap 1"), "== Success ==");
             var fichier = Directory.GetFiles(Path.Combine(Appli.Stockage, "Download"), genre + "_SITE1_" + DateTime.Now.ToString("yyyy_MM_dd") + "*.txt").Max();
             Appli.Faire("tap 1");
             return (ecran, File.ReadAllLines(fichier));
@@ -47,7 +60,8 @@ namespace m2000bt.Tests
         // Menu Backup / restore, button n (load users / load all), first file of the list, "Yes", the work until its end, "OK".
         static string Restaurer(int bouton)
         {
-            var ecran = Appli.Attendre(Appli.Faire("menu", "tap 5", "tap " + bouton, "tap 2", "tap 1"), "== Success ==");
+            Assert.Single(Regex.Matches(Appli.Faire("menu", "tap 5", "tap " + bouton), "Choose a file"));   // the file list's label, once
+            var ecran = Appli.Attendre(Appli.Faire("tap 2", "tap 1"), "== Success ==");
             Appli.Faire("tap 1");
             return ecran;
         }
@@ -62,6 +76,9 @@ namespace m2000bt.Tests
             Assert.StartsWith("DUPONT;JEAN;1001;0;7;0;0;0;", lignes[1]);
             Assert.Equal("MARTIN;ANNE;1002;0;7;0;0;1;30/06/2027;0", lignes[2]);
             Assert.EndsWith(";1", lignes[3]);
+            // the wait page of a badge read (menu Users, Add a user, Read a badge) shows its text once
+            Assert.Single(Regex.Matches(Appli.Faire("menu", "tap 4", "tap 1", "tap 8"), "Present the badge"));
+            Appli.Attendre(Appli.Faire("badge 1234"), "[1] [1234_]");
         }
 
         [Fact]

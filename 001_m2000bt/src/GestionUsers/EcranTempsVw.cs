@@ -56,7 +56,6 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
             };
             label.SetBinding(Label.TextProperty, "CountValue");
 
-            _layoutRefresh.Children.Add(label);
             _layout.Children.Add(_layoutRefresh);
             
             _layout.Children.Add(_phone);

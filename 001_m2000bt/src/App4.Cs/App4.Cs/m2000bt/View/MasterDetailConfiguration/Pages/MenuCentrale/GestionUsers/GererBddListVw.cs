@@ -74,8 +74,6 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
 
             progress.Children.Add(progressbar);
 
-            progress.Children.Add(progressLabel);
-
             res.Children.Add(cancel);
             res.Children.Add(progress);
             res.Children.Add(spinner);

@@ -72,7 +72,6 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
             progressLabel.SetBinding(Label.TextProperty, "CountValue");
 
             progress.Children.Add(progressbar);
-            progress.Children.Add(progressLabel);
 
             res.Children.Add(addMBtn);
             res.Children.Add(searchBtn);
