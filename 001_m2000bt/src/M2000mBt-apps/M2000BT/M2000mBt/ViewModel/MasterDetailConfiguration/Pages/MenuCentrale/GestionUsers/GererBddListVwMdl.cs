@@ -765,6 +765,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
             catch
             {
                 await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_ChargerLaBdd, "OK");
+                SimpleVwMdl.quitCommandActual = true;
             }
 
         }
@@ -912,6 +913,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
             catch
             {
                 await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_ChargerLaBdd, "OK");
+                SimpleVwMdl.quitCommandActual = true;
             }
         }
 
@@ -1025,6 +1027,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
             catch
             {
                 await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_ChargerLaBdd, "OK");
+                SimpleVwMdl.quitCommandActual = true;
             }
         }
 
