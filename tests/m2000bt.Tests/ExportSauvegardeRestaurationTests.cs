@@ -126,8 +126,33 @@ namespace m2000bt.Tests
             c.Execute(0x2F, new byte[] { 0, 0x03, 0xE9 });                                        // 1001 deleted
             var (cmd, nouveau) = Appli.Inserer(Appli.Utilisateur(3000, "NOUVEAU", "X"));
             c.Execute(cmd, nouveau);
+            var modifiee = Memoire(c);                                                           // Cancel before the sending: nothing changes
+            Appli.Attendre(Appli.Faire("menu", "tap 5", "tap 2", "tap 2", "tap 1"), "Sorting the users...");
+            Appli.Attendre(Appli.Faire("tap 1"), "(Load the database Users)");
+            Assert.Equal(modifiee, Memoire(c));
             Assert.Contains("== Success ==", Restaurer(2));
             Assert.Equal(avant, Memoire(c));
+        }
+
+        [Fact]
+        public void UneRestaurationCompleteAnnuleeOuRateeNeTouchePasALaCentrale()
+        {
+            CentraleInitialiseeEtConnexion();
+            var c = Appli.Centrale;
+            var (_, lignes) = Sauvegarder(3, "BACKUP");
+            var fichier = Directory.GetFiles(Path.Combine(Appli.Stockage, "Download"), "BACKUP_*.txt").Single();
+            string Page(string ecran) => Appli.Attendre(ecran, "(Load the database (full))");
+            // Cancel while the file is being loaded into the central: the users it holds are kept
+            Appli.Attendre(Appli.Faire("menu", "tap 5", "tap 4", "tap 2", "tap 1"), "Loading into the central...");
+            Page(Appli.Faire("tap 1"));
+            Assert.Equal(3, c.Users.Count);
+            // a malformed general section: the check pass stops the restore, nothing is sent
+            File.WriteAllLines(fichier, lignes.Select(l => l.StartsWith("SITE1;") ? "SITE1;C4F0A2B12000" : l));
+            c.Reset();
+            Appli.Attendre(Appli.Faire("menu", "tap 5", "tap 4", "tap 2", "tap 1"), "\nLoad the database\n");
+            Page(Appli.Faire("tap 1"));
+            Assert.True(c.NotInitialised);
+            Assert.Empty(c.Users);
         }
     }
 }

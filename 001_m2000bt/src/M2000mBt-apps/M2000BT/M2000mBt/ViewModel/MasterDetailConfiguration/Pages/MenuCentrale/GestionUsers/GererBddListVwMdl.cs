@@ -376,7 +376,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "ID" + " - " + FicLangue.S_DonneesErronee, "OK");
                         }
 
-                        else
+                        else if (!SimpleVwMdl.quitCommandActual)
                         {
                             int retryInt = 0;
 
@@ -486,6 +486,10 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
         public async Task ChargerBddToutUserString(string FichierSelect, bool ChargerFlag)
         {
             CountValue = FicLangue.S_Question39[8];
+            if (SimpleVwMdl.quitCommandActual)
+            {
+                return;
+            }
 
             List<UserInfo> userNotOrdered = new List<UserInfo>();
             List<byte> dataToSend = new List<byte>();
