@@ -153,6 +153,15 @@ namespace m2000bt.Tests
             Page(Appli.Faire("tap 1"));
             Assert.True(c.NotInitialised);
             Assert.Empty(c.Users);
+            // no answer from the central (Bluetooth switched off once the file is checked): each section says so, the
+            // days' one stops the restore
+            File.WriteAllLines(fichier, lignes);
+            Appli.Faire("menu", "tap 5", "tap 4", "tap 2", "tap 1");
+            var ecran = Appli.Faire("bluetooth off");
+            for (int t = 0; !ecran.Contains("SET_JOUR_FERIE") && !ecran.Contains("\nLoad the database\n") && t < 30000; t += 250)
+                ecran = Appli.Faire(ecran.Contains("[1] (OK)") ? "tap 1" : "wait 250");
+            Assert.Contains("SET_JOUR_FERIE) Check SIGNAL POWER", ecran);
+            Assert.DoesNotContain("[1] (OK)", Appli.Faire("tap 1", "wait 1000"));
         }
     }
 }

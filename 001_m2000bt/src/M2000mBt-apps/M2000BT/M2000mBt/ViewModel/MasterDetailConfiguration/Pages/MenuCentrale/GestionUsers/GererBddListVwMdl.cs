@@ -899,7 +899,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                     // ERREUR
-                    if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                    if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                         || (dataReceived.Count == 0))
                     {
                         await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "Check SIGNAL POWER", "OK");
@@ -1013,7 +1013,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                     // ERREUR
-                    if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                    if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                         || (dataReceived.Count == 0))
                     {
                         await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "Check SIGNAL POWER", "OK");
@@ -1178,7 +1178,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                             // ERREUR
-                            if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                            if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                                 || (dataReceived.Count == 0))
                             {
                                 if (typeDonee == 0)
@@ -1383,7 +1383,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                             // ERREUR
-                            if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                            if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                                 || (dataReceived.Count == 0))
                             {
                                 if (typeDonee == 0)
@@ -1568,7 +1568,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
 
                             dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
-                            if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                            if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                                 || (dataReceived.Count == 0))
                             {
                                 await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "CMD_ZENVINIX("
@@ -1720,7 +1720,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                                 dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                                 // ERREUR
-                                if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                                if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                                     || (dataReceived.Count == 0))
                                 {
                                     await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "CMD_ZENVINIX("
