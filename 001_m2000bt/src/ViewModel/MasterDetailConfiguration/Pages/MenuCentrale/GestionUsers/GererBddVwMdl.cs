@@ -172,7 +172,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                                 await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "Check SIGNAL POWER", "OK");
                                 monBuffer = await _sessionBle.SendZenvinixDataOverBle(dataTXtmp);
                                 retryInt++;
-                                _Base.SimpleVwMdl.quitCommandActual = true;
+                                if (monBuffer.Count <= 1) { _Base.SimpleVwMdl.quitCommandActual = true; }
 
                             }
                             if (monBuffer.Count <= 1) 
@@ -301,7 +301,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                                 await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "Check SIGNAL POWER", "OK");
                                 monBuffer = (await _sessionBle.SendZenvinixDataOverBle(dataTXtmp));
                                 retryInt++;
-                                _Base.SimpleVwMdl.quitCommandActual = true;
+                                if (monBuffer.Count <= 1) { _Base.SimpleVwMdl.quitCommandActual = true; }
 
                             }
                             if (monBuffer.Count <= 1)
