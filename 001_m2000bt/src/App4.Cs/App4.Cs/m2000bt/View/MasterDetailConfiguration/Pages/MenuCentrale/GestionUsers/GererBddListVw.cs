@@ -110,6 +110,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
 
         public override void CleanupPage()
         {
+            Xamarin.Forms.MessagingCenter.Unsubscribe<ProgressValue>(this, "progressbar");
             if (_viewmodel != null)
             {
                 _viewmodel.CleanUp();

@@ -139,6 +139,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
 
         public override void CleanupPage()
         {
+            Xamarin.Forms.MessagingCenter.Unsubscribe<ProgressValue>(this, "progressbar");
             _viewmodel.CleanUp();
         }
     }
