@@ -74,8 +74,6 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
 
             progress.Children.Add(progressbar);
 
-            progress.Children.Add(progressLabel);
-
             res.Children.Add(cancel);
             res.Children.Add(progress);
             res.Children.Add(spinner);
@@ -112,6 +110,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
 
         public override void CleanupPage()
         {
+            Xamarin.Forms.MessagingCenter.Unsubscribe<ProgressValue>(this, "progressbar");
             if (_viewmodel != null)
             {
                 _viewmodel.CleanUp();

@@ -72,7 +72,6 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
             progressLabel.SetBinding(Label.TextProperty, "CountValue");
 
             progress.Children.Add(progressbar);
-            progress.Children.Add(progressLabel);
 
             res.Children.Add(addMBtn);
             res.Children.Add(searchBtn);
@@ -140,6 +139,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
 
         public override void CleanupPage()
         {
+            Xamarin.Forms.MessagingCenter.Unsubscribe<ProgressValue>(this, "progressbar");
             _viewmodel.CleanUp();
         }
     }

@@ -376,7 +376,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "ID" + " - " + FicLangue.S_DonneesErronee, "OK");
                         }
 
-                        else
+                        else if (!SimpleVwMdl.quitCommandActual)
                         {
                             int retryInt = 0;
 
@@ -486,6 +486,10 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
         public async Task ChargerBddToutUserString(string FichierSelect, bool ChargerFlag)
         {
             CountValue = FicLangue.S_Question39[8];
+            if (SimpleVwMdl.quitCommandActual)
+            {
+                return;
+            }
 
             List<UserInfo> userNotOrdered = new List<UserInfo>();
             List<byte> dataToSend = new List<byte>();
@@ -765,6 +769,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
             catch
             {
                 await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_ChargerLaBdd, "OK");
+                SimpleVwMdl.quitCommandActual = true;
             }
 
         }
@@ -894,7 +899,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                     // ERREUR
-                    if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                    if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                         || (dataReceived.Count == 0))
                     {
                         await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "Check SIGNAL POWER", "OK");
@@ -912,6 +917,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
             catch
             {
                 await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_ChargerLaBdd, "OK");
+                SimpleVwMdl.quitCommandActual = true;
             }
         }
 
@@ -1007,7 +1013,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                     // ERREUR
-                    if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                    if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                         || (dataReceived.Count == 0))
                     {
                         await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "Check SIGNAL POWER", "OK");
@@ -1025,6 +1031,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
             catch
             {
                 await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_ChargerLaBdd, "OK");
+                SimpleVwMdl.quitCommandActual = true;
             }
         }
 
@@ -1171,7 +1178,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                             // ERREUR
-                            if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                            if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                                 || (dataReceived.Count == 0))
                             {
                                 if (typeDonee == 0)
@@ -1376,7 +1383,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                             // ERREUR
-                            if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                            if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                                 || (dataReceived.Count == 0))
                             {
                                 if (typeDonee == 0)
@@ -1561,7 +1568,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
 
                             dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
-                            if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                            if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                                 || (dataReceived.Count == 0))
                             {
                                 await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "CMD_ZENVINIX("
@@ -1713,7 +1720,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                                 dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                                 // ERREUR
-                                if ((dataReceived.ElementAt(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                                if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                                     || (dataReceived.Count == 0))
                                 {
                                     await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "CMD_ZENVINIX("
