@@ -95,12 +95,10 @@ namespace m2000bt.Tests
 
             // the central refuses the request (its session ended): one alert, then the read ends and can be asked again
             Appli.Centrale.Execute(0x44, Appli.Nom("X").Concat(Appli.Nom("X")).ToArray());
-            ecran = Appli.Toucher(Appli.Faire("show"), "(Read the events");
-            Assert.Contains("History read error", ecran);
+            ecran = Appli.Attendre(Appli.Toucher(Appli.Faire("show"), "(Read the events"), "History read error");
             ecran = Appli.Faire("tap 1");
             Assert.DoesNotContain("History read error", ecran);
-            ecran = Appli.Toucher(ecran, "(Read the events");
-            Assert.Contains("History read error", ecran);
+            Appli.Attendre(Appli.Toucher(ecran, "(Read the events"), "History read error");
             Appli.Faire("tap 1");
         }
     }
