@@ -197,10 +197,10 @@ namespace m2000bt.Droid
 
         public void demande_storage()
         {
-            if ((int)Build.VERSION.SdkInt >= 23)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 Activity activity = (Activity)Forms.Context;
-                activity.RequestPermissions(new string[] { Manifest.Permission.ReadExternalStorage, Manifest.Permission.WriteExternalStorage }, 100);
+                activity.RequestPermissions(new string[] { Manifest.Permission.ReadExternalStorage, Manifest.Permission.WriteExternalStorage }, MainActivity.MY_PERMISSIONS_REQUEST_READEXTERNAL);
             }
         }
 
@@ -214,10 +214,10 @@ namespace m2000bt.Droid
         }
         public void demande_location()
         {
-            if ((int)Build.VERSION.SdkInt >= 23)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 Activity activity = (Activity)Forms.Context;
-                activity.RequestPermissions(new string[] { Manifest.Permission.AccessCoarseLocation }, 92);
+                activity.RequestPermissions(new string[] { Manifest.Permission.AccessCoarseLocation }, MainActivity.MY_PERMISSIONS_REQUEST_AccessCoarseLocation);
             }
         }
         public bool testlocation()

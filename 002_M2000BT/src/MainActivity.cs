@@ -36,23 +36,21 @@ namespace m2000bt.Droid
 
         const int MY_PERMISSIONS_REQUEST_BluetoothAdmin = 90;
         const int MY_PERMISSIONS_REQUEST_Bluetooth = 91;
-        const int MY_PERMISSIONS_REQUEST_AccessCoarseLocation = 92;
-        const int MY_PERMISSIONS_REQUEST_READEXTERNAL = 100;
+        internal const int MY_PERMISSIONS_REQUEST_AccessCoarseLocation = 92;
+        internal const int MY_PERMISSIONS_REQUEST_READEXTERNAL = 100;
         const int MY_PERMISSIONS_REQUEST_WRITEEXTERNAL = 101;
         const int MY_PERMISSIONS_REQUEST_VIBRATE = 101;
         protected override void OnCreate(Bundle bundle)
         {
 
-            double heightsizeheight = Resources.DisplayMetrics.HeightPixels / Resources.DisplayMetrics.Density;
-            App.ScreenHeight = (int)heightsizeheight;
-            int widthsize = (int)(Resources.DisplayMetrics.WidthPixels / Resources.DisplayMetrics.Density);
-            App.ScreenWidth = widthsize;
+            App.ScreenHeight = (int)(Resources.DisplayMetrics.HeightPixels / Resources.DisplayMetrics.Density);
+            App.ScreenWidth = (int)(Resources.DisplayMetrics.WidthPixels / Resources.DisplayMetrics.Density);
             App.ScreenWidth80percent = App.ScreenWidth*0.8;
 
             Window.SetFlags(WindowManagerFlags.KeepScreenOn, WindowManagerFlags.KeepScreenOn);
 
 
-            if ((int)Build.VERSION.SdkInt >= 23)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 // One request for all of them: Android drops a request made while another one is pending
                 var permissionsDemandees = new System.Collections.Generic.List<string>();

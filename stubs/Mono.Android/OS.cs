@@ -6,7 +6,7 @@ namespace Android.OS
     public class Bundle { }
     public class PersistableBundle { }
 
-    public enum BuildVersionCodes { P = 28 }
+    public enum BuildVersionCodes { M = 23, P = 28 }
 
     public static class Build
     {

@@ -1,4 +1,4 @@
-// Layout ids that the Android build generates into Resource.Designer.cs from Resources/layout (gaps.md 1.7).
+// Layout ids that the Android build generates into Resource.Designer.cs from Resources/layout.
 namespace m2000bt.Droid
 {
     public partial class Resource
