@@ -57,8 +57,8 @@ namespace m2000bt.Model
         public static string GestionGroupesUsersCentraleString => T("Groupes", "Groups", "Gruppi");
         public static string GestionUserString => T("Utilisateurs", "Users", "Utenti");
         public static string HistoriqueString => T("Historique", "History", "Storico");
-        public static string nomMenuCentraleSring => T("Centrale", "Central", "Centrale");
-        public static string nomMenuInformationSring => T("Information", "Information", "Informazioni");
+        public static string nomMenuCentraleString => T("Centrale", "Central", "Centrale");
+        public static string nomMenuInformationString => T("Information", "Information", "Informazioni");
         public static string PlageHoraireString => T("Plages horaires", "Time slots", "Fasce orarie");
         public static string TabSecGroupeTitre => T("Groupe", "Group", "Gruppo");
         public static string TabSecUsersTitre => T("Utilisateurs", "Users", "Utenti");
@@ -265,7 +265,7 @@ namespace m2000bt.Model
         public static string[] S_ModeAffichagePlageHoraireAllString => T(new[] { "Jour par jour", "Lun-Ven, Sam, Dim", "Lun-Jeu, Ven, Sam, Dim" }, new[] { "Day by day", "Mon-Fri, Sat, Sun", "Mon-Thu, Fri, Sat, Sun" }, new[] { "Giorno per giorno", "Lun-Ven, Sab, Dom", "Lun-Gio, Ven, Sab, Dom" });
         public static string[] S_ModeAffichagePlageHoraireString => T(new[] { "complète" }, new[] { "(full)" }, new[] { "completo" });
         // [0] toujours (255), [1] jamais (0)
-        public static string[] ChoixPlageHoraireFixetring => T(new[] { "Toujours", "Jamais" }, new[] { "Always", "Never" }, new[] { "Sempre", "Mai" });
+        public static string[] ChoixPlageHoraireFixeString => T(new[] { "Toujours", "Jamais" }, new[] { "Always", "Never" }, new[] { "Sempre", "Mai" });
         // droits des sessions, bits 0..5
         public static string[] S_Question72 => T(new[] { "Utilisateurs", "Sauvegarde", "Historique", "Commandes", "Plages horaires", "Groupes" }, new[] { "Users", "Backup", "History", "Commands", "Time slots", "Groups" }, new[] { "Utenti", "Backup", "Storico", "Comandi", "Fasce orarie", "Gruppi" });
         // etat anti-passback de l'utilisateur (recyclant 0, 1, 2)

@@ -352,9 +352,9 @@ namespace m2000bt.ViewModel
                         List<byte> reponseRecuCentrale = new List<byte>();
                         ProtocolZenvinix.EncapsulationZenvinix(CMD_ZENVINIX.CONNEXION, trameHexUsersLogin, trameUsersLogin);
 
-                        CMD_ZENVINIX dddd;
-                        dddd = CMD_ZENVINIX.CONNEXION;
-                        sauvegarde_pas_a_pas = dddd.ToString();
+                        CMD_ZENVINIX cmdEnCours;
+                        cmdEnCours = CMD_ZENVINIX.CONNEXION;
+                        sauvegarde_pas_a_pas = cmdEnCours.ToString();
                         reponseRecuCentrale = await _sessionBle.SendZenvinixDataOverBle(trameUsersLogin);
 
                         contapassoconexao++;
@@ -422,8 +422,8 @@ namespace m2000bt.ViewModel
                         trameUsersLogin = new List<byte>();
                         reponseRecuCentrale = new List<byte>();
                         ProtocolZenvinix.EncapsulationZenvinix(CMD_ZENVINIX.SET_DATE_HEURE, trameHexUsersLogin, trameUsersLogin);
-                        dddd = CMD_ZENVINIX.SET_DATE_HEURE;
-                        sauvegarde_pas_a_pas = dddd.ToString();
+                        cmdEnCours = CMD_ZENVINIX.SET_DATE_HEURE;
+                        sauvegarde_pas_a_pas = cmdEnCours.ToString();
                         reponseRecuCentrale = await _sessionBle.SendZenvinixDataOverBle(trameUsersLogin);
                         contapassoconexao++;
                         if (reponseRecuCentrale.ElementAt(0) == 0x15)
@@ -441,16 +441,16 @@ namespace m2000bt.ViewModel
 
                         ProgressLoadBar((double)contapassoconexao / (double)noPassosMax, 50);
                         reponseRecuCentrale = new List<byte>();
-                        dddd = CMD_ZENVINIX.GET_CONFIG_GENERALE;
-                        sauvegarde_pas_a_pas = dddd.ToString();
+                        cmdEnCours = CMD_ZENVINIX.GET_CONFIG_GENERALE;
+                        sauvegarde_pas_a_pas = cmdEnCours.ToString();
                         reponseRecuCentrale = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.getConfigGenerale());
                         contapassoconexao++;
                         this._currConfig._generale.FromByte(reponseRecuCentrale);
 
 
                         reponseRecuCentrale = new List<byte>();
-                        dddd = CMD_ZENVINIX.GET_VERSION;
-                        sauvegarde_pas_a_pas = dddd.ToString();
+                        cmdEnCours = CMD_ZENVINIX.GET_VERSION;
+                        sauvegarde_pas_a_pas = cmdEnCours.ToString();
                         reponseRecuCentrale = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.getVersion());
                         contapassoconexao++;
                         this._currConfig._generale.VersionFromByte(reponseRecuCentrale);
@@ -460,8 +460,8 @@ namespace m2000bt.ViewModel
 
                         ProgressLoadBar((double)contapassoconexao / (double)noPassosMax, 50);
                         reponseRecuCentrale = new List<byte>();
-                        dddd = CMD_ZENVINIX.GET_CONFIG_RELAY;
-                        sauvegarde_pas_a_pas = dddd.ToString();
+                        cmdEnCours = CMD_ZENVINIX.GET_CONFIG_RELAY;
+                        sauvegarde_pas_a_pas = cmdEnCours.ToString();
                         reponseRecuCentrale = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.getConfigRelais());
                         contapassoconexao++;
                         this._currConfig._relais.FromByte(reponseRecuCentrale,this._currConfig._generale._modeCentrale);
@@ -517,8 +517,8 @@ namespace m2000bt.ViewModel
 
                         ProgressLoadBar((double)contapassoconexao / (double)noPassosMax, 50);
                         reponseRecuCentrale = new List<byte>();
-                        dddd = CMD_ZENVINIX.GET_CONFIG_USERS;
-                        sauvegarde_pas_a_pas = dddd.ToString();
+                        cmdEnCours = CMD_ZENVINIX.GET_CONFIG_USERS;
+                        sauvegarde_pas_a_pas = cmdEnCours.ToString();
                         reponseRecuCentrale = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.getConfigUsers());
                         contapassoconexao++;
                         this._currConfig._appUsers.AdminFromByte(reponseRecuCentrale);
@@ -532,8 +532,8 @@ namespace m2000bt.ViewModel
 
                         if (getLogTmpFlag == true)
                         {
-                            dddd = CMD_ZENVINIX.GET_CONFIG_USERS;
-                            sauvegarde_pas_a_pas = dddd.ToString();
+                            cmdEnCours = CMD_ZENVINIX.GET_CONFIG_USERS;
+                            sauvegarde_pas_a_pas = cmdEnCours.ToString();
 
 
                             byte nummSession;
@@ -566,8 +566,8 @@ namespace m2000bt.ViewModel
                             }
 
 
-                            dddd = CMD_ZENVINIX.GET_GROUPE;
-                            sauvegarde_pas_a_pas = dddd.ToString();
+                            cmdEnCours = CMD_ZENVINIX.GET_GROUPE;
+                            sauvegarde_pas_a_pas = cmdEnCours.ToString();
                             sauvegarde_pas_a_pas2 = 0;
 
                             byte nummGroupe;
@@ -648,8 +648,8 @@ namespace m2000bt.ViewModel
                         if (getLogTmpFlag == true)
                         {
                             this._currConfig._plageHorairesList.Clear();
-                            dddd = CMD_ZENVINIX.GET_PLAGE_HORAIRE;
-                            sauvegarde_pas_a_pas = dddd.ToString();
+                            cmdEnCours = CMD_ZENVINIX.GET_PLAGE_HORAIRE;
+                            sauvegarde_pas_a_pas = cmdEnCours.ToString();
                             sauvegarde_pas_a_pas2 = 0;
 
 
@@ -704,8 +704,8 @@ namespace m2000bt.ViewModel
                             }
                         }
 
-                        dddd = CMD_ZENVINIX.GET_JOUR_PERIODE_FERIE;
-                        sauvegarde_pas_a_pas = dddd.ToString();
+                        cmdEnCours = CMD_ZENVINIX.GET_JOUR_PERIODE_FERIE;
+                        sauvegarde_pas_a_pas = cmdEnCours.ToString();
                         ProgressLoadBar((double)contapassoconexao / (double)noPassosMax, 50);
                         if (getLogTmpFlag == true)
                         {
@@ -749,8 +749,8 @@ namespace m2000bt.ViewModel
 
 
                         }
-                        dddd = CMD_ZENVINIX.GET_JOUR_PERIODE_SPECIAL;
-                        sauvegarde_pas_a_pas = dddd.ToString();
+                        cmdEnCours = CMD_ZENVINIX.GET_JOUR_PERIODE_SPECIAL;
+                        sauvegarde_pas_a_pas = cmdEnCours.ToString();
                         ProgressLoadBar((double)contapassoconexao / (double)noPassosMax, 50);
                         if (getLogTmpFlag == true)
                         {

@@ -143,13 +143,13 @@ namespace m2000bt.Model.Communication
             {
                 if (_adapter.DiscoveredDevices.ElementAt(i).AdvertisementRecords.Count > 1)
                 {
-                    byte[] manufacturerSpecificData = _adapter.DiscoveredDevices.ElementAt(i).AdvertisementRecords.ElementAt(1).Data;//EvdadorData
+                    byte[] manufacturerSpecificData = _adapter.DiscoveredDevices.ElementAt(i).AdvertisementRecords.ElementAt(1).Data;// Manufacturer Specific Data
 
-                    if (manufacturerSpecificData.Length == 7) //EvdadorData
+                    if (manufacturerSpecificData.Length == 7) // Manufacturer Specific Data
                     {
-                        bool l_bool = Convert.ToBoolean(manufacturerSpecificData.ElementAt(2));
+                        bool l_isFirstConnexion = Convert.ToBoolean(manufacturerSpecificData.ElementAt(2));
                         uint adeId = (uint)(manufacturerSpecificData.ElementAt(3) << 24 & 0xFF000000 | manufacturerSpecificData.ElementAt(4) << 16 & 0xFF0000 | manufacturerSpecificData.ElementAt(5) << 8 & 0xFF00 | manufacturerSpecificData.ElementAt(6) & 0xFF);
-                        if (adeId == 1832246860u)//EvdadorData
+                        if (adeId == 1832246860u)// Manufacturer Specific Data
                         {
                             Data.ListeCentrale.MyCentralItem l_myCentralItem = new Data.ListeCentrale.MyCentralItem();
                             l_myCentralItem._device = _adapter.DiscoveredDevices.ElementAt(i);
@@ -175,7 +175,7 @@ namespace m2000bt.Model.Communication
                             {
                                 l_myCentralItem._addrMac = "              ";
                             }
-                            l_myCentralItem._isFirstConnexion = l_bool;
+                            l_myCentralItem._isFirstConnexion = l_isFirstConnexion;
                             bool l_devicePresent = false;
                             foreach (Data.ListeCentrale.MyCentralItem itemResult in _M2000List)
                             {
@@ -378,7 +378,7 @@ namespace m2000bt.Model.Communication
             }
         }
 
-        public async Task<List<byte>> CleandZenvinixDataOverBle()
+        public async Task<List<byte>> CleanZenvinixDataOverBle()
         {
             List<byte> Data_tmp = new List<byte>();
             ProtocolZenvinix.reset();

@@ -3,7 +3,7 @@ namespace m2000bt.Model.Constantes
     public static class ConfCentrale_Cst
     {
 
-        public const byte MIN_LEN_NOMM = 1;           // nom de centrale au minimum sur 1 caractre
+        public const byte MIN_LEN_NOM = 1;           // nom de centrale au minimum sur 1 caractre
         public const byte MAX_LEN_NOM = 20;          // nom de centrale au maximum sur 20 caractères
 
 

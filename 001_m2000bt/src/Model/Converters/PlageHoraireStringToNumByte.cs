@@ -21,7 +21,7 @@ namespace m2000bt.Model.Converters
                 switch ((byte)(value))
                 {
                     case 0:
-                        return ChoixPlageHoraireFixetring[1];
+                        return ChoixPlageHoraireFixeString[1];
                     case 1:
                     case 2:
                     case 3:
@@ -33,7 +33,7 @@ namespace m2000bt.Model.Converters
                     case 9:
                         return _currconfig._plageHorairesList.ElementAt((byte)(value)-1)._nom;
                     case 255:
-                        return ChoixPlageHoraireFixetring[0];
+                        return ChoixPlageHoraireFixeString[0];
                     default:
                         return "";
                 }
@@ -45,8 +45,8 @@ namespace m2000bt.Model.Converters
         {
             if (value is string)
             {
-                if ((string)value == ChoixPlageHoraireFixetring[1]) { return (byte)(0); }
-                else if ((string)value == ChoixPlageHoraireFixetring[0]) { return (byte)( 255); }
+                if ((string)value == ChoixPlageHoraireFixeString[1]) { return (byte)(0); }
+                else if ((string)value == ChoixPlageHoraireFixeString[0]) { return (byte)( 255); }
                 else
                 {
                     foreach (PlageHoraire _plgHor in _currconfig._plageHorairesList)

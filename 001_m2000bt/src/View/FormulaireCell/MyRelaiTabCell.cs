@@ -22,7 +22,7 @@ namespace m2000bt.View.FormulaireCell
         Grid _layoutTempo;
         Label _labTempo;
 
-        public Picker _modeDrowDownList;
+        public Picker _modeDropDownList;
         public MySwitch _ValidationSwitch;
         public Picker _bPlageHoraireNormale;
         public Picker _bPlageHoraireForce;
@@ -374,14 +374,14 @@ namespace m2000bt.View.FormulaireCell
 
             var modeFonctionnement = new MyLabelAlignLeft { Text = FicLangue.RowModeEditPlageHoraires, FontSize = 15 };
           
-            _modeDrowDownList = new Picker {Title= FicLangue.S_ModedeFonctionnementduRelais, VerticalOptions = LayoutOptions.CenterAndExpand, BindingContext = this, TextColor = Color.FromHex("#204474") };
+            _modeDropDownList = new Picker {Title= FicLangue.S_ModedeFonctionnementduRelais, VerticalOptions = LayoutOptions.CenterAndExpand, BindingContext = this, TextColor = Color.FromHex("#204474") };
 
             foreach (string labelName in FicLangue.S_ModeRelais)
             {
-                _modeDrowDownList.Items.Add(labelName);
+                _modeDropDownList.Items.Add(labelName);
             }
 
-            _modeDrowDownList.SetBinding(Picker.SelectedItemProperty, nameof(ModeRelai));
+            _modeDropDownList.SetBinding(Picker.SelectedItemProperty, nameof(ModeRelai));
 
             _labTempo = new MyLabelAlignLeft
             {
@@ -427,7 +427,7 @@ namespace m2000bt.View.FormulaireCell
             _layout.Children.Add(_relaiEnableSwitch, 1, 2, 0, 1);
 
             _layout.Children.Add(modeFonctionnement, 0, 1, 1, 2);
-            _layout.Children.Add(_modeDrowDownList, 1, 2, 1, 2);
+            _layout.Children.Add(_modeDropDownList, 1, 2, 1, 2);
 
             _layout.Children.Add(_labTempo, 0, 1, 2, 3);
             _layout.Children.Add(_layoutTempo, 1, 2, 2, 3);

@@ -17,7 +17,7 @@ namespace m2000bt.View.FormulaireCell
 
         public MyTabCell(Xamarin.Forms.View entry)
         {
-            var layout42 = new Grid
+            var layout = new Grid
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
@@ -45,11 +45,11 @@ namespace m2000bt.View.FormulaireCell
 
             EntreeFormulaire = entry;
 
-            layout42.Children.Add(_titleText, 0, 1, 0, 1);
-            layout42.Children.Add(EntreeFormulaire, 1, 2, 0, 1);
+            layout.Children.Add(_titleText, 0, 1, 0, 1);
+            layout.Children.Add(EntreeFormulaire, 1, 2, 0, 1);
             Height = 42;
 
-            View = layout42;
+            View = layout;
 
         }
     }

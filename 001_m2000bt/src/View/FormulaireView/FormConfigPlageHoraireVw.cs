@@ -45,7 +45,7 @@ namespace m2000bt.View.FormulaireView
 			MySwitch _switchPlageEtat = new MySwitch { _textON =  FicLangue.S_Active, _textOFF= FicLangue.S_Desactive, HorizontalOptions= LayoutOptions.Center };
             _switchPlageEtat.SetBinding(Switch.IsToggledProperty, "IsPlageHoraireEnable"); 
 			
-		    MyLabelAlignLeft _labelActivepPlg = new MyLabelAlignLeft { Text = FicLangue.S_PlageEtat };
+		    MyLabelAlignLeft _labelActivePlg = new MyLabelAlignLeft { Text = FicLangue.S_PlageEtat };
 	
 			ListView _listviewPlageHoraire = new ListView
 			{
@@ -59,7 +59,7 @@ namespace m2000bt.View.FormulaireView
 
 			_gridPlageHoraire.Children.Add(_labelNomPlage, 	0, 1, 0, 1);
 			_gridPlageHoraire.Children.Add(_entryNomPlgHrr, 1, 2, 0, 1);
-			_gridPlageHoraire.Children.Add(_labelActivepPlg, 0, 1, 1, 2);
+			_gridPlageHoraire.Children.Add(_labelActivePlg, 0, 1, 1, 2);
 			_gridPlageHoraire.Children.Add(_switchPlageEtat,1, 2, 1, 2);
 			
 			_stacklay.Children.Add(_gridPlageHoraire);

@@ -120,7 +120,7 @@ namespace m2000bt.View.FormulaireView
         private void OnModeCentraleChanged(object sender, EventArgs ev)
         {
             Model.Constantes.ConfCentrale_Cst.E_ModeM2000 modemanip = (sender as ViewModel.FormulaireView.FormConfigRelayVwMdl).ModeCentrale;
-            int indx=0;
+            int hauteur=0;
             TableRoot newRoot = new TableRoot();
             tabSecConfigRelais = new TableSection("Configuration des relais");
   
@@ -141,20 +141,20 @@ namespace m2000bt.View.FormulaireView
 
             foreach (var item in tabSecConfigRelais.ToList())
             {
-                indx =indx + (item as View.FormulaireCell.MyRelaiTabCell)._heightCell;
+                hauteur =hauteur + (item as View.FormulaireCell.MyRelaiTabCell)._heightCell;
             }
             tabviewRelais.Root = newRoot;
-            tabviewRelais.HeightRequest = indx + ((newRoot.Count) * (70));
+            tabviewRelais.HeightRequest = hauteur + ((newRoot.Count) * (70));
         }
 
         private void ResizeCellRelais(object sender, EventArgs ev)
         {
-            int indx = 0;
+            int hauteur = 0;
             foreach (var item in tabSecConfigRelais.ToList())
             {
-                indx = indx + (item as View.FormulaireCell.MyRelaiTabCell)._heightCell;
+                hauteur = hauteur + (item as View.FormulaireCell.MyRelaiTabCell)._heightCell;
             }
-            tabviewRelais.HeightRequest =  indx + 70 ;
+            tabviewRelais.HeightRequest =  hauteur + 70 ;
         }
     }
 }

@@ -38,11 +38,11 @@ namespace m2000bt.View.FormulaireView
 			table.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(0.9, GridUnitType.Star) });
 			table.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(0.9, GridUnitType.Star) });
 
-			MyLabelAlignCenter myLabelAlignCenter5 = new MyLabelAlignCenter() { Text = FicLangue.S_Question43,FontSize = 16, HorizontalTextAlignment = TextAlignment.Start};
-			MyLabelAlignCenter myLabelAlignCenter6 = new MyLabelAlignCenter() { Text =FicLangue.S_Question44, FontSize = 16,HorizontalTextAlignment = TextAlignment.Start };
+			MyLabelAlignCenter labelDebut = new MyLabelAlignCenter() { Text = FicLangue.S_Question43,FontSize = 16, HorizontalTextAlignment = TextAlignment.Start};
+			MyLabelAlignCenter labelFin = new MyLabelAlignCenter() { Text =FicLangue.S_Question44, FontSize = 16,HorizontalTextAlignment = TextAlignment.Start };
 
 
-			MyLabelAlignCenter myLabelAlignCenter = new MyLabelAlignCenter()
+			MyLabelAlignCenter labelTitre = new MyLabelAlignCenter()
 			{
 				FontSize = 18,
 				FontAttributes = FontAttributes.Bold,
@@ -50,8 +50,8 @@ namespace m2000bt.View.FormulaireView
 				VerticalTextAlignment = TextAlignment.Center
 
 			};
-			myLabelAlignCenter.SetBinding(Label.TextProperty, "TitreCell");
-			myLabelAlignCenter.HeightRequest =  3 * myLabelAlignCenter.FontSize;
+			labelTitre.SetBinding(Label.TextProperty, "TitreCell");
+			labelTitre.HeightRequest =  3 * labelTitre.FontSize;
 
 
 			MyPlageHoraireTrancheCell MyPlageHoraireTrancheCell_T1 = new MyPlageHoraireTrancheCell(false);
@@ -91,9 +91,9 @@ namespace m2000bt.View.FormulaireView
 
 
 
-			table.Children.Add(myLabelAlignCenter, 0, 1, 0, 1);
-			table.Children.Add(myLabelAlignCenter5, 1, 2, 0, 1);
-			table.Children.Add(myLabelAlignCenter6, 2, 3, 0, 1);
+			table.Children.Add(labelTitre, 0, 1, 0, 1);
+			table.Children.Add(labelDebut, 1, 2, 0, 1);
+			table.Children.Add(labelFin, 2, 3, 0, 1);
 
 			vertical.Children.Add(table);
 			vertical.Children.Add(MyPlageHoraireTrancheCell_T1.View);

@@ -56,7 +56,7 @@ namespace m2000bt.View.FormulaireView
 
 			PasswordAdminCentraleCell.EntreeFormulaire.SetBinding(Entry.TextProperty, "PasswordAdminCentrale");
 
-			PasswordAdminCentraleCell.EntreeFormulaire.SetBinding(Entry.IsPasswordProperty, "ViewtMotdePasseValid");
+			PasswordAdminCentraleCell.EntreeFormulaire.SetBinding(Entry.IsPasswordProperty, "ViewMotdePasseValid");
 
 			PasswordAdminCentraleCell.EntreeFormulaire.SetBinding(VisualElement.IsFocusedProperty, "FocusTeste");
 
@@ -72,10 +72,10 @@ namespace m2000bt.View.FormulaireView
 
 			MyTabCell buttonHideCell = new MyTabCell(buttonHide);
 
-			SwitchCell ViewtMotdePasseValidCell = new SwitchCell() { Text = FicLangue.S_Question58, On = false };
+			SwitchCell ViewMotdePasseValidCell = new SwitchCell() { Text = FicLangue.S_Question58, On = false };
 
 
-			ViewtMotdePasseValidCell.SetBinding(SwitchCell.OnProperty, "ViewtMotdePasseValid");
+			ViewMotdePasseValidCell.SetBinding(SwitchCell.OnProperty, "ViewMotdePasseValid");
 
 
 			section_ParamProtection.Add(LoginAdminCentraleCell);
@@ -84,7 +84,7 @@ namespace m2000bt.View.FormulaireView
 
 
 
-			section_ParamProtection.Add(ViewtMotdePasseValidCell);
+			section_ParamProtection.Add(ViewMotdePasseValidCell);
 
 
 

@@ -11,7 +11,7 @@ namespace m2000bt.View.Wizard
 	public class WizardConfigGroupesVw : BasePageHeaderFooter
 	{
         WizardConfigGroupesVwMdl _viewmodel;
-        FormConfigGroupesVw _viewFromGroup;
+        FormConfigGroupesVw _viewFormGroup;
 
         public WizardConfigGroupesVw()
 		{
@@ -66,8 +66,8 @@ namespace m2000bt.View.Wizard
                 Padding = 0
             };
 
-            _viewFromGroup = new FormConfigGroupesVw();
-            contentlayout.Children.Add(_viewFromGroup);
+            _viewFormGroup = new FormConfigGroupesVw();
+            contentlayout.Children.Add(_viewFormGroup);
 
 
             this.setHeaderChildren(button_StackLayout, 180);
@@ -79,7 +79,7 @@ namespace m2000bt.View.Wizard
 
         public override void CleanupPage()
         {
-            _viewFromGroup._viewmodel.cleanUp();
+            _viewFormGroup._viewmodel.cleanUp();
             _viewmodel.cleanUp();
         }
 

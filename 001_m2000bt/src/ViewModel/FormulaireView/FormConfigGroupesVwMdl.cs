@@ -517,8 +517,8 @@ namespace m2000bt.ViewModel.FormulaireView
         {
             List<string> listUtiliseeEnavant = new List<string>();
 
-            listUtiliseeEnavant.Add(FicLangue.ChoixPlageHoraireFixetring[0]);
-            listUtiliseeEnavant.Add(FicLangue.ChoixPlageHoraireFixetring[1]);
+            listUtiliseeEnavant.Add(FicLangue.ChoixPlageHoraireFixeString[0]);
+            listUtiliseeEnavant.Add(FicLangue.ChoixPlageHoraireFixeString[1]);
             foreach (PlageHoraire valItem in _currConfig._plageHorairesList)
             {
 

@@ -172,7 +172,7 @@ namespace m2000bt.ViewModel.FormulaireView
         {
             List<String> items = new List<string>();
 
-            items.Add(Model.FicLangue.ChoixPlageHoraireFixetring[1]);
+            items.Add(Model.FicLangue.ChoixPlageHoraireFixeString[1]);
             foreach (Model.Data.ConfPlagesHoraires.PlageHoraire plg in _currConfig._plageHorairesList)
             {
                 if (plg._isEnable)
@@ -180,7 +180,7 @@ namespace m2000bt.ViewModel.FormulaireView
                     items.Add(plg._nom);
                 }
             }
-            items.Add(Model.FicLangue.ChoixPlageHoraireFixetring[0]);
+            items.Add(Model.FicLangue.ChoixPlageHoraireFixeString[0]);
 
             ListPlagesHorairesDisponibles = items;
         }

@@ -487,8 +487,8 @@ namespace m2000bt.ViewModel.FormulaireView
             List<string> s = new List<string>();
 
             //Set le string always
-            s.Add(FicLangue.ChoixPlageHoraireFixetring[0]);
-            s.Add(FicLangue.ChoixPlageHoraireFixetring[1]);
+            s.Add(FicLangue.ChoixPlageHoraireFixeString[0]);
+            s.Add(FicLangue.ChoixPlageHoraireFixeString[1]);
 
             foreach (PlageHoraire ph in _currConfig._plageHorairesList)
             {

@@ -59,7 +59,7 @@ namespace m2000bt.ViewModel.FormulaireView
                     });
 
 
-            ViewtMotdePasseValid = true;
+            ViewMotdePasseValid = true;
 
 
 
@@ -104,18 +104,18 @@ namespace m2000bt.ViewModel.FormulaireView
                 RaisePropertyChanged("FocusTeste");
             }
         }
-        bool _isViewtMotdePasseValid { get; set; }
-        public bool ViewtMotdePasseValid
+        bool _isViewMotdePasseValid { get; set; }
+        public bool ViewMotdePasseValid
         {
-            get { return _isViewtMotdePasseValid; }
+            get { return _isViewMotdePasseValid; }
             set
             {
                
-                if (value != _isViewtMotdePasseValid)
+                if (value != _isViewMotdePasseValid)
                 {
-                    _isViewtMotdePasseValid = value;
+                    _isViewMotdePasseValid = value;
                 }
-                RaisePropertyChanged("ViewtMotdePasseValid");
+                RaisePropertyChanged("ViewMotdePasseValid");
             }
         }
 

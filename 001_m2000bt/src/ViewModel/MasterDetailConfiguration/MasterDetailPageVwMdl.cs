@@ -17,7 +17,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration
     /// </summary>
     public class MasterDetailPageVwMdl : BaseMenuVwMdl
     {
-        private MasterDetailPageVw _masterppage;
+        private MasterDetailPageVw _masterDetailPage;
 
         /// <summary>
         /// Constructeur utilise
@@ -25,7 +25,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration
         /// <param name="masterpage"></param>
         public MasterDetailPageVwMdl(MasterDetailPageVw masterpage)
         {
-            _masterppage = masterpage;
+            _masterDetailPage = masterpage;
             _fichierLangue.LangueChoisie = Langues.FRANCAIS;//Par defaut, la langue est francaise
             var language = DependencyService.Get<InterfaceFichierManipulation>().readUserData("language.txt", false);
             var languechoosed = language.Substring(0,4);
@@ -101,7 +101,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration
                 MessagingCenter.Send<object, bool>(this, "MasterDetailPageCall", true);
                 var page = (Page)Activator.CreateInstance(item._targetType);
 
-                _masterppage.Detail = new MyAppNavigationPage(page) { BarBackgroundColor = Color.FromHex("#204474") };
+                _masterDetailPage.Detail = new MyAppNavigationPage(page) { BarBackgroundColor = Color.FromHex("#204474") };
             }
             catch (Exception) { }
             //desactivation apres le traitement de la selection

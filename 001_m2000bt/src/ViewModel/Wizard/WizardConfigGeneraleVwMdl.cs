@@ -184,9 +184,9 @@ namespace m2000bt.ViewModel.Wizard
 
                 try
                 {
-                    var genereeData = _configFormulaire._generale.ToByte();
+                    var generaleData = _configFormulaire._generale.ToByte();
                     var encapsulatedData = new List<byte>();
-                    ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_CONFIG_GENERALE, genereeData, encapsulatedData);
+                    ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_CONFIG_GENERALE, generaleData, encapsulatedData);
                     var reponse = await _sessionBle.SendZenvinixDataOverBle(encapsulatedData);
                     if (reponse.ElementAt(0) == 0x15)
                     {

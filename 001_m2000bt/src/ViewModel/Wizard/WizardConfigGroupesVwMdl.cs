@@ -137,8 +137,8 @@ namespace m2000bt.ViewModel.Wizard
                     var ack02 = await _sessionBle.SendZenvinixDataOverBle(encapsulatedData);
                     if (ack02.ElementAt(0) == 0x15)
                     {
-                        string ack05Message = FicLangue.S_Question13 + ((ack02.ElementAt(1) << 8) + ack02.ElementAt(2));
-                        await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, ack05Message, "OK");
+                        string messageErreur = FicLangue.S_Question13 + ((ack02.ElementAt(1) << 8) + ack02.ElementAt(2));
+                        await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, messageErreur, "OK");
                         isCommandBusy = false;
                         return;
                     }

@@ -21,7 +21,7 @@ namespace m2000bt.ViewModel.Wizard
     {
         #region Attributs
 
-        private bool _isFormConfigConfigReceived;
+        private bool _isFormConfigRelayReceived;
 
         /// <summary>
         /// Commande Edit
@@ -92,7 +92,7 @@ namespace m2000bt.ViewModel.Wizard
                 this, "FormConfigRelayDataRESULT", (sender, arg) =>
                 {
                     _relais._confRelais = arg;
-                    _isFormConfigConfigReceived = true;
+                    _isFormConfigRelayReceived = true;
                 });
 
             #endregion
@@ -143,7 +143,7 @@ namespace m2000bt.ViewModel.Wizard
                 ///On recupere l'ensemble des donnees du formulaire de relais
                 MessagingCenter.Send<object>(this, "FormConfigRelayDataCMD");
                 ///Le temps que l'on recupere les donnees, pour eviter un send avec les donnees pas a jour
-                do { } while (_isFormConfigConfigReceived == false);
+                do { } while (_isFormConfigRelayReceived == false);
 
                 try
                 {

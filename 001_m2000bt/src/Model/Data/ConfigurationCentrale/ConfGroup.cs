@@ -143,7 +143,7 @@ namespace m2000bt.Model.Data.ConfigurationCentrale
             byte1 = tmpData[cnt++];
             _numGroupRWPlus = Convert.ToUInt16((byte0 << 8) | byte1);
             size = data.ElementAt(cnt++);
-            char[] ad = new char[size];
+            char[] nomTab = new char[size];
             char tmpChr = (char)0x20;
             for (byte i = 0; i < size; i++)
             {
@@ -152,9 +152,9 @@ namespace m2000bt.Model.Data.ConfigurationCentrale
                 {
                     tmpChr = '-';
                 }
-                ad[i] = tmpChr;
+                nomTab[i] = tmpChr;
             }
-            _nom = new string(ad);
+            _nom = new string(nomTab);
         }
     }
 }

@@ -21,7 +21,7 @@ namespace m2000bt.Model.Data.MasterDetailConfiguration
         public MenuCentrale(ConfCentrale_Cst.E_ModeM2000 modeCentrale)
         {
             _isMenuEnabled = true;
-            _nomMenu = FicLangue.nomMenuCentraleSring;
+            _nomMenu = FicLangue.nomMenuCentraleString;
             RefreshMenu(modeCentrale);
         }
 

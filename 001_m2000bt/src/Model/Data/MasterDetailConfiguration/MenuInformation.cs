@@ -11,7 +11,7 @@ namespace m2000bt.Model.Data.MasterDetailConfiguration
         public MenuInformation(ConfCentrale_Cst.E_ModeM2000 modeCentrale)
         {
             _isMenuEnabled = true;
-            _nomMenu = FicLangue.nomMenuInformationSring;
+            _nomMenu = FicLangue.nomMenuInformationString;
             RefreshMenu(modeCentrale);
         }
 

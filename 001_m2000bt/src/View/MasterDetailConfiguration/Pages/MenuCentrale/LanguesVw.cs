@@ -12,7 +12,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale
     {
         private StackLayout _layout;
 
-        private StackLayout _layButRelais;
+        private StackLayout _layButLangues;
 
         private MyButtonGray _bCmdLang1;
         private MyButtonGray _bCmdLang2;
@@ -36,7 +36,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale
             };
 
 
-            _layButRelais = new StackLayout();
+            _layButLangues = new StackLayout();
 
 
 
@@ -107,12 +107,12 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale
 
 
 
-            _layButRelais.Children.Add(_bCmdLang1);
-            _layButRelais.Children.Add(_bCmdLang2);
-            _layButRelais.Children.Add(_bCmdLang3);
-            _layButRelais.Children.Add(_bCmdVib);
+            _layButLangues.Children.Add(_bCmdLang1);
+            _layButLangues.Children.Add(_bCmdLang2);
+            _layButLangues.Children.Add(_bCmdLang3);
+            _layButLangues.Children.Add(_bCmdVib);
 
-            _layout.Children.Add(_layButRelais);
+            _layout.Children.Add(_layButLangues);
 
             Content = _layout;
 

@@ -29,17 +29,17 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.HomePage
             }
         }
 
-        public string _valRafrachirList;
-        public string ValRafrachirList
+        public string _valRafraichirList;
+        public string ValRafraichirList
         {
             set
             {
-                _valRafrachirList = value;
-                RaisePropertyChanged("ValRafrachirList");
+                _valRafraichirList = value;
+                RaisePropertyChanged("ValRafraichirList");
             }
             get
             {
-                return _valRafrachirList;
+                return _valRafraichirList;
             }
         }
 
@@ -94,16 +94,16 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.HomePage
             if (!isCommandBusy)
             {
                 isCommandBusy = true;
-                var tbi = obj as MyCentralItem;
+                var centrale = obj as MyCentralItem;
                 try
                 {
-                    if (tbi == null) { isCommandBusy = false; return; }
+                    if (centrale == null) { isCommandBusy = false; return; }
                     Task IsStopScanOccured = _sessionBle.StopScanDevice();
                     await IsStopScanOccured;
 
                     if (IsStopScanOccured.IsCompleted)
                     {
-                        await _navigation.PushModalAsync(new ConnexionCentraleVw(tbi));
+                        await _navigation.PushModalAsync(new ConnexionCentraleVw(centrale));
                     }
                 }
                 catch (Exception)

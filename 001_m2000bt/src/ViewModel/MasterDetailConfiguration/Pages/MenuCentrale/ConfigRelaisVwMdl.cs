@@ -19,8 +19,8 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
         {
             public ICommand EditCommand { get; private set; }
             public ICommand ValidCommand { get; private set; }
-            private bool _isIsValidButtonEnabled;
-            private bool _isFormConfigConfigReceived = false;
+            private bool _isValidButtonEnabled;
+            private bool _isFormConfigRelayReceived = false;
 
             private bool _isFormulaireEnable { get; set; }
 
@@ -44,15 +44,15 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
             {
                 set
                 {
-                    if (_isIsValidButtonEnabled != value)
+                    if (_isValidButtonEnabled != value)
                     {
-                        _isIsValidButtonEnabled = value;
+                        _isValidButtonEnabled = value;
                         RaisePropertyChanged("IsValidButtonEnabled");
                     }
                 }
                 get
                 {
-                    return _isIsValidButtonEnabled;
+                    return _isValidButtonEnabled;
                 }
             }
 
@@ -74,7 +74,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
                 MessagingCenter.Subscribe<FormConfigRelayVwMdl, MList<ConfRelais>>(this, "FormConfigRelayDataRESULT", (sender, arg) =>
                 {
                     _relais._confRelais =  arg;
-                    _isFormConfigConfigReceived = true;
+                    _isFormConfigRelayReceived = true;
                 }, null);
             }
 
@@ -115,7 +115,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
                 {
                     isCommandBusy = true;
                     MessagingCenter.Send<object>(this, "FormConfigRelayDataCMD");
-                    while (_isFormConfigConfigReceived != true)
+                    while (_isFormConfigRelayReceived != true)
                     {
                     }
 

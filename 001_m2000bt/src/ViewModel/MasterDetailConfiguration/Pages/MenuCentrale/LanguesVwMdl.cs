@@ -91,13 +91,13 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
 		public ICommand ActiveLangue3Command { get; private set; }
 		public ICommand ActiveLangue4Command { get; private set; }
 
-		public async Task ActivationLangue(byte numRelai)
+		public async Task ActivationLangue(byte numLangue)
 		{
 			string LangueStr = FicLangue.LanguesOpt[0];
 		    if (!SimpleVwMdl.isCommandBusy)
 		    {
 				SimpleVwMdl.isCommandBusy = true;
-				switch (numRelai)
+				switch (numLangue)
 				{
 					case 0:
 						LangueStr = FicLangue.LanguesOpt[0];

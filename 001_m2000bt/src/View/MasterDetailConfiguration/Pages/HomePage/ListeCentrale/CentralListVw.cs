@@ -24,9 +24,9 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.HomePage.ListeCentrale
 
             this.ItemTemplate = (cellTemplate);
 
-            DataTemplate GroupessCellTemplate = new DataTemplate(typeof(MyCentralGroupCell));
+            DataTemplate GroupesCellTemplate = new DataTemplate(typeof(MyCentralGroupCell));
 
-            this.GroupHeaderTemplate = (GroupessCellTemplate);
+            this.GroupHeaderTemplate = (GroupesCellTemplate);
 
         }
 

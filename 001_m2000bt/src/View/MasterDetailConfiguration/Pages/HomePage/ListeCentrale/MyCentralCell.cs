@@ -71,7 +71,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.HomePage.ListeCentrale
             _tiNom.SetBinding(Label.TextProperty, "_nom");
 
 
-            var _tiModel = new Label
+            var _tiMac = new Label
             {
 
                 TextColor = Color.FromHex("#806500"),
@@ -79,7 +79,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.HomePage.ListeCentrale
                 VerticalTextAlignment = TextAlignment.Center,
                 HorizontalTextAlignment = TextAlignment.Start
             };
-            _tiModel.SetBinding(Label.TextProperty, "_addrMac");
+            _tiMac.SetBinding(Label.TextProperty, "_addrMac");
 
             var _tigetsignal = new Label
             {
@@ -98,7 +98,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.HomePage.ListeCentrale
             _design.Children.Add(_tigetsignal, 2, 3, 0, 1);
               
             _design.Children.Add(_mackey, 0, 1, 1, 2);
-            _design.Children.Add(_tiModel, 1, 2, 1, 2);
+            _design.Children.Add(_tiMac, 1, 2, 1, 2);
             
             View = _design;
 

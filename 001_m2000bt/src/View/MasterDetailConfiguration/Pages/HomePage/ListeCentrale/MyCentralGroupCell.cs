@@ -8,7 +8,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.HomePage.ListeCentrale
        
         public MyCentralGroupCell()
         {
-            var _god = new Grid
+            var _group = new Grid
             {
                 BackgroundColor = Color.FromHex("#204474"),
                 VerticalOptions = LayoutOptions.FillAndExpand,
@@ -26,7 +26,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.HomePage.ListeCentrale
             };
 
             
-            var _godLabel = new Label
+            var _groupLabel = new Label
             {
                       
                 TextColor = Color.White,
@@ -36,9 +36,9 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.HomePage.ListeCentrale
                 VerticalOptions = LayoutOptions.Center
 
             };
-            _godLabel.SetBinding(Label.TextProperty, "Key");
+            _groupLabel.SetBinding(Label.TextProperty, "Key");
 
-            var _godtopline = new StackLayout
+            var _grouptopline = new StackLayout
             {
                 Padding = new Thickness(5,0, 0, 0),
                 Spacing = 0,
@@ -48,14 +48,14 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.HomePage.ListeCentrale
                 Children =
                 {
                             
-                  _godLabel
+                  _groupLabel
 
 
                 },
 
             };
 
-            var _godBaLine = new StackLayout
+            var _groupBaLine = new StackLayout
             {
                 BackgroundColor = Color.FromHex("#003C8E"),
 
@@ -64,10 +64,10 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.HomePage.ListeCentrale
 
             };
 
-            _god.Children.Add(_godtopline, 0, 1, 0, 1);
-            _god.Children.Add(_godBaLine, 0, 1, 1, 2);
+            _group.Children.Add(_grouptopline, 0, 1, 0, 1);
+            _group.Children.Add(_groupBaLine, 0, 1, 1, 2);
 
-            View = _god;
+            View = _group;
 
           
 

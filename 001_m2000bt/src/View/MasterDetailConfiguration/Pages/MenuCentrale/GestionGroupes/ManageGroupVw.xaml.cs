@@ -55,7 +55,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionGroup
 
 
 
-            StackLayout _contenview = new StackLayout()
+            StackLayout _contentview = new StackLayout()
             {
                 Padding = (Thickness)0,
                 Spacing = 0,
@@ -67,9 +67,9 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionGroup
             _viewShow.SetBinding(IsVisibleProperty, "IsViewShow");
 
 
-            _contenview.Children.Add(_viewShow);
+            _contentview.Children.Add(_viewShow);
 
-            setContentChildren(_contenview);
+            setContentChildren(_contentview);
             setFooterChildren(_bottomgrid, 80);
 
 

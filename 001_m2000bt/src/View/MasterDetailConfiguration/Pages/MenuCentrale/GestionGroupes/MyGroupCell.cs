@@ -43,13 +43,13 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionGroup
 
            
 
-            MyLabelAlignLeft _conceptLabel = new MyLabelAlignLeft()
+            MyLabelAlignLeft _nomLabel = new MyLabelAlignLeft()
             {
                 TextColor = Color.FromHex("#204474"),
                 FontSize = 16,
                 Text = "vide"
             };
-            _conceptLabel.SetBinding(Label.TextProperty, "_nom");
+            _nomLabel.SetBinding(Label.TextProperty, "_nom");
 
             MyLabelAlignLeft _enableText = new MyLabelAlignLeft()
             {
@@ -59,7 +59,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionGroup
             _enableText.SetBinding(Label.TextProperty, new Binding("_isGroupEnable", BindingMode.Default, new m2000bt.Model.Converters.BooleanToString()));
 
             _layout.Children.Add(_leftText, 0, 1, 0, 1);
-            _layout.Children.Add(_conceptLabel, 1, 2, 0, 1);
+            _layout.Children.Add(_nomLabel, 1, 2, 0, 1);
             _layout.Children.Add(_enableText, 2, 3, 0, 1);
 
             View = _layout;

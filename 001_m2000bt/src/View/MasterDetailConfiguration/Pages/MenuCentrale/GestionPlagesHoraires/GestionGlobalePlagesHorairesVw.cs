@@ -32,7 +32,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlage
                 Spacing = 50,
             };
 
-            StackLayout lStkButtonPage2000 = new StackLayout();
+            StackLayout lStkButton1 = new StackLayout();
             MyButtonGray lBtnPlageHoraire = new MyButtonGray
             {
                 Image = (FileImageSource)"ic_adduser_blue_up.png",
@@ -44,7 +44,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlage
             lBtnPlageHoraire.setPathsImage("ic_adduser_blue_up", "ic_adduser_blue_down");
 
             lBtnPlageHoraire.SetBinding(Button.CommandProperty, "GestionPlagesHorairesCommand");
-            lStkButtonPage2000.Children.Add(lBtnPlageHoraire);
+            lStkButton1.Children.Add(lBtnPlageHoraire);
 
             StackLayout lStkButton2 = new StackLayout();
             MyButtonGray lBtnJF = new MyButtonGray()
@@ -99,7 +99,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlage
             lStkButton3.Children.Add(lbtnJspeciaux);
             lStkButton3.Children.Add(lbtnPSpeciales);
 
-            lStkMainLayout.Children.Add(lStkButtonPage2000);
+            lStkMainLayout.Children.Add(lStkButton1);
             lStkMainLayout.Children.Add(lStkButton2);
             lStkMainLayout.Children.Add(lStkButton3);
             Content = lStkMainLayout;

@@ -14,7 +14,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlage
     /// <summary>
     /// Page de gestion d'une liste de jours
     /// </summary>
-    public class GestionJoursrVw : BasePageFooter
+    public class GestionJoursVw : BasePageFooter
     {
         #region propriétés
         public GestionJoursVwMdl _viewmodel;
@@ -25,7 +25,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlage
         /// <summary>
         /// constructeur
         /// </summary>
-        public GestionJoursrVw(string titre, string type)
+        public GestionJoursVw(string titre, string type)
         {
             #region liste jours
             Title = titre;

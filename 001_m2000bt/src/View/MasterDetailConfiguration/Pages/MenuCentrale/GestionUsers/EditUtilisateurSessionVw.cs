@@ -92,7 +92,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
                     Text = FicLangue.MotPasseString,
                 };
 
-                Label labelpolicy6agents = new Label
+                Label labelpolicy0 = new Label
                 {
                     HorizontalTextAlignment = TextAlignment.Start,
                     WidthRequest = 70,
@@ -103,7 +103,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
                 };
                 Switch switchpolicy0 = new Switch { HorizontalOptions = LayoutOptions.Center };
                 switchpolicy0.SetBinding(Switch.IsToggledProperty, "IsFlag1on");
-                Label labelpolicy27machines = new Label
+                Label labelpolicy1 = new Label
                 {
                     HorizontalTextAlignment = TextAlignment.Start,
                     WidthRequest = 70,
@@ -115,7 +115,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
 
                 MySwitch switchpolicy1 = new MySwitch { HorizontalOptions = LayoutOptions.Center };
                 switchpolicy1.SetBinding(Switch.IsToggledProperty, "IsFlag2on");
-                Label labelpolicy33bc = new Label
+                Label labelpolicy2 = new Label
                 {
                     HorizontalTextAlignment = TextAlignment.Start,
                     WidthRequest = 70,
@@ -126,7 +126,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
                 };
                 MySwitch switchpolicy2 = new MySwitch { HorizontalOptions = LayoutOptions.Center };
                 switchpolicy2.SetBinding(Switch.IsToggledProperty, "IsFlag3on");
-                Label labelpolicy21ml = new Label
+                Label labelpolicy3 = new Label
                 {
                     HorizontalTextAlignment = TextAlignment.Start,
                     WidthRequest = 70,
@@ -137,7 +137,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
                 };
                 MySwitch switchpolicy3 = new MySwitch { HorizontalOptions = LayoutOptions.Center };
                 switchpolicy3.SetBinding(Switch.IsToggledProperty, "IsFlag4on");
-                Label labelpolicy9bc = new Label
+                Label labelpolicy4 = new Label
                 {
                     HorizontalTextAlignment = TextAlignment.Start,
                     WidthRequest = 70,
@@ -148,7 +148,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
                 };
                 MySwitch switchpolicy4 = new MySwitch { HorizontalOptions = LayoutOptions.Center };
                 switchpolicy4.SetBinding(Switch.IsToggledProperty, "IsFlag5on");
-                Label labelpolicy18bt = new Label
+                Label labelpolicy5 = new Label
                 {
                     HorizontalTextAlignment = TextAlignment.Start,
                     WidthRequest = 70,
@@ -168,25 +168,25 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
                 listgrid.Children.Add(entryuserpassword, 1, 2, 1, 2);
 
 
-                listgrid.Children.Add(labelpolicy6agents, 0, 1, 2, 3);
+                listgrid.Children.Add(labelpolicy0, 0, 1, 2, 3);
                 listgrid.Children.Add(switchpolicy0, 1, 2, 2, 3);
 
 
-                listgrid.Children.Add(labelpolicy27machines, 0, 1, 3, 4);
+                listgrid.Children.Add(labelpolicy1, 0, 1, 3, 4);
                 listgrid.Children.Add(switchpolicy1, 1, 2, 3, 4);
 
 
-                listgrid.Children.Add(labelpolicy33bc, 0, 1, 4, 5);
+                listgrid.Children.Add(labelpolicy2, 0, 1, 4, 5);
                 listgrid.Children.Add(switchpolicy2, 1, 2, 4, 5);
 
 
-                listgrid.Children.Add(labelpolicy21ml, 0, 1, 5, 6);
+                listgrid.Children.Add(labelpolicy3, 0, 1, 5, 6);
                 listgrid.Children.Add(switchpolicy3, 1, 2, 5, 6);
 
-                listgrid.Children.Add(labelpolicy9bc, 0, 1, 6, 7);
+                listgrid.Children.Add(labelpolicy4, 0, 1, 6, 7);
                 listgrid.Children.Add(switchpolicy4, 1, 2, 6, 7);
 
-                listgrid.Children.Add(labelpolicy18bt, 0, 1, 7, 8);
+                listgrid.Children.Add(labelpolicy5, 0, 1, 7, 8);
                 listgrid.Children.Add(switchpolicy5, 1, 2, 7, 8);
                 mainlayout.Children.Add(listgrid);
             setContentChildren(mainlayout);
@@ -242,14 +242,14 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
             buttonSuiv.setPathsImage("ic_suivant_blue_up", "ic_suivant_blue_down");
 			buttonSuiv.SetBinding(Button.CommandProperty, "SuivantUserCommand");
 
-                MyButtonGray buttonDelit = new MyButtonGray
+                MyButtonGray buttonSuppr = new MyButtonGray
                 {
                     Image = "ic_delet_blue_up.png",
                     BackgroundColor = Color.DarkGray,
                     Text = FicLangue.S_Supprimer
                 };
-            buttonDelit.setPathsImage("ic_delet_blue_up", "ic_delet_blue_down");
-			buttonDelit.SetBinding(Button.CommandProperty, "SupprimerUserCommand");
+            buttonSuppr.setPathsImage("ic_delet_blue_up", "ic_delet_blue_down");
+			buttonSuppr.SetBinding(Button.CommandProperty, "SupprimerUserCommand");
 
                 _buttonValid = new MyButtonGray
                 {
@@ -263,7 +263,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
                 _buttonValid.SetBinding(IsVisibleProperty, "EditerValidCommandFlag");
 
                 footergrid.Children.Add(_buttonValid, 1, 2, 0, 1);
-                footergrid.Children.Add(buttonDelit, 0, 1, 0, 1);
+                footergrid.Children.Add(buttonSuppr, 0, 1, 0, 1);
             setFooterChildren(footergrid, 80);
 
             _viewmodel = new EditUtilisateurSessionVwMdl(Navigation, numuser);

@@ -29,7 +29,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
 
             var res = new StackLayout();
 
-            var addMBtn = new MyButtonGray()
+            var saveUsersBtn = new MyButtonGray()
             {
                 Image = "ic_save_blue_up",
                 BackgroundColor = Color.DarkGray,
@@ -37,10 +37,10 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
                 WidthRequest = App.ScreenWidth80percent,
                 Text = FicLangue.S_SauvegarderLaBdd + " " + FicLangue.TabSecUsersTitre
             };
-            addMBtn.setPathsImage("ic_save_blue_up", "ic_save_blue_down");
-            addMBtn.SetBinding(Button.CommandProperty, "SaveBddCommand");
+            saveUsersBtn.setPathsImage("ic_save_blue_up", "ic_save_blue_down");
+            saveUsersBtn.SetBinding(Button.CommandProperty, "SaveBddCommand");
 
-            var searchBtn = new MyButtonGray()
+            var loadUsersBtn = new MyButtonGray()
             {
                 Image = "ic_load_blue_up",
                 BackgroundColor = Color.DarkGray,
@@ -48,8 +48,8 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
                 WidthRequest = App.ScreenWidth80percent,
                 Text = FicLangue.S_ChargerLaBdd + " " + FicLangue.TabSecUsersTitre
             };
-            searchBtn.setPathsImage("ic_load_blue_up", "ic_load_blue_down");
-            searchBtn.SetBinding(Button.CommandProperty, "GererBddUserListCommand");
+            loadUsersBtn.setPathsImage("ic_load_blue_up", "ic_load_blue_down");
+            loadUsersBtn.SetBinding(Button.CommandProperty, "GererBddUserListCommand");
 
             var progress = new StackLayout() { HeightRequest = 20 };
             var progressbar = new ProgressBar()
@@ -73,13 +73,13 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
 
             progress.Children.Add(progressbar);
 
-            res.Children.Add(addMBtn);
-            res.Children.Add(searchBtn);
+            res.Children.Add(saveUsersBtn);
+            res.Children.Add(loadUsersBtn);
             res.Children.Add(progress);
 
             //plage horaire
 
-            var errorSaveTLayout = new StackLayout();
+            var saveTLayout = new StackLayout();
 
             var saveBtn = new MyButtonGray()
             {
@@ -104,9 +104,9 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
             loadBtn.SetBinding(Button.CommandProperty, "GererBddTotListCommand");
 
 
-            errorSaveTLayout.Children.Add(saveBtn);
+            saveTLayout.Children.Add(saveBtn);
 
-            errorSaveTLayout.Children.Add(loadBtn);
+            saveTLayout.Children.Add(loadBtn);
 
 
             listviewfichier = new ListView()
@@ -121,7 +121,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
             listviewfichier.SetBinding(IsVisibleProperty, "isListFichierRestoreVisible");
 
             main.Children.Add(res);
-            main.Children.Add(errorSaveTLayout);
+            main.Children.Add(saveTLayout);
             main.Children.Add(progressLabel);
             main.Children.Add(listviewfichier);
 

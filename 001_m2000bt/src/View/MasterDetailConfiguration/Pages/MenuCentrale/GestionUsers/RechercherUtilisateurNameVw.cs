@@ -10,7 +10,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
     public class RechercherUtilisateurNameVw : BasePageFooter
     {
         Grid _layoutFooter;
-        Entry _nbUserEntry;
+        Entry _nomUserEntry;
           MyButtonGray _buttonValid;
         RechercherUtilisateurNameVwMdl _viewmodel;
         FormCentralUserVw _viewshow;
@@ -54,23 +54,23 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
             searchBtn.setPathsImage("ic_search_blue_up","ic_search_blue_up");
             searchBtn.SetBinding(Button.CommandProperty, "RechercherUserCommand");
 
-            _nbUserEntry=new Entry { HorizontalTextAlignment = TextAlignment.Center, VerticalOptions = LayoutOptions.Center,  FontSize = 14 , TextColor = Color.LightGray, Keyboard = Keyboard.Default, BackgroundColor = Color.FromHex("#204474"), FontAttributes = FontAttributes.Italic };
-            _nbUserEntry.SetBinding(Entry.TextProperty, "NomUserTrouve");
+            _nomUserEntry=new Entry { HorizontalTextAlignment = TextAlignment.Center, VerticalOptions = LayoutOptions.Center,  FontSize = 14 , TextColor = Color.LightGray, Keyboard = Keyboard.Default, BackgroundColor = Color.FromHex("#204474"), FontAttributes = FontAttributes.Italic };
+            _nomUserEntry.SetBinding(Entry.TextProperty, "NomUserTrouve");
 
-            _nbUserEntry.Focused += (sender, e) =>
+            _nomUserEntry.Focused += (sender, e) =>
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     if (firstTouch)
                     {
                         firstTouch = false;
-                        _nbUserEntry.Text = "";
+                        _nomUserEntry.Text = "";
                     }
                 });
             };
 
             searchGrid.Children.Add(searchBtn, 0, 1, 0, 1);
-            searchGrid.Children.Add(_nbUserEntry, 1, 2, 0, 1);
+            searchGrid.Children.Add(_nomUserEntry, 1, 2, 0, 1);
             FormInnerLayout.Children.Add(searchGrid);
 
             _viewshow = new FormCentralUserVw(Model.Constantes.CentralUser_Cst.SearchMode.PAR_NOM);

@@ -136,7 +136,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
         }
         #endregion
 
-        #region Reg4En
+        #region EnableDisableValidButton
         public void EnableDisableValidButton()
         {
             //verification des formulaires

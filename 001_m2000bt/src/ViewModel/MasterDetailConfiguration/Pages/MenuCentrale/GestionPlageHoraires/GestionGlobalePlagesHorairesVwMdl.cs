@@ -63,7 +63,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 			{
 				SimpleVwMdl.isCommandBusy = true;
 				try
-				{ await _navigation.PushAsync(new GestionJoursrVw(FicLangue.S_ButtJoursFerier, "Ferier")); }
+				{ await _navigation.PushAsync(new GestionJoursVw(FicLangue.S_ButtJoursFerier, "Ferier")); }
 				catch (Exception ex) { }
 				SimpleVwMdl.isCommandBusy = false;
 			}
@@ -98,7 +98,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 			{
 				SimpleVwMdl.isCommandBusy = true;
 				try
-				{ await _navigation.PushAsync(new GestionJoursrVw(FicLangue.S_ButtJoursSpeciaux, "Special")); }
+				{ await _navigation.PushAsync(new GestionJoursVw(FicLangue.S_ButtJoursSpeciaux, "Special")); }
 				catch (Exception ex) { }
 				SimpleVwMdl.isCommandBusy = false;
 			}

@@ -34,9 +34,9 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
         }
         public void ProgressTextSave(UInt32 tempo)
         {
-            Model.ObjetModifie.ProgressValueText test = new Model.ObjetModifie.ProgressValueText();
-            test.setValue(tempo);
-            MessagingCenter.Send(test, "progresstext");
+            Model.ObjetModifie.ProgressValueText progressValueText = new Model.ObjetModifie.ProgressValueText();
+            progressValueText.setValue(tempo);
+            MessagingCenter.Send(progressValueText, "progresstext");
         }
         public EcranTempsVwMdl(INavigation nav)
         {

@@ -260,8 +260,8 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 					List<byte> dataToEcrire = tempedit.ToByte();
 					List<byte> formattedDatatoSend = new List<byte>();
 					ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_CONFIG_USERS, dataToEcrire, formattedDatatoSend);
-					var  dataSent = await _sessionBle.SendZenvinixDataOverBle(formattedDatatoSend);
-					if (dataSent.ElementAt(0) == (byte)ProtocolZenvinix_Cst.CMD_NACK)
+					var  dataReceived = await _sessionBle.SendZenvinixDataOverBle(formattedDatatoSend);
+					if (dataReceived.ElementAt(0) == (byte)ProtocolZenvinix_Cst.CMD_NACK)
 					{
 						await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02, FicLangue.S_Question04, "OK");
 					}
@@ -355,10 +355,10 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 				try
 				{
 					List<byte> dataToEcrire = tempeditlocal.ToByte();
-					List<byte> crcBytesToDecimal = new List<byte>();
-					ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_CONFIG_USERS, dataToEcrire, crcBytesToDecimal);
-					var dataSent = await _sessionBle.SendZenvinixDataOverBle(crcBytesToDecimal);
-					if (dataSent.ElementAt(0) == (byte)ProtocolZenvinix_Cst.CMD_NACK)
+					List<byte> formattedDatatoSend = new List<byte>();
+					ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_CONFIG_USERS, dataToEcrire, formattedDatatoSend);
+					var dataReceived = await _sessionBle.SendZenvinixDataOverBle(formattedDatatoSend);
+					if (dataReceived.ElementAt(0) == (byte)ProtocolZenvinix_Cst.CMD_NACK)
 					{
 						await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02, FicLangue.S_Question04, "OK");
 					}

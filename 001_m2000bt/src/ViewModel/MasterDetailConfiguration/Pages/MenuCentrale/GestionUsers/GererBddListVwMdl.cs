@@ -324,14 +324,14 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                                 // 14/05/2009 18:12:11
                                 string[] Data = UsSplit[8].Split('/', ' ', ':');
-                                int jour = 2000;
-                                int.TryParse(Data[2], out jour);
+                                int annee = 2000;
+                                int.TryParse(Data[2], out annee);
                                 int mois = 1;
                                 int.TryParse(Data[1], out mois);
-                                int annee = 1;
-                                int.TryParse(Data[0], out annee);
+                                int jour = 1;
+                                int.TryParse(Data[0], out jour);
 
-                                uPart._finValidite = new DateTime(jour, mois, annee);
+                                uPart._finValidite = new DateTime(annee, mois, jour);
 
 
                                 if ((UsSplit[9].ToLower() == "false") || (UsSplit[9] == "0")) { uPart._isPermanent = false; }
@@ -582,14 +582,14 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                         // 14/05/2009 18:12:11
                         string[] Data = UsSplit[8].Split('/', ' ', ':');
-                        int jour = 2000;
-                        int.TryParse(Data[2], out jour);
+                        int annee = 2000;
+                        int.TryParse(Data[2], out annee);
                         int mois = 1;
                         int.TryParse(Data[1], out mois);
-                        int annee = 1;
-                        int.TryParse(Data[0], out annee);
+                        int jour = 1;
+                        int.TryParse(Data[0], out jour);
 
-                        uPart._finValidite = new DateTime(jour, mois, annee);
+                        uPart._finValidite = new DateTime(annee, mois, jour);
 
 
                         if ((UsSplit[9].ToLower() == "false") || (UsSplit[9] == "0")) { uPart._isPermanent = false; }
@@ -861,12 +861,12 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         int h1 = 0, m1 = 0, s1 = 0;
                         string sTempo = UsSplit[5];
                         string sTempo_Hour_Tag = sTempo.Substring(0, 2);
-                        string sTempo_Time_Tag = sTempo.Substring(3, 2);
-                        string sTempo_Time_Offset_Tag = (sTempo.Length >= 8) ? sTempo.Substring(6, 2) : "";
+                        string sTempo_Minute_Tag = sTempo.Substring(3, 2);
+                        string sTempo_Second_Tag = (sTempo.Length >= 8) ? sTempo.Substring(6, 2) : "";
 
                         int.TryParse(sTempo_Hour_Tag, out h1);
-                        int.TryParse(sTempo_Time_Tag, out m1);
-                        int.TryParse(sTempo_Time_Offset_Tag, out s1);
+                        int.TryParse(sTempo_Minute_Tag, out m1);
+                        int.TryParse(sTempo_Second_Tag, out s1);
 
                         TimeSpan tempoHour = new TimeSpan(h1, m1, s1);
                         confRelais._tempoRelais = tempoHour;
@@ -881,9 +881,9 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                 }
 
                 // Debut Mode M2000 
-                ConfModeCentrale plgCst = new ConfModeCentrale();
+                ConfModeCentrale modeCentrale = new ConfModeCentrale();
 
-                plgCst.ModeEnum = ConfCentrale_Cst.E_ModeM2000.AUTONOME;
+                modeCentrale.ModeEnum = ConfCentrale_Cst.E_ModeM2000.AUTONOME;
 
                 dataToSend.Clear();
                 dataReceived.Clear();
@@ -1036,9 +1036,9 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
         }
 
         // 004-02/03 Envoyer ou charger au modem bluetooth les paramètres des jours speciaux/feries
-        public async Task ChargerBddToutJourString(string FichierSelect, Byte typeDonee, bool flagteste)
+        public async Task ChargerBddToutJourString(string FichierSelect, Byte typeDonnee, bool flagteste)
         {
-            if (typeDonee == 0)
+            if (typeDonnee == 0)
             {
                 CountValue = FicLangue.S_Question39[2];
             }
@@ -1072,7 +1072,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                 int Num2 = 0;
                 string dataFile = "";
 
-                if (typeDonee == 0)
+                if (typeDonnee == 0)
                 {
                     Num1 = fileContent.IndexOf("#JOURSFERIES");
                     Num2 = fileContent.IndexOf("#PERIODESFERIEES");
@@ -1163,7 +1163,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                         trameToSend = new List<byte>();
 
-                        if (typeDonee == 0)
+                        if (typeDonnee == 0)
                         {
                             ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_JOUR_FERIE, dataToSend, trameToSend);
                         }
@@ -1181,7 +1181,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                                 || (dataReceived.Count == 0))
                             {
-                                if (typeDonee == 0)
+                                if (typeDonnee == 0)
                                 {
                                     await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "CMD_ZENVINIX("
                                         + ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_JOUR_FERIE.ToString()
@@ -1197,7 +1197,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             }
                             else
                             {
-                                if (typeDonee == 0)
+                                if (typeDonnee == 0)
                                 {
                                     _currConfig._feriers._joursList.Add(confJour);
                                 }
@@ -1226,9 +1226,9 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
         }
 
         // 004-04/05 Envoyer ou charger au modem bluetooth les paramètres des periodes horaires
-        public async Task ChargerBddToutPeriodeString(string FichierSelect, Byte typeDonee, bool flagteste)
+        public async Task ChargerBddToutPeriodeString(string FichierSelect, Byte typeDonnee, bool flagteste)
         {
-            if (typeDonee == 0)
+            if (typeDonnee == 0)
             {
                 CountValue = FicLangue.S_Question39[4];
             }
@@ -1260,7 +1260,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                 int Num2 = 0;
                 string dataFile = "";
 
-                if (typeDonee == 0)
+                if (typeDonnee == 0)
                 {
                     Num1 = fileContent.IndexOf("#PERIODESFERIEES");
                     Num2 = fileContent.IndexOf("#JOURSSPECIAUX");
@@ -1369,7 +1369,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         trameToSend = new List<byte>();
 
 
-                        if (typeDonee == 0)
+                        if (typeDonnee == 0)
                         {
                             ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_PERIODE_FERIE, dataToSend, trameToSend);
                         }
@@ -1386,7 +1386,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
                                 || (dataReceived.Count == 0))
                             {
-                                if (typeDonee == 0)
+                                if (typeDonnee == 0)
                                 {
                                     await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "CMD_ZENVINIX("
                                         + ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_PERIODE_FERIE.ToString()
@@ -1402,7 +1402,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             }
                             else
                             {
-                                if (typeDonee == 0)
+                                if (typeDonnee == 0)
                                 {
                                     _currConfig._feriers._periodesList = confPeriodesNotOrdered._periodesList;
                                 }
@@ -1466,7 +1466,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
 
                 string[] stringSeparators = new string[] { "\n" };
-                string[] LinesPlagesHeaire = dataFile.Split(stringSeparators, StringSplitOptions.None);
+                string[] LinesPlagesHoraire = dataFile.Split(stringSeparators, StringSplitOptions.None);
 
 
                 MList<MList<TrancheHoraire>> TabListeJoursTranchesHorairesTemp =
@@ -1475,9 +1475,9 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                 PlageHoraire plageHoraireUn = new PlageHoraire();
                 plageHoraireUn.initPlageHoraire();
 
-                if (LinesPlagesHeaire.Length != 0)
+                if (LinesPlagesHoraire.Length != 0)
                 {
-                    int nombreValeur = LinesPlagesHeaire.Length;
+                    int nombreValeur = LinesPlagesHoraire.Length;
                     int nombrePlages = 0;
 
                     //Ajout des données
@@ -1486,7 +1486,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         if (SimpleVwMdl.quitCommandActual) { break; }
 
                         // add 26/04/2016
-                        string UsTemp = LinesPlagesHeaire[k];
+                        string UsTemp = LinesPlagesHoraire[k];
 
                         string[] UsSplit = UsTemp.Split(';', '\r');
                         Int32 Num = UsSplit.Count();
@@ -1518,18 +1518,18 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                                 int m1 = 0, m2 = 0;
                                 string sTempo_Hour_Tag = UsSplit[indexCourant].Substring(0, 2);
-                                string sTempo_Time_Tag = UsSplit[indexCourant].Substring(3, 2);
+                                string sTempo_Minute_Tag = UsSplit[indexCourant].Substring(3, 2);
 
                                 int.TryParse(sTempo_Hour_Tag, out m1);
-                                int.TryParse(sTempo_Time_Tag, out m2);
+                                int.TryParse(sTempo_Minute_Tag, out m2);
 
                                 TimeSpan TSDebut = new TimeSpan(m1, m2, 0);
 
                                 sTempo_Hour_Tag = UsSplit[indexCourant + 1].Substring(0, 2);
-                                sTempo_Time_Tag = UsSplit[indexCourant + 1].Substring(3, 2);
+                                sTempo_Minute_Tag = UsSplit[indexCourant + 1].Substring(3, 2);
 
                                 int.TryParse(sTempo_Hour_Tag, out m1);
-                                int.TryParse(sTempo_Time_Tag, out m2);
+                                int.TryParse(sTempo_Minute_Tag, out m2);
 
                                 TimeSpan TSFin = new TimeSpan(m1, m2, 0);
 
@@ -1592,7 +1592,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     }
                 }
 
-                LinesPlagesHeaire = null;
+                LinesPlagesHoraire = null;
             }
             catch
             {

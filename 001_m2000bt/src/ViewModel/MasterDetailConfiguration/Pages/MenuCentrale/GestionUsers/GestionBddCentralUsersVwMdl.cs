@@ -118,15 +118,15 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 		{
 			UserInfo userTmp = new UserInfo();
 			var tempUser = 0;
-			var dataSent = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.SearchUsersByIdx((uint)tempUser));
-			if (dataSent.ElementAt(0) == (byte)ProtocolZenvinix_Cst.CMD_NACK)
+			var dataReceived = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.SearchUsersByIdx((uint)tempUser));
+			if (dataReceived.ElementAt(0) == (byte)ProtocolZenvinix_Cst.CMD_NACK)
 			{
 				await Application.Current.MainPage.DisplayAlert(FicLangue.S_Avertissement, FicLangue.S_Question12, "OK");
 			}
 			else
 			{
-				dataSent.RemoveAt(0);//retrait de l'ACK
-				userTmp.FromBytes(dataSent);
+				dataReceived.RemoveAt(0);//retrait de l'ACK
+				userTmp.FromBytes(dataReceived);
 				SimpleVwMdl.userTmpSave = Model.Constantes.FuncStatic.Clone<UserInfo>(userTmp);
 			}
 

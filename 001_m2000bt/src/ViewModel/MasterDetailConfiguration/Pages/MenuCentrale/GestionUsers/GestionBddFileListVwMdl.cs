@@ -34,8 +34,8 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 			if (arg.SelectedItem == null)
 				return;
 			var selected = sender as ListView;
-			var remu1 = selected.SelectedItem as PlageHoraire;
-			ManagePlageHoraireCommand.Execute(remu1._numero);
+			var plageHoraire = selected.SelectedItem as PlageHoraire;
+			ManagePlageHoraireCommand.Execute(plageHoraire._numero);
 			selected.SelectedItem = null;
 		}
 

@@ -36,8 +36,8 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 			if (arg.SelectedItem == null)
 				return;
 			var selected = sender as ListView;
-			var remu1 = selected.SelectedItem as ConfSessionDisplay;
-			var numSession = remu1._numSession;
+			var session = selected.SelectedItem as ConfSessionDisplay;
+			var numSession = session._numSession;
 			ManageUserSession(numSession);
 			selected.SelectedItem = null;
 		}
@@ -69,8 +69,8 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 			var listSessionstr = new ObservableCollection<ConfSessionDisplay>();
 			for (int i = 0; i < 6; i++)
 			{
-				ConfSession xxx = _currConfig._sessions._confSessions.ElementAt(i);
-				listSessionstr.Add(new ConfSessionDisplay (xxx._nom, xxx._numSession));
+				ConfSession confSession = _currConfig._sessions._confSessions.ElementAt(i);
+				listSessionstr.Add(new ConfSessionDisplay (confSession._nom, confSession._numSession));
 			}
 			ListSessionUsers = listSessionstr;
 
@@ -79,8 +79,8 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 				listSessionstr.Clear();
 				for (int i=0;i< 6; i++)
 				{
-					ConfSession xxx = _currConfig._sessions._confSessions.ElementAt(i);
-					listSessionstr.Add(new ConfSessionDisplay(xxx._nom, xxx._numSession));
+					ConfSession confSession = _currConfig._sessions._confSessions.ElementAt(i);
+					listSessionstr.Add(new ConfSessionDisplay(confSession._nom, confSession._numSession));
 				}
 				ListSessionUsers = listSessionstr;
 			});

@@ -158,11 +158,11 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     {
                         string lres;
                         lres = FicLangue.S_Question13 + ((resultGenerale.ElementAt(1) << 8) + resultGenerale.ElementAt(2));
-                        await Application.Current.MainPage.DisplayAlert(FicLangue.nomMenuInformationSring, lres, "OK");
+                        await Application.Current.MainPage.DisplayAlert(FicLangue.nomMenuInformationString, lres, "OK");
                     }
                     else
                     {
-                        await Application.Current.MainPage.DisplayAlert(FicLangue.nomMenuInformationSring, FicLangue.S_Question36, "OK");
+                        await Application.Current.MainPage.DisplayAlert(FicLangue.nomMenuInformationString, FicLangue.S_Question36, "OK");
                     }
                     await _navigation.PopAsync();
                 }

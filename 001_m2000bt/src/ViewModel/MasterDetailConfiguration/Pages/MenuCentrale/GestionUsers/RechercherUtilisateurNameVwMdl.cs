@@ -265,8 +265,8 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                 try
                 {
-                    var bytrquestion = ProtocolZenvinix.EditUser(_utilisateurFormulaire.toByte());
-                    var bytereponse = await _sessionBle.SendZenvinixDataOverBle(bytrquestion);
+                    var bytequestion = ProtocolZenvinix.EditUser(_utilisateurFormulaire.toByte());
+                    var bytereponse = await _sessionBle.SendZenvinixDataOverBle(bytequestion);
 
                     if (bytereponse.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                     {
@@ -338,8 +338,8 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                     try
                     {
-                        var bytrquestion = ProtocolZenvinix.DeleteBlocUsers(_utilisateurFormulaire._numeroId, 1);
-                        var bytereponse = await _sessionBle.SendZenvinixDataOverBle(bytrquestion);
+                        var bytequestion = ProtocolZenvinix.DeleteBlocUsers(_utilisateurFormulaire._numeroId, 1);
+                        var bytereponse = await _sessionBle.SendZenvinixDataOverBle(bytequestion);
 
                         if (bytereponse.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                         {
