@@ -145,11 +145,11 @@ namespace m2000bt.Model.Communication
                 {
                     byte[] manufacturerSpecificData = _adapter.DiscoveredDevices.ElementAt(i).AdvertisementRecords.ElementAt(1).Data;// Manufacturer Specific Data
 
-                    if (manufacturerSpecificData.Length == 7) // Manufacturer Specific Data
+                    if (manufacturerSpecificData.Length == Base.ConstConfigCentrale.NB_DATA_IN_SPECIFIQUE_PAQUET_ADV) // Manufacturer Specific Data
                     {
                         bool l_isFirstConnexion = Convert.ToBoolean(manufacturerSpecificData.ElementAt(2));
                         uint adeId = (uint)(manufacturerSpecificData.ElementAt(3) << 24 & 0xFF000000 | manufacturerSpecificData.ElementAt(4) << 16 & 0xFF0000 | manufacturerSpecificData.ElementAt(5) << 8 & 0xFF00 | manufacturerSpecificData.ElementAt(6) & 0xFF);
-                        if (adeId == 1832246860u)// Manufacturer Specific Data
+                        if (adeId == Base.ConstConfigCentrale.UNIQUE_ID_M2000_BT)// Manufacturer Specific Data
                         {
                             Data.ListeCentrale.MyCentralItem l_myCentralItem = new Data.ListeCentrale.MyCentralItem();
                             l_myCentralItem._device = _adapter.DiscoveredDevices.ElementAt(i);
@@ -166,8 +166,7 @@ namespace m2000bt.Model.Communication
                                 l_rssiStr = "*";
                             l_myCentralItem._valsignalpuissancestr = l_rssiStr;
 
-                            string l_platform = Device.RuntimePlatform;
-                            if (l_platform == "Android")
+                            if (Device.RuntimePlatform == "Android")
                             {
                                 l_myCentralItem._addrMac = IdToMacAddress(_adapter.DiscoveredDevices.ElementAt(i).Id);
                             }
@@ -414,9 +413,9 @@ namespace m2000bt.Model.Communication
                 await TaskIsDataReceived;
                 if (TaskIsDataReceived.IsCompleted)
                 {
-                    if (_protocoleBle.BufferRX._dataBuffer.First() == 0x15)
+                    if (_protocoleBle.BufferRX._dataBuffer.First() == Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                     {
-                        DataTmp.Add(0x15);
+                        DataTmp.Add(Constantes.ProtocolZenvinix_Cst.CMD_NACK);
                     }
                     else
                     {

@@ -17,7 +17,7 @@ namespace m2000bt.Model.Communication
         public BufferRxBle()
         {
             _dataBuffer = new List<byte>();
-            this._dataBuffer.Capacity = 512;
+            this._dataBuffer.Capacity = Base.ConstantesBle.MAX_BUFFER;
 
             _isTrameComplete = false;
             _isTrameErreur = false;
@@ -46,7 +46,7 @@ namespace m2000bt.Model.Communication
                     long compteurSeconde = 0;
                     long previousTime = ((DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond));
                     long currentTime = ((DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond));
-                    while (this._isTrameComplete == false && compteurSeconde < 5)
+                    while (this._isTrameComplete == false && compteurSeconde < Constantes.ProtocolZenvinix_Cst.BLE_MAX_TIMEOUT)
                     {
                         if (((DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond)) > previousTime + 1000)
                         {
@@ -55,14 +55,14 @@ namespace m2000bt.Model.Communication
                         }
                         if (this._isTrameErreur == true)
                         {
-                            compteurSeconde = 5;
+                            compteurSeconde = Constantes.ProtocolZenvinix_Cst.BLE_MAX_TIMEOUT;
                         }
                     }
-                    if (compteurSeconde == 5)
+                    if (compteurSeconde == Constantes.ProtocolZenvinix_Cst.BLE_MAX_TIMEOUT)
                     {
                         compteurSeconde = 0;
                         this._dataBuffer.Clear();
-                        this._dataBuffer.Add(0x15);
+                        this._dataBuffer.Add(Constantes.ProtocolZenvinix_Cst.CMD_NACK);
 
                     }
                 });

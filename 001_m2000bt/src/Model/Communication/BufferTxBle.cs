@@ -14,7 +14,7 @@ namespace m2000bt.Model.Communication
         public BufferTxBle()
         {
             _trameBuffer = new List<List<byte>>();
-            this._trameBuffer.Capacity = 31;
+            this._trameBuffer.Capacity = Base.ConstantesBle.MAX_PAQUET;
             _isReadyToSend = false;
         }
 

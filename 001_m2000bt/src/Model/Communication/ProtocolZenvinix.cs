@@ -17,26 +17,24 @@ namespace m2000bt.Model.Communication
         static public UInt16 _len = 0;                                          // Longueur de la trame (hors CRC)
         static public UInt16 _lenTotale = 0;                                    // Longueur totale de la trame
         static public UInt16 _lenData = 0;                                      // Longueur de la chaine data 
-        static public List<byte> _data = new List<byte>(512);                   // Données de la trame
+        static public List<byte> _data = new List<byte>(ProtocolZenvinix_Cst.PROTOCOLE_ZENVINIX_DATA_MAX);                   // Données de la trame
         static public byte _cmd = 0;                                            // Commande de la trame
 
         static public List<byte> getJoursPeriodesFerier()
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_PERIODE_JOUR_FERIER;
             List<byte> data = new List<byte>();
             data.Add(0x00);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_PERIODE_JOUR_FERIER, data, trame);
             return trame;
         }
 
         static public List<byte> getJoursPeriodesSpeciaux()
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_PERIODE_JOUR_SPECIAUX;
             List<byte> data = new List<byte>();
             data.Add(0x00);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_PERIODE_JOUR_SPECIAUX, data, trame);
             return trame;
         }
 
@@ -59,20 +57,18 @@ namespace m2000bt.Model.Communication
         static public List<byte> ClearLOG_CMD_M2000()
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.RAZ_ARCHIVE_EVENEMENT;
             List<byte> data = new List<byte>();
             data.Add(0x00);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.RAZ_ARCHIVE_EVENEMENT, data, trame);
             return trame;
         }
 
         static public List<byte> resetM2000()
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.RESET_V3;
             List<byte> data = new List<byte>();
             data.Add(0x00);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.RESET_V3, data, trame);
             return trame;
         }
 
@@ -109,10 +105,9 @@ namespace m2000bt.Model.Communication
         static public List<byte> getConfigPlageHoraire(byte numPlageHoraire)
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_CONFIG_PLAGE_H_V3;
             List<byte> data = new List<byte>();
-            data.Add((byte)numPlageHoraire);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            data.Add(numPlageHoraire);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_CONFIG_PLAGE_H_V3, data, trame);
             return trame;
         }
 
@@ -120,50 +115,45 @@ namespace m2000bt.Model.Communication
         static public List<byte> getConfigGroupe(byte numeroGroup)
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_CONFIG_GROUP_V3;
             List<byte> data = new List<byte>(); ;
-            data.Add((byte)numeroGroup);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            data.Add(numeroGroup);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_CONFIG_GROUP_V3, data, trame);
             return trame;
         }
 
         static public List<byte> getConfigSession(byte numeroSession)
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_CONFIG_SESS_V3;
             List<byte> data = new List<byte>(); ;
-            data.Add((byte)numeroSession);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            data.Add(numeroSession);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_CONFIG_SESS_V3, data, trame);
             return trame;
         }
 
         static public List<byte> getConfigUsers()
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_CONFIG_SESS_V3;
             List<byte> data = new List<byte>(); ;
             data.Add((byte)0x00);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_CONFIG_SESS_V3, data, trame);
             return trame;
         }
 
         static public List<byte> ActiveRelai(byte numRelai)
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_RELAI;
             List<byte> data = new List<byte>(); ;
-            data.Add((byte)numRelai);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            data.Add(numRelai);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_RELAI, data, trame);
             return trame;
         }
 
         static public List<byte> getConfigRelais()
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_CONF_RELAI_V3;
             List<byte> data = new List<byte>(); ;
             data.Add((byte)0x00);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_CONF_RELAI_V3, data, trame);
             return trame;
         }
 
@@ -171,50 +161,45 @@ namespace m2000bt.Model.Communication
         static public List<byte> getIOstatus()
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.E_S_STATUS;
             List<byte> data = new List<byte>(); ;
             data.Add(0x00);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.E_S_STATUS, data, trame);
             return trame;
         }
 
         static public List<byte> setKeepALive()
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.KEEP_ALIVE;
             List<byte> data = new List<byte>(); ;
             data.Add(0x00);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.KEEP_ALIVE, data, trame);
             return trame;
         }
 
         static public List<byte> getConfigGenerale()
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_CONF_GEN_V3;
             List<byte> data = new List<byte>(); ;
             data.Add(0x00);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_CONF_GEN_V3, data, trame);
             return trame;
         }
 
         static public List<byte> getVersion()
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_VERSION;
             List<byte> data = new List<byte>(); ;
             data.Add(0x0);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_VERSION, data, trame);
             return trame;
         }
 
         static public List<byte> getUserId()
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_CONF_USER_V3;
             List<byte> data = new List<byte>(); ;
             data.Add(0x0);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_CONF_USER_V3, data, trame);
             return trame;
         }
 
@@ -264,7 +249,7 @@ namespace m2000bt.Model.Communication
             data.Add((byte)(numeroId >> 16));
             data.Add((byte)(numeroId >> 8));
             data.Add((byte)(numeroId >> 0));
-            data.Add((byte)(canauxTemp ));
+            data.Add(canauxTemp);
             EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.EMETEUR_BT, data, trame);
             return trame;
         }
@@ -340,10 +325,9 @@ namespace m2000bt.Model.Communication
         static public List<byte> razEvents()
         {
             List<byte> trame = new List<byte>();
-            int cmd = (int)ProtocolZenvinix_Cst.CMD_ZENVINIX.RAZ_ARCHIVE_EVENEMENT;
             List<byte> data = new List<byte>(); ;
             data.Add(0x00);
-            EncapsulationZenvinix((ProtocolZenvinix_Cst.CMD_ZENVINIX)cmd, data, trame);
+            EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.RAZ_ARCHIVE_EVENEMENT, data, trame);
             return trame;
         }
 
@@ -352,7 +336,7 @@ namespace m2000bt.Model.Communication
         {
             List <byte> data = new List<byte >(); ;
             List<byte> trame = new List<byte>();
-            data.Add((byte)numeroPlageHoraire);
+            data.Add(numeroPlageHoraire);
             EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.GET_PLAGE_HORAIRE, data, trame);
             return trame;
         }
@@ -415,9 +399,9 @@ namespace m2000bt.Model.Communication
 
             datatemp.Insert(0, (byte)cmd);
 
-            if (data.Count <= 512)
+            if (data.Count <= ProtocolZenvinix_Cst.PROTOCOLE_ZENVINIX_DATA_MAX)
             {
-                trame.Insert(index++, (byte)0x02);
+                trame.Insert(index++, ProtocolZenvinix_Cst.STX);
                 trame.Insert(index++, (byte)((1 + data.Count) >> 8));
                 trame.Insert(index++, (byte)(1 + data.Count));
                 trame.Insert(index++, (byte)cmd);
@@ -426,7 +410,7 @@ namespace m2000bt.Model.Communication
                 {
                     trame.Insert(index++, data.ElementAt(i));
                 }
-                trame.Insert(index++, (byte)0x03);
+                trame.Insert(index++, ProtocolZenvinix_Cst.ETX);
 
                 if (_crcEnb == true) {
                     crc = CalculCRC16Trame(datatemp.ToArray(), (UInt16)(datatemp.Count));
@@ -448,7 +432,7 @@ namespace m2000bt.Model.Communication
             _trameOK = true;
             _crcOK = false;                                                     // Remise à faux du flag CRC de la trame lue
 
-            if (trame.ElementAt(index++) != 0x02) {
+            if (trame.ElementAt(index++) != ProtocolZenvinix_Cst.STX) {
                 _trameOK = false;
                 return false;
             }
@@ -460,9 +444,9 @@ namespace m2000bt.Model.Communication
             _data.Clear();
 
             _len = (UInt16)((UInt16)(trame.ElementAt(index++)) << 8);
-            _len = (UInt16)((UInt16)(_len) + (UInt16)(trame.ElementAt(index++)));
+            _len = (UInt16)(_len + (UInt16)(trame.ElementAt(index++)));
             int lenRequise = _len + 4 + (_crcEnb ? 2 : 0);                      // STX + longueur + données + ETX (+ CRC)
-            if ((_len < 512) && (_len >=2) && (_len < trame.Count()) && (lenRequise <= trame.Count())) {
+            if ((_len < ProtocolZenvinix_Cst.PROTOCOLE_ZENVINIX_DATA_MAX) && (_len >=2) && (_len < trame.Count()) && (lenRequise <= trame.Count())) {
 
                 _lenData = (UInt16)(_len - 1);                                  // Recupere la longueur des données
                 _lenTotale = (UInt16)(_len + 5);                                // Longueur totale de la trame
@@ -474,7 +458,7 @@ namespace m2000bt.Model.Communication
                     _data.Insert(i, trame.ElementAt(index++));
                 }
 
-                if (trame.ElementAt(index++) != 0x03) {
+                if (trame.ElementAt(index++) != ProtocolZenvinix_Cst.ETX) {
                     _trameOK = false;
                     return false;
                 }

@@ -115,7 +115,7 @@ namespace m2000bt.Model.Communication
                 _nbBlocToRecept = data.ElementAt(1);
 
                 //Verification du nombre totatal trames
-                if (_nbBlocToRecept > 31)
+                if (_nbBlocToRecept > ConstantesBle.MAX_PAQUET)
                 {
                     coderetour = 2;
                 }
@@ -172,7 +172,7 @@ namespace m2000bt.Model.Communication
                 this._nbBlocToRecept = data.ElementAt(1);
 
                 //Verification du nombre totatal trames
-                if (this._nbBlocToRecept < 31)
+                if (this._nbBlocToRecept < ConstantesBle.MAX_PAQUET)
                 {
                     //Verification numero de trame égale nb carac reçut
                     if (numerotrame == this._nbBlocToRecept)

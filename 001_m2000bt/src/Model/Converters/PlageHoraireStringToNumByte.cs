@@ -20,7 +20,7 @@ namespace m2000bt.Model.Converters
             {
                 switch ((byte)(value))
                 {
-                    case 0:
+                    case GROUP_PLAGE_JAMAIS:
                         return ChoixPlageHoraireFixeString[1];
                     case 1:
                     case 2:
@@ -32,7 +32,7 @@ namespace m2000bt.Model.Converters
                     case 8:
                     case 9:
                         return _currconfig._plageHorairesList.ElementAt((byte)(value)-1)._nom;
-                    case 255:
+                    case GROUP_PLAGE_PERMANENT:
                         return ChoixPlageHoraireFixeString[0];
                     default:
                         return "";
@@ -45,8 +45,8 @@ namespace m2000bt.Model.Converters
         {
             if (value is string)
             {
-                if ((string)value == ChoixPlageHoraireFixeString[1]) { return (byte)(0); }
-                else if ((string)value == ChoixPlageHoraireFixeString[0]) { return (byte)( 255); }
+                if ((string)value == ChoixPlageHoraireFixeString[1]) { return GROUP_PLAGE_JAMAIS; }
+                else if ((string)value == ChoixPlageHoraireFixeString[0]) { return GROUP_PLAGE_PERMANENT; }
                 else
                 {
                     foreach (PlageHoraire _plgHor in _currconfig._plageHorairesList)
@@ -56,7 +56,7 @@ namespace m2000bt.Model.Converters
                             return _plgHor._numero;
                         }
                     }
-                    return (byte)(255);
+                    return GROUP_PLAGE_PERMANENT;
                 }
             }
             return value;

@@ -12,7 +12,7 @@ namespace m2000bt.Model.Data
         const int FEBRUARY                  = 2;
         const int STARTOFTIME               = 1970;
         const ulong SECDAY                   = ((ulong)86400);
-        const ulong SECYR                    = ((ulong)SECDAY * 365);
+        const ulong SECYR                    = (SECDAY * 365);
         /* Parameters used to convert the time_t value to a broken down time */
 
         public ConstEvenement.Event _type { get; set; }
@@ -107,7 +107,7 @@ namespace m2000bt.Model.Data
             try
             {
                 /*********** Numero Recepteur 1 octets *****************************/
-                this._numeroRecepteur = (byte)data.ElementAt(count++);
+                this._numeroRecepteur = data.ElementAt(count++);
                 /*********** Type evenement 1 octets *******************************/
                 this._type = (ConstEvenement.Event)data.ElementAt(count++);
                 /*********** Canal + octet de poids fort de Numero Id 1 octets ******/
@@ -116,7 +116,7 @@ namespace m2000bt.Model.Data
                 /*********** Numero Id 4 octets ************************************/
                 this._numeroId = (((uint)(tmp & 0x0F)) << 24) + (((uint)data.ElementAt(count++)) << 16) + (((uint)data.ElementAt(count++)) << 8) + ((uint)data.ElementAt(count++));
                 /*********** Numero Relais 1 octets ********************************/
-                this._numeroRelais = (byte)data.ElementAt(count++);
+                this._numeroRelais = data.ElementAt(count++);
 
                 if (this._numeroId == 0) 
                     this._numeroIdStr = "";

@@ -99,10 +99,10 @@ namespace m2000bt.Model.Data
                 tmp = (uint)trame.ElementAt(count++);
                 tmp2 = (uint)trame.ElementAt(count++);
                 uint tmp3 = (uint)trame.ElementAt(count++);
-                this._numeroId = (((uint)(tmp)) << 16) + (((uint)(tmp2)) << 8) + (tmp3);
+                this._numeroId = (tmp << 16) + (tmp2 << 8) + (tmp3);
                 count++; // SAUTER LE CODE IKG
                 /*********** Recyclant 1 octets *********************************/
-                byte tmp4 = (byte)trame.ElementAt(count++);
+                byte tmp4 = trame.ElementAt(count++);
                 this._recyclant = (byte)(tmp4 >> 6);
                 count++;
                 count++;
@@ -130,10 +130,9 @@ namespace m2000bt.Model.Data
                 }
                 count++; // SAUTER 1 octet
                 /*********** Numero groupe 2 octets ****************************/
-                UInt16 numGrp = trame.ElementAt(count++);
-                this._numGroup = numGrp;
+                this._numGroup = trame.ElementAt(count++);
                 /*********** Nom 1 a 162 octets LISTE ************/
-                byte StringLength = (byte)(trame.ElementAt(count++));
+                byte StringLength = (trame.ElementAt(count++));
                 char[] locTabNom = new char[StringLength];
                 for (byte i = 0; i < StringLength; i++)
                 {
@@ -141,7 +140,7 @@ namespace m2000bt.Model.Data
                 }
                 this._nom = new string(locTabNom);
                 /*********** Prenom 1 a 31 octets LISTE **********************/
-                StringLength = (byte)(trame.ElementAt(count++));
+                StringLength = (trame.ElementAt(count++));
                 char[] locTabPrenom = new char[StringLength];
                 for (byte i = 0; i < StringLength; i++)
                 {
@@ -193,10 +192,9 @@ namespace m2000bt.Model.Data
                 }
                 count++; // SAUTER 1 octet
                 /*********** Numero groupe 2 octets ****************************/
-                UInt16 numGrp = trame.ElementAt(count++);
-                this._numGroup = numGrp;
+                this._numGroup = trame.ElementAt(count++);
                 /*********** Nom 1 a 162 octets LISTE ************/
-                byte StringLength = (byte)(trame.ElementAt(count++));
+                byte StringLength = (trame.ElementAt(count++));
                 char[] locTabNom = new char[StringLength];
                 for (byte i = 0; i < StringLength; i++)
                 {
@@ -204,7 +202,7 @@ namespace m2000bt.Model.Data
                 }
                 this._nom = new string(locTabNom);
                 /*********** Prenom 1 a 31 octets LISTE **********************/
-                StringLength = (byte)(trame.ElementAt(count++));
+                StringLength = (trame.ElementAt(count++));
                 char[] locTabPrenom = new char[StringLength];
                 for (byte i = 0; i < StringLength; i++)
                 {

@@ -19,14 +19,14 @@ namespace m2000bt.Model.Data.ConfPlagesHoraires
         public void initPeriodes()
         {
             //init des cinq plages
-            for (byte i = 0; i < 5; i++)
+            for (byte i = 0; i < Model.Constantes.PlgHoraire_Cst.NB_MAX_PERIODES_FERIER_SPECIAUX; i++)
             {
                 _periodesList.Add(new ConfPeriode());
             }
         }
         public ConfJoursPeriodes(ConfJoursPeriodes confjp)
         {
-            ConfJoursPeriodes tmp = (ConfJoursPeriodes)Model.Constantes.FuncStatic.Clone<ConfJoursPeriodes>(confjp);
+            ConfJoursPeriodes tmp = Model.Constantes.FuncStatic.Clone<ConfJoursPeriodes>(confjp);
             _periodesList = tmp._periodesList;
             _joursList = tmp._joursList;
 
@@ -34,7 +34,7 @@ namespace m2000bt.Model.Data.ConfPlagesHoraires
 
         public void copyFrom(ConfJoursPeriodes confjp)
         {
-            ConfJoursPeriodes tmp = (ConfJoursPeriodes)Model.Constantes.FuncStatic.Clone<ConfJoursPeriodes>(confjp);
+            ConfJoursPeriodes tmp = Model.Constantes.FuncStatic.Clone<ConfJoursPeriodes>(confjp);
             _periodesList = tmp._periodesList;
             _joursList = tmp._joursList;
 
@@ -88,16 +88,16 @@ namespace m2000bt.Model.Data.ConfPlagesHoraires
             for (cpt = 0; cpt < nbjoursper; cpt++)
             {
                 ConfJour jr = new ConfJour();
-                jr.FromBytes(data.GetRange((cpt * 4) + 1, 4));
+                jr.FromBytes(data.GetRange((cpt * Model.Constantes.PlgHoraire_Cst.NB_BYTE_TRANSFERT_JOUR) + 1, Model.Constantes.PlgHoraire_Cst.NB_BYTE_TRANSFERT_JOUR));
                 _joursList.Add(jr);
             }
-            tmp = (cpt * 4) + 1;
+            tmp = (cpt * Model.Constantes.PlgHoraire_Cst.NB_BYTE_TRANSFERT_JOUR) + 1;
             //lecture des 5 plages periodes
            
-            for (tmp1 = 0; tmp1 < 5; tmp1++)
+            for (tmp1 = 0; tmp1 < Model.Constantes.PlgHoraire_Cst.NB_MAX_PERIODES_FERIER_SPECIAUX; tmp1++)
             {
                 ConfPeriode per = new ConfPeriode();
-                per.FromBytes(data.GetRange((tmp1 * 7)+ tmp , 7));
+                per.FromBytes(data.GetRange((tmp1 * Model.Constantes.PlgHoraire_Cst.NB_BYTE_TRANSFERT_PERIODE)+ tmp , Model.Constantes.PlgHoraire_Cst.NB_BYTE_TRANSFERT_PERIODE));
               
                 _periodesList.Add(per);
             }
@@ -181,9 +181,9 @@ namespace m2000bt.Model.Data.ConfPlagesHoraires
             }
             catch
             {
-                tmpd = 03;
-                tmpm = 03;
-                tmpy = 03;
+                tmpd = Model.Constantes.PlgHoraire_Cst.DATA_ERR_J;
+                tmpm = Model.Constantes.PlgHoraire_Cst.DATA_ERR_M;
+                tmpy = Model.Constantes.PlgHoraire_Cst.DATA_ERR_A;
                 _jourDebut = new System.DateTime(tmpy + 2000, tmpm, tmpd);
                 _jourFin = new System.DateTime(tmpy + 2000, tmpm, tmpd);
 
@@ -252,9 +252,9 @@ namespace m2000bt.Model.Data.ConfPlagesHoraires
             }
             catch
             {
-                tmpd = 03;
-                tmpm = 03;
-                tmpy = 03;
+                tmpd = Model.Constantes.PlgHoraire_Cst.DATA_ERR_J;
+                tmpm = Model.Constantes.PlgHoraire_Cst.DATA_ERR_M;
+                tmpy = Model.Constantes.PlgHoraire_Cst.DATA_ERR_A;
                 _jour = new System.DateTime(tmpy + 2000, tmpm, tmpd);
             }
 

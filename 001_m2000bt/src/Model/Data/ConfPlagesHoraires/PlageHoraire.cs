@@ -18,7 +18,7 @@ namespace m2000bt.Model.Data.ConfPlagesHoraires
         }
         public PlageHoraire(PlageHoraire plghor)
         {
-            PlageHoraire temp = (PlageHoraire)Model.Constantes.FuncStatic.Clone<PlageHoraire>(plghor);
+            PlageHoraire temp = Model.Constantes.FuncStatic.Clone<PlageHoraire>(plghor);
 
             _plage = temp._plage;
             _nom = temp._nom;
@@ -30,7 +30,7 @@ namespace m2000bt.Model.Data.ConfPlagesHoraires
         public void copyFrom(PlageHoraire plghor)
         {
 
-            PlageHoraire temp = (PlageHoraire)FuncStatic.Clone<PlageHoraire>(plghor);
+            PlageHoraire temp = FuncStatic.Clone<PlageHoraire>(plghor);
 
             _plage = temp._plage;
             _nom = temp._nom;
@@ -40,16 +40,16 @@ namespace m2000bt.Model.Data.ConfPlagesHoraires
         }
         public void initPlageHoraire()
         {
-            _plage = new ObjetModifie.MList<ObjetModifie.MList<TrancheHoraire>>(9);
+            _plage = new ObjetModifie.MList<ObjetModifie.MList<TrancheHoraire>>(PlgHoraire_Cst.NB_MAX_JOUR_PLAGE_HORAIRE);
             _nom = FicLangue.S_PlageHoraire;
             _numero = 0;
             _isEnable = true;
             _typeAffichagePlageHoraire = 0;
 
-            for (byte i = 0; i < 9; i++)
+            for (byte i = 0; i < PlgHoraire_Cst.NB_MAX_JOUR_PLAGE_HORAIRE; i++)
             {
                 _plage.Add(new ObjetModifie.MList<TrancheHoraire>());
-                for (byte j = 0; j < 4; j++)
+                for (byte j = 0; j < PlgHoraire_Cst.NB_MAX_TRANCHE_HORAIRE; j++)
                 {
                     _plage.ElementAt(i).Add(new TrancheHoraire(PlgHoraire_Cst.TrancheHoraireDefaut));
                 }
@@ -67,10 +67,10 @@ namespace m2000bt.Model.Data.ConfPlagesHoraires
             byte ptr = 0;
             _numero = data.ElementAt(ptr++);
             _plage = new ObjetModifie.MList<ObjetModifie.MList<TrancheHoraire>>();
-            for (byte i = 0; i < 9; i++)
+            for (byte i = 0; i < PlgHoraire_Cst.NB_MAX_JOUR_PLAGE_HORAIRE; i++)
             {
                 ObjetModifie.MList<TrancheHoraire> tmp = new ObjetModifie.MList<TrancheHoraire>();
-                for (byte j = 0; j < 4; j++)
+                for (byte j = 0; j < PlgHoraire_Cst.NB_MAX_TRANCHE_HORAIRE; j++)
                 {
                     TrancheHoraire tmp1 = new TrancheHoraire();
 
@@ -136,7 +136,7 @@ namespace m2000bt.Model.Data.ConfPlagesHoraires
                     {
                         TypeAffichage = 0;
                     }
-                    tmp = (byte)((TypeAffichage << 6) |  + (byte)pldh._fin.Hours);
+                    tmp = (byte)((TypeAffichage << 6) |  (byte)pldh._fin.Hours);
                     dataout.Add(tmp);
                     dataout.Add((byte)pldh._fin.Minutes);
                     cpt2++;
@@ -158,9 +158,9 @@ namespace m2000bt.Model.Data.ConfPlagesHoraires
         {
             _nom = "Plage Permanente";
             //init les plages permanentes
-            for (byte i = 0; i < 9; i++)
+            for (byte i = 0; i < PlgHoraire_Cst.NB_MAX_JOUR_PLAGE_HORAIRE; i++)
             {
-                for (byte j = 0; j < 4; j++)
+                for (byte j = 0; j < PlgHoraire_Cst.NB_MAX_TRANCHE_HORAIRE; j++)
                 {
                     _plage.ElementAt(i).ReplaceAt(j, new TrancheHoraire(PlgHoraire_Cst.TrancheHoraireToujoursValide));
                 }
@@ -178,14 +178,14 @@ namespace m2000bt.Model.Data.ConfPlagesHoraires
                     _plage.ElementAt(selectionPlage).ReplaceAt(selectionTranche, intervalle);
                     break;
                 case 1://semaine
-                    for (byte i = 0; i < 7; i++)
+                    for (byte i = 0; i < PlgHoraire_Cst.NB_JOUR_DANS_LA_SEMAINE; i++)
                     {
                         _plage.ElementAt(i).ReplaceAt(selectionTranche, intervalle);
                     }
                     break;
 
                 case 2: //weekend
-                    for (byte i = 7; i < 9; i++)
+                    for (byte i = PlgHoraire_Cst.NB_JOUR_DANS_LA_SEMAINE; i < PlgHoraire_Cst.NB_MAX_JOUR_PLAGE_HORAIRE; i++)
                     {
                         _plage.ElementAt(i).ReplaceAt(selectionTranche, intervalle);
                     }

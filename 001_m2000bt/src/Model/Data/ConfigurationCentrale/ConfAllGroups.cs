@@ -11,7 +11,7 @@ namespace m2000bt.Model.Data.ConfigurationCentrale
         {
             _confGroups = new ObjetModifie.MList<ConfGroup>();
             //init des groupes
-            for (byte i = 0; i < 32; i++)
+            for (byte i = 0; i < Model.Constantes.ConfGroup_Cst.NB_MAX_GROUP; i++)
             {
                 _confGroups.Add(new ConfGroup());
             }

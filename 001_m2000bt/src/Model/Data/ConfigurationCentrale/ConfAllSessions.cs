@@ -11,7 +11,7 @@ namespace m2000bt.Model.Data.ConfigurationCentrale
         {
             _confSessions = new ObjetModifie.MList<ConfSession>();
             //init des sessions
-            for (byte i = 0; i < 6; i++)
+            for (byte i = 0; i < Model.Constantes.ConfSession_Cst.NB_MAX_SESSION; i++)
             {
                 _confSessions.Add(new ConfSession());
             }

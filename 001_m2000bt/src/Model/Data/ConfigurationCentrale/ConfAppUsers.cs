@@ -112,7 +112,7 @@ namespace m2000bt.Model.Data.ConfigurationCentrale
             foreach (char c in _passAdmin)
                 data.Insert(index++, Convert.ToByte(c));
 
-            for (byte i = 0; i < 5; i++)
+            for (byte i = 0; i < AppUsers_Cst.MAX_USERS_APP; i++)
             {
                 data.Insert(index++, Convert.ToByte(_loginUsers[i].Length));
                 foreach (char c in _loginUsers[i])
@@ -147,7 +147,7 @@ namespace m2000bt.Model.Data.ConfigurationCentrale
 
             _passAdmin = new string(cTab);
 
-            for (byte i = 0; i < 5; i++)
+            for (byte i = 0; i < AppUsers_Cst.MAX_USERS_APP; i++)
             {
                 count = data.ElementAt(index++);
                 cTab = new char[count];

@@ -133,8 +133,8 @@ namespace m2000bt.Model.Data.ConfigurationCentrale
             }
             nom = new string(NomTab);
 
-            if (nom.Length > 20)
-                _nom = FicLangue.formatM2000nom(nom.Substring(0, 20));
+            if (nom.Length > ConfCentrale_Cst.MAX_LEN_NOM)
+                _nom = FicLangue.formatM2000nom(nom.Substring(0, ConfCentrale_Cst.MAX_LEN_NOM));
             else
                 _nom = FicLangue.formatM2000nom(nom);
 

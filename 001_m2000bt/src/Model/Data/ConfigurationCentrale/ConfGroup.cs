@@ -35,7 +35,7 @@ namespace m2000bt.Model.Data.ConfigurationCentrale
                 _recepteurs.Add(0);
             }
             _numGroupMemoire = 0;
-            _numPlageHoraire = 255;
+            _numPlageHoraire = ConfGroup_Cst.GROUP_PLAGE_PERMANENT;
             _isPassdroitAntiPassBackTime = false;
             _isPassdroitEntreeConditionnelle = false;
             _typeIdentifiant = ConfGroup_Cst.E_TypeIdentifiant.BADGE_EMETTEUR;

@@ -60,8 +60,8 @@ namespace m2000bt.Model.Data.ConfigurationCentrale
             _isConditionnalInputEnable = Convert.ToBoolean(data.ElementAt(cnt++));
             ModeEnum = (ConfRelay_Cst.E_ModeRelai)(data.ElementAt(cnt++));
             _tempoRelais = new TimeSpan(0, data.ElementAt(cnt++), data.ElementAt(cnt++), data.ElementAt(cnt++));
-            _numPlgHorGestionNormale = (byte)(data.ElementAt(cnt++));
-            _numPlgHorOuvertureForcee = (byte)(data.ElementAt(cnt++));
+            _numPlgHorGestionNormale = (data.ElementAt(cnt++));
+            _numPlgHorOuvertureForcee = (data.ElementAt(cnt++));
         }
     }
 }

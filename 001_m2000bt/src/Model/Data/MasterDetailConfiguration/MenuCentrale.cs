@@ -32,25 +32,25 @@ namespace m2000bt.Model.Data.MasterDetailConfiguration
 
             if ((modeCentrale == ConfCentrale_Cst.E_ModeM2000.NOT_CONNECTED) || (modeCentrale == ConfCentrale_Cst.E_ModeM2000.MASTER))
             {
-                if (utilisateur_a_droit(3))
+                if (utilisateur_a_droit(ConfSession_Cst.RELAYACTIVATIONFLAG))
                     _menu.Add(new MyMenuItem() { _id = i++, _title = FicLangue.CommandString, _targetType = typeof(CommandesVw), _imageSource = "ic_commandes", _groupMenu = "CENTRALE" });
 
-                if (utilisateur_a_droit(0))
+                if (utilisateur_a_droit(ConfSession_Cst.USERMANAGEMENTFLAG))
                     _menu.Add(new MyMenuItem() { _id = i++, _title = FicLangue.GestionUserString, _targetType = typeof(GestionBddCentralUsersVw), _imageSource = "ic_user_blue_up", _groupMenu = "CENTRALE" });
 
 
-                if (utilisateur_a_droit(1))
+                if (utilisateur_a_droit(ConfSession_Cst.BACKUPFLAG))
                     _menu.Add(new MyMenuItem() { _id = i++, _title = FicLangue.BackUpString, _targetType = typeof(GererBddVw), _imageSource = "ic_save_blue_up", _groupMenu = "CENTRALE" });
 
 
-                if (utilisateur_a_droit(5))
+                if (utilisateur_a_droit(ConfSession_Cst.GROUPMANAGEMENTFLAG))
                     _menu.Add(new MyMenuItem() { _id = i++, _title = FicLangue.GestionGroupesUsersCentraleString, _targetType = typeof(GestionGroupesBddVw), _imageSource = "ic_group_blue_up", _groupMenu = "CENTRALE" });
 
 
-                if (utilisateur_a_droit(2))
+                if (utilisateur_a_droit(ConfSession_Cst.BACKUPLOGFLAG))
                     _menu.Add(new MyMenuItem() { _id = i++, _title = FicLangue.HistoriqueString, _targetType = typeof(GestionHistoriqueVw), _imageSource = "ic_historique", _groupMenu = "CENTRALE" });
 
-                if (utilisateur_a_droit(4))
+                if (utilisateur_a_droit(ConfSession_Cst.TIMESLOTMANAGEMENTFLAG))
                     _menu.Add(new MyMenuItem() { _id = i++, _title = FicLangue.PlageHoraireString, _targetType = typeof(GestionGlobalePlagesHorairesVw), _imageSource = "ic_plagehoraire", _groupMenu = "CENTRALE" });
             }
 
