@@ -25,10 +25,9 @@ namespace m2000bt.View
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     Padding = new Thickness(40, 70, 40, 50)
                 };
-                string s = "logoZenvinixBleu.png";
                 logoLayout.Children.Add(new Image
                 {
-                    Source = s,
+                    Source = "logoZenvinixBleu.png",
                     Aspect = Aspect.AspectFit,
                 });
 
@@ -139,9 +138,7 @@ namespace m2000bt.View
 
                 MessagingCenter.Subscribe<ProgressValue>(this, "progressbar", async (arg) =>
                 {
-                    ProgressValue progress = arg;
-
-                    await progressBarLogin.ProgressTo(progress._value, progress._tempo, Easing.Linear);
+                    await progressBarLogin.ProgressTo(arg._value, arg._tempo, Easing.Linear);
                 });
 
                 this.BindingContext = _viewModel;

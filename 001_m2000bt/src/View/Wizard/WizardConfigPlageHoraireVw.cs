@@ -45,7 +45,7 @@ namespace m2000bt.View.Wizard
             modeAffichagePlage.SetBinding(Picker.SelectedIndexProperty, "ModeAffichagePlageHoraire");
             MyButtonGray submitButton = new MyButtonGray
             {
-                Image = ((FileImageSource)"ic_valid_blue_up.png"),
+                Image = "ic_valid_blue_up.png",
                 BackgroundColor = Color.DarkGray,
                 Text = FicLangue.S_Valider,
                 ContentLayout = new Button.ButtonContentLayout(Button.ButtonContentLayout.ImagePosition.Right, 0)

@@ -48,9 +48,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuAide
             gTableau.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(3, GridUnitType.Star) });
             gTableau.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(3, GridUnitType.Star) });
 
-            string dd = " "; 
-
-            gTableau.Children.Add(new MyLabelAlignCenter { Text = dd }, 0, 4, 0, 1);
+            gTableau.Children.Add(new MyLabelAlignCenter { Text = " " }, 0, 4, 0, 1);
 
             gTableau.Children.Add(new MyLabelAlignCenter { Text = FicLangue.S_Question52 }, 0, 4, 1, 2);
 

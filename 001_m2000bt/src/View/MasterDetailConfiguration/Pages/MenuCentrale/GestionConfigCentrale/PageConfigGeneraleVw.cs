@@ -18,12 +18,12 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionConfi
             Title = Model.FicLangue.S_Generale;
             if (Device.RuntimePlatform == "iOS")
             {
-                base.Icon = (FileImageSource)Model.FicLangue.S_img_Generale;
+                base.Icon = Model.FicLangue.S_img_Generale;
             }
 
             UILib.Renderer.ButtonType.MyButtonGray _buttonBas = new UILib.Renderer.ButtonType.MyButtonGray
             {
-                Image = (FileImageSource)"ic_valid_blue_up.png",
+                Image = "ic_valid_blue_up.png",
                 BackgroundColor = Color.DarkGray,
                 Text = Model.FicLangue.S_Valider,
                 ContentLayout = new Button.ButtonContentLayout(Button.ButtonContentLayout.ImagePosition.Right, 0)
@@ -34,7 +34,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionConfi
 
             UILib.Renderer.ButtonType.MyButtonGray _ButtonReset = new UILib.Renderer.ButtonType.MyButtonGray
             {
-                Image = (FileImageSource)"ic_reset_red_up.png",
+                Image = "ic_reset_red_up.png",
                 BackgroundColor = Color.DarkGray,
                 HorizontalOptions = LayoutOptions.Center,
                 Text = Model.FicLangue.S_ResetUsineM2000,
@@ -46,7 +46,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionConfi
 
             UILib.Renderer.ButtonType.MyButtonGray _ButtonLog = new UILib.Renderer.ButtonType.MyButtonGray
             {
-                Image = (FileImageSource)"ic_delet_blue_up.png",
+                Image = "ic_delet_blue_up.png",
                 BackgroundColor = Color.DarkGray,
                 HorizontalOptions = LayoutOptions.Center,
                 Text = Model.FicLangue.S_Question49,

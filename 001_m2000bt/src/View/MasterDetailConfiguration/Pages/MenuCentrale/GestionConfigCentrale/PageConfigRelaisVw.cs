@@ -17,13 +17,13 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionConfi
             Title = Model.FicLangue.S_Relais;
             if (Device.RuntimePlatform == "iOS")
             {
-                base.Icon = (FileImageSource)Model.FicLangue.S_img_Relais;
+                base.Icon = Model.FicLangue.S_img_Relais;
                 BackgroundColor = Color.Red;
             }
 
             UILib.Renderer.ButtonType.MyButtonGray _buttonBas = new UILib.Renderer.ButtonType.MyButtonGray
             {
-                Image = (FileImageSource)"ic_valid_blue_up.png",
+                Image = "ic_valid_blue_up.png",
                 BackgroundColor = Color.DarkGray,
                 Text = Model.FicLangue.S_Valider,
                 ContentLayout = new Button.ButtonContentLayout(Button.ButtonContentLayout.ImagePosition.Right, 0)

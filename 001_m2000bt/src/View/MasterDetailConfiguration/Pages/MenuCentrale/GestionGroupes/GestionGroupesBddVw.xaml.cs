@@ -53,7 +53,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionGroup
 
 			MyButtonGray _addGroupButton = new MyButtonGray()
 			{
-				Image = (FileImageSource)"ic_addgroup_blue_up",
+				Image = "ic_addgroup_blue_up",
 				BackgroundColor = Color.DarkGray,
 				Text = FicLangue.S_Question24
 

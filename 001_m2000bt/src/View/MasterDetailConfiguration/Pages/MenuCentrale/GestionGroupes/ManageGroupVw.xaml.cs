@@ -57,7 +57,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionGroup
 
             StackLayout _contentview = new StackLayout()
             {
-                Padding = (Thickness)0,
+                Padding = 0,
                 Spacing = 0,
                 BackgroundColor = Color.FromHex("#F6F9FD"),
                 VerticalOptions = LayoutOptions.FillAndExpand,

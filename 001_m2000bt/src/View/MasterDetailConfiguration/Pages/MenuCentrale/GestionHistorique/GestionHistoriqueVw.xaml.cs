@@ -123,7 +123,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionHisto
 
             MyButtonGray _readEvent = new MyButtonGray()
             {
-                Image = (FileImageSource)"ic_historique_blue_up.png",
+                Image = "ic_historique_blue_up.png",
                 BackgroundColor = Color.DarkGray,
 
                 Text = FicLangue.S_Evenements,
@@ -136,7 +136,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionHisto
 
             MyButtonGray _exportEvent = new MyButtonGray()
             {
-                Image = (FileImageSource)"ic_save_blue_up.png",
+                Image = "ic_save_blue_up.png",
                 BackgroundColor = Color.DarkGray,
                 Text = FicLangue.S_Sauvegarder,
                 IsVisible = false,

@@ -35,7 +35,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlage
             StackLayout lStkButton1 = new StackLayout();
             MyButtonGray lBtnPlageHoraire = new MyButtonGray
             {
-                Image = (FileImageSource)"ic_adduser_blue_up.png",
+                Image = "ic_adduser_blue_up.png",
                 BackgroundColor = Xamarin.Forms.Color.DarkGray,
                 HorizontalOptions = LayoutOptions.Center,
                 WidthRequest = App.ScreenWidth80percent,
@@ -49,7 +49,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlage
             StackLayout lStkButton2 = new StackLayout();
             MyButtonGray lBtnJF = new MyButtonGray()
             {
-                Image = (FileImageSource)"ic_adduser_blue_up.png",
+                Image = "ic_adduser_blue_up.png",
                 BackgroundColor = Xamarin.Forms.Color.DarkGray,
                 HorizontalOptions = LayoutOptions.Center,
                 WidthRequest = App.ScreenWidth80percent,
@@ -60,7 +60,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlage
 
             MyButtonGray lBtnPFeries = new MyButtonGray
             {
-                Image = (FileImageSource)"ic_adduser_blue_up.png",
+                Image = "ic_adduser_blue_up.png",
                 BackgroundColor = Xamarin.Forms.Color.DarkGray,
                 HorizontalOptions = LayoutOptions.Center,
                 WidthRequest = App.ScreenWidth80percent,
@@ -77,7 +77,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlage
             StackLayout lStkButton3 = new StackLayout();
             MyButtonGray lbtnJspeciaux = new MyButtonGray
             {
-                Image = (FileImageSource)"ic_adduser_blue_up.png",
+                Image = "ic_adduser_blue_up.png",
                 BackgroundColor = Xamarin.Forms.Color.DarkGray,
                 HorizontalOptions = LayoutOptions.Center,
                 WidthRequest = App.ScreenWidth80percent,
@@ -88,7 +88,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlage
 
             MyButtonGray lbtnPSpeciales = new MyButtonGray
             {
-                Image = (FileImageSource)"ic_adduser_blue_up.png",
+                Image = "ic_adduser_blue_up.png",
                 BackgroundColor = Xamarin.Forms.Color.DarkGray,
                 HorizontalOptions = LayoutOptions.Center,
                 WidthRequest = App.ScreenWidth80percent,

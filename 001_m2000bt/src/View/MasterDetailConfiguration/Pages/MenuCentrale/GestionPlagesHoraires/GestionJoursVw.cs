@@ -50,7 +50,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlage
 
             MyButtonGray lBtnAddJour = new MyButtonGray()
             {
-                Image = (FileImageSource)"ic_adddate_blue_up.png",
+                Image = "ic_adddate_blue_up.png",
                 BackgroundColor = Xamarin.Forms.Color.DarkGray,
                 HorizontalOptions = LayoutOptions.Center,
                 Text = FicLangue.S_Question53,

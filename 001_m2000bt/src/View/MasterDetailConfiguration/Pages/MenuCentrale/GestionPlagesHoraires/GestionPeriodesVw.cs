@@ -116,7 +116,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionPlage
 
             MyButtonGray lBtnSave = new MyButtonGray()
             {
-                Image = (FileImageSource)"ic_save_blue_up.png",
+                Image = "ic_save_blue_up.png",
                 BackgroundColor = Xamarin.Forms.Color.DarkGray,
                 Text = FicLangue.S_Valider,
                 ContentLayout = new Button.ButtonContentLayout(Button.ButtonContentLayout.ImagePosition.Right, 0),

@@ -107,8 +107,7 @@ namespace m2000bt.View.MasterDetailConfiguration.Pages.MenuCentrale.GestionUsers
             Content = main;
             Xamarin.Forms.MessagingCenter.Subscribe<ProgressValue>(this, "progressbar", async (arg) =>
             {
-                var progress2 = arg;
-                await Task.Run(() => { progressbar.ProgressTo(progress2._value, progress2._tempo, Easing.Linear); });
+                await Task.Run(() => { progressbar.ProgressTo(arg._value, arg._tempo, Easing.Linear); });
             });
 
             BindingContext = new GestionBddCentralUsersVwMdl(Navigation);
