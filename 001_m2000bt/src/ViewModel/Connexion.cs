@@ -363,7 +363,7 @@ namespace m2000bt.ViewModel
 
                         reponseRecuCentrale.Add(0x06); // on rajoute 0x06 q'un stop pour notre exploitation
 
-                        if (reponseRecuCentrale.ElementAt(0) == 0x15)
+                        if (reponseRecuCentrale.ElementAt(0) == CMD_NACK)
                         {
                             if (reponseRecuCentrale.ElementAt(1) == 0x01)
                             {
@@ -426,7 +426,7 @@ namespace m2000bt.ViewModel
                         sauvegarde_pas_a_pas = cmdEnCours.ToString();
                         reponseRecuCentrale = await _sessionBle.SendZenvinixDataOverBle(trameUsersLogin);
                         contapassoconexao++;
-                        if (reponseRecuCentrale.ElementAt(0) == 0x15)
+                        if (reponseRecuCentrale.ElementAt(0) == CMD_NACK)
                         {
                             await Application.Current.MainPage.DisplayAlert("Erreur de configuration", "Mise à jour de la date échoué"
                                                     , "OK");
@@ -537,13 +537,13 @@ namespace m2000bt.ViewModel
 
 
                             byte nummSession;
-                            for (nummSession = 0; nummSession < 6; nummSession++)
+                            for (nummSession = 0; nummSession < ConfSession_Cst.NB_MAX_SESSION; nummSession++)
                             {
                                 ProgressLoadBar((double)contapassoconexao / (double)noPassosMax, 50);
                                 sauvegarde_pas_a_pas2++;
                                 reponseRecuCentrale = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.getConfigSession(nummSession));
                                 contapassoconexao++;
-                                if (reponseRecuCentrale.ElementAt(0) == 0x15) {
+                                if (reponseRecuCentrale.ElementAt(0) == CMD_NACK) {
 
                                     await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02,
                                     FicLangue.S_DonneesErronee, "OK");
@@ -571,7 +571,7 @@ namespace m2000bt.ViewModel
                             sauvegarde_pas_a_pas2 = 0;
 
                             byte nummGroupe;
-                            for (nummGroupe = 0; nummGroupe < 32; nummGroupe++)
+                            for (nummGroupe = 0; nummGroupe < ConfGroup_Cst.NB_MAX_GROUP; nummGroupe++)
                             {
                                 ProgressLoadBar((double)contapassoconexao / (double)noPassosMax, 50);
                                 sauvegarde_pas_a_pas2++;
@@ -597,7 +597,7 @@ namespace m2000bt.ViewModel
                                     contapassoconexao++;
                                 }
 
-                                if (reponseRecuCentrale.ElementAt(0) == 0x15)
+                                if (reponseRecuCentrale.ElementAt(0) == CMD_NACK)
                                 {
 
                                     if (((reponseRecuCentrale.ElementAt(1) << 8) | (reponseRecuCentrale.ElementAt(2))) == 10010)
@@ -654,7 +654,7 @@ namespace m2000bt.ViewModel
 
 
                             byte nummPlages;
-                            for (nummPlages = 1; nummPlages <= 8; nummPlages++)
+                            for (nummPlages = 1; nummPlages <= PlgHoraire_Cst.NB_MAX_PLAGE_HORAIRE; nummPlages++)
                             {
                                 ProgressLoadBar((double)contapassoconexao / (double)noPassosMax, 50);
                                 reponseRecuCentrale = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.getConfigPlageHoraire(nummPlages));
@@ -680,7 +680,7 @@ namespace m2000bt.ViewModel
                                     contapassoconexao++;
                                 }
 
-                                if (reponseRecuCentrale.ElementAt(0) == 0x15)
+                                if (reponseRecuCentrale.ElementAt(0) == CMD_NACK)
                                 {
                                     await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02,
                                     FicLangue.S_DonneesErronee, "OK");
@@ -729,7 +729,7 @@ namespace m2000bt.ViewModel
                                 contapassoconexao++;
                             }
 
-                            if (reponseRecuCentrale.ElementAt(0) == 0x15)
+                            if (reponseRecuCentrale.ElementAt(0) == CMD_NACK)
                             {
                                 await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02,
                                 FicLangue.S_DonneesErronee, "OK");
@@ -779,7 +779,7 @@ namespace m2000bt.ViewModel
                                 contapassoconexao++;
                             }
                             ProgressLoadBar((double)contapassoconexao / (double)noPassosMax, 50);
-                            if (reponseRecuCentrale.ElementAt(0) == 0x15)
+                            if (reponseRecuCentrale.ElementAt(0) == CMD_NACK)
                             {
                                 await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02,
                                 FicLangue.S_DonneesErronee, "OK");
@@ -835,32 +835,32 @@ namespace m2000bt.ViewModel
                                 PageTmp = new GestionConfigCentraleVw();
                             }
                             else
-                            if (_sessionUser.checkflagstatus(0))
+                            if (_sessionUser.checkflagstatus(ConfSession_Cst.USERMANAGEMENTFLAG))
                             {
                                 PageTmp = new GestionBddCentralUsersVw();
                             }
                             else
-                            if (_sessionUser.checkflagstatus(1))
+                            if (_sessionUser.checkflagstatus(ConfSession_Cst.BACKUPFLAG))
                             {
                                 PageTmp = new GererBddVw();
                             }
                             else
-                            if (_sessionUser.checkflagstatus(2))
+                            if (_sessionUser.checkflagstatus(ConfSession_Cst.BACKUPLOGFLAG))
                             {
                                 PageTmp = new GestionHistoriqueVw();
                             }
                             else
-                            if (_sessionUser.checkflagstatus(3))
+                            if (_sessionUser.checkflagstatus(ConfSession_Cst.RELAYACTIVATIONFLAG))
                             {
                                 PageTmp = new CommandesVw();
                             }
                             else
-                            if (_sessionUser.checkflagstatus(4))
+                            if (_sessionUser.checkflagstatus(ConfSession_Cst.TIMESLOTMANAGEMENTFLAG))
                             {
                                 PageTmp = new GestionGlobalePlagesHorairesVw();
                             }
                             else
-                            if (_sessionUser.checkflagstatus(5))
+                            if (_sessionUser.checkflagstatus(ConfSession_Cst.GROUPMANAGEMENTFLAG))
                             {
                                 PageTmp = new GestionGroupesBddVw();
                             }

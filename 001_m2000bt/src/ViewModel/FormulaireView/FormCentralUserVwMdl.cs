@@ -125,7 +125,7 @@ namespace m2000bt.ViewModel.FormulaireView
                     RaisePropertyChanged("NomUser");
                 };
 
-                if ((value.Length <= 20) && (value.Length >= 1))
+                if ((value.Length <= Model.Constantes.CentralUser_Cst.MAX_LEN_NOM) && (value.Length >= Model.Constantes.CentralUser_Cst.MIN_LEN_NOM))
                 {
                     _isNomUserOK = true;
                     _utilisateurFormulaire._nom = FicLangue.formatM2000nom(value);
@@ -136,9 +136,9 @@ namespace m2000bt.ViewModel.FormulaireView
                     _isNomUserOK = false;
                 };
 
-                if (value.Length > 20)
+                if (value.Length > Model.Constantes.CentralUser_Cst.MAX_LEN_NOM)
                 {
-                    value = value.Substring(0, 20);
+                    value = value.Substring(0, Model.Constantes.CentralUser_Cst.MAX_LEN_NOM);
                 };
 
                 EnableDisableValidUpdateButton();
@@ -158,7 +158,7 @@ namespace m2000bt.ViewModel.FormulaireView
                     RaisePropertyChanged("PrenomUser");
                 };
 
-                if ((value.Length <= 20) && (value.Length >= 1))
+                if ((value.Length <= Model.Constantes.CentralUser_Cst.MAX_LEN_PRENOM) && (value.Length >= Model.Constantes.CentralUser_Cst.MIN_LEN_PRENOM))
                 {
                     _isPrenomUserOK = true;
                     _utilisateurFormulaire._prenom = FicLangue.formatM2000nom(value);
@@ -169,9 +169,9 @@ namespace m2000bt.ViewModel.FormulaireView
                     _isPrenomUserOK = false;
                 };
 
-                if (value.Length > 20)
+                if (value.Length > Model.Constantes.CentralUser_Cst.MAX_LEN_PRENOM)
                 {
-                    value = value.Substring(0, 20);
+                    value = value.Substring(0, Model.Constantes.CentralUser_Cst.MAX_LEN_PRENOM);
                 };
 
                 EnableDisableValidUpdateButton();

@@ -49,7 +49,7 @@ namespace m2000bt.ViewModel.FormulaireView
             get { return _confGenerale._nom; }
             set
             {
-                if (value.Length <= 20)
+                if (value.Length <= Model.Constantes.ConfCentrale_Cst.MAX_LEN_NOM)
                 {
                     IsValidButtonEnabled = true;
                     _confGenerale._nom = FicLangue.formatM2000nom(value);
@@ -64,9 +64,9 @@ namespace m2000bt.ViewModel.FormulaireView
                     IsValidButtonEnabled = false;
                 }
 
-                if (value.Length > 20)
+                if (value.Length > Model.Constantes.ConfCentrale_Cst.MAX_LEN_NOM)
                 {
-                    value = value.Substring(0, 20);
+                    value = value.Substring(0, Model.Constantes.ConfCentrale_Cst.MAX_LEN_NOM);
                 };
 
                 if (_isFocusTeste)

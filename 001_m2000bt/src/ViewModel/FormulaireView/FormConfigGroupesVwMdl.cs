@@ -78,14 +78,14 @@ namespace m2000bt.ViewModel.FormulaireView
             }
             set
             {
-                if ((value.Length <= 20) && (value.Length >= 1))
+                if ((value.Length <= ConfGroup_Cst.MAX_LEN_NOM_GROUP) && (value.Length >= ConfGroup_Cst.MIN_LEN_NOM_GROUP))
                 {
                     _confGroup._nom = FicLangue.formatM2000nom(value);
                     RaisePropertyChanged("NomGroup");
                 }
-                if (value.Length > 20)
+                if (value.Length > ConfGroup_Cst.MAX_LEN_NOM_GROUP)
                 {
-                    value = value.Substring(0, 20);
+                    value = value.Substring(0, ConfGroup_Cst.MAX_LEN_NOM_GROUP);
                     _confGroup._nom = FicLangue.formatM2000nom(value);
                     RaisePropertyChanged("NomGroup");
                 }
@@ -226,11 +226,11 @@ namespace m2000bt.ViewModel.FormulaireView
             if (resValue != 0)
             {
                 value = value + " B";
-                if ((byte)(valorTmp & 0x10) != 0)
+                if ((byte)(valorTmp & BADGE1MASK) != 0)
                 {
                     value = value + "1";
                 }
-                if ((byte)(valorTmp & 0x20) != 0)
+                if ((byte)(valorTmp & BADGE2MASK) != 0)
                 {
                     value = value + "2";
                 }
@@ -239,20 +239,20 @@ namespace m2000bt.ViewModel.FormulaireView
             if (res2Value != 0)
             {
                 value = value + " C";
-                if ((byte)(valorTmp & 0x01) != 0)
+                if ((byte)(valorTmp & CHANNEL1MASK) != 0)
                 {
                     value = value + "1";
                 }
-                if ((byte)(valorTmp & 0x02) != 0)
+                if ((byte)(valorTmp & CHANNEL2MASK) != 0)
                 {
                     value = value + "2";
                 }
-                if ((byte)(valorTmp & 0x04) != 0)
+                if ((byte)(valorTmp & CHANNEL3MASK) != 0)
                 {
                     value = value + "3";
 
                 }
-                if ((byte)(valorTmp & 0x08) != 0)
+                if ((byte)(valorTmp & CHANNEL4MASK) != 0)
                 {
                     value = value + "4";
                 }
@@ -540,7 +540,7 @@ namespace m2000bt.ViewModel.FormulaireView
 
             if (TypeGroupSelected == ConfGroup_Cst.E_TypeIdentifiant.EMETTEUR)
             {
-                for (i = 0; i < 5; i++)
+                for (i = 0; i < ConfGroup_Cst.MAX_CANAUX_EMETTEUR; i++)
                 {
                     listUtiliseeEnavant.Add(FicLangue.S_CanauxUtilisateurs[i]);
                 }
@@ -553,7 +553,7 @@ namespace m2000bt.ViewModel.FormulaireView
             }
             else if (TypeGroupSelected == ConfGroup_Cst.E_TypeIdentifiant.BADGE_EMETTEUR)
             {
-                for (i = 0; i < 7; i++)
+                for (i = 0; i < ConfGroup_Cst.MAX_CANAUX_EMET_BADGE; i++)
                 {
                     listUtiliseeEnavant.Add(FicLangue.S_CanauxUtilisateurs[i]);
                 }

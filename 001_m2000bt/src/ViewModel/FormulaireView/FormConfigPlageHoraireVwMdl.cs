@@ -155,8 +155,7 @@ namespace m2000bt.ViewModel.FormulaireView
 
             MessagingCenter.Subscribe<object, PlgHoraire_Cst.E_modeAffPlage>(this, "FormConfigPlageHoraireAffichageCMD", (sender, arg) =>
             {
-                PlgHoraire_Cst.E_modeAffPlage mode = arg;
-                switch (mode)
+                switch (arg)
                 {
                     case PlgHoraire_Cst.E_modeAffPlage.SEMAINE_COURTE:
                         _plagehoraire._typeAffichagePlageHoraire = 1;

@@ -148,7 +148,7 @@ namespace m2000bt.ViewModel.FormulaireView
                 this.IsFormulaireEnable = arg;
             });
 
-            MessagingCenter.Subscribe<object>(this as object, "FormConfigRelayDataCMD", (sender) =>
+            MessagingCenter.Subscribe<object>(this, "FormConfigRelayDataCMD", (sender) =>
             {
                 MessagingCenter.Send<FormConfigRelayVwMdl, Model.ObjetModifie.MList<Model.Data.ConfigurationCentrale.ConfRelais>>(this, "FormConfigRelayDataRESULT", _confRelais);
             });
@@ -164,7 +164,7 @@ namespace m2000bt.ViewModel.FormulaireView
         {
             MessagingCenter.Unsubscribe<object>(this, "FormConfigRelayDataCMD");
             MessagingCenter.Unsubscribe<object, Boolean>(this, "FormConfigRelayFormEnableStatusCMD");
-            MessagingCenter.Unsubscribe<object, Model.Constantes.ConfCentrale_Cst.E_ModeM2000>((object)this, "ModeCentraleCMD");
+            MessagingCenter.Unsubscribe<object, Model.Constantes.ConfCentrale_Cst.E_ModeM2000>(this, "ModeCentraleCMD");
         }
 
 

@@ -62,7 +62,7 @@ namespace m2000bt.ViewModel.FormulaireView
             set
             {
                 //if le nom fait moins de 20 charactères
-                if (value.Length <= 20 && value.Length >= 1)
+                if (value.Length <= ConfGroup_Cst.MAX_LEN_NOM_GROUP && value.Length >= ConfGroup_Cst.MIN_LEN_NOM_GROUP)
                 {
                     _confGroup._nom = FicLangue.formatM2000nom(value);
 
@@ -70,9 +70,9 @@ namespace m2000bt.ViewModel.FormulaireView
                     RaisePropertyChanged("NomGroup");
                 }
 
-                if (value.Length > 20)
+                if (value.Length > ConfGroup_Cst.MAX_LEN_NOM_GROUP)
                 {
-                    value = value.Substring(0, 20);
+                    value = value.Substring(0, ConfGroup_Cst.MAX_LEN_NOM_GROUP);
                     _confGroup._nom = FicLangue.formatM2000nom(value);
                     RaisePropertyChanged("NomGroup");
                 }
@@ -510,7 +510,7 @@ namespace m2000bt.ViewModel.FormulaireView
 
             if (TypeGroupSelected == ConfGroup_Cst.E_TypeIdentifiant.EMETTEUR)
             {
-                for (i = 0; i < 5; i++)
+                for (i = 0; i < ConfGroup_Cst.MAX_CANAUX_EMETTEUR; i++)
                 {
                     s.Add(FicLangue.S_CanauxUtilisateurs[i]);
                 }
@@ -523,7 +523,7 @@ namespace m2000bt.ViewModel.FormulaireView
             }
             else if (TypeGroupSelected == ConfGroup_Cst.E_TypeIdentifiant.BADGE_EMETTEUR)
             {
-                for (i = 0; i < 7; i++)
+                for (i = 0; i < ConfGroup_Cst.MAX_CANAUX_EMET_BADGE; i++)
                 {
                     s.Add(FicLangue.S_CanauxUtilisateurs[i]);
                 }

@@ -133,12 +133,12 @@ namespace m2000bt.ViewModel.FormulaireView
             get { return _appUsers._loginAdmin; }
             set
             {                
-                if (value.Length > 20)
+                if (value.Length > Model.Constantes.AppUsers_Cst.MAX_LEN_LOGIN)
                 {
-                    value = value.Substring(0, 20);
+                    value = value.Substring(0, Model.Constantes.AppUsers_Cst.MAX_LEN_LOGIN);
                 }
-                if (value.Length <= 20 &&
-                    value.Length >= 1)
+                if (value.Length <= Model.Constantes.AppUsers_Cst.MAX_LEN_LOGIN &&
+                    value.Length >= Model.Constantes.AppUsers_Cst.MIN_LEN_LOGIN)
                 {
                     _isLoginAdminCentraleOK = true;
                 }                
@@ -167,12 +167,12 @@ namespace m2000bt.ViewModel.FormulaireView
             get { return _appUsers._passAdmin; }
             set
             {
-                if (value.Length > 20)
+                if (value.Length > Model.Constantes.AppUsers_Cst.MAX_LEN_PASS)
                 {
-                    value = value.Substring(0, 20);
+                    value = value.Substring(0, Model.Constantes.AppUsers_Cst.MAX_LEN_PASS);
                 }
-                if (value.Length <= 20 &&
-                    value.Length >= 1)
+                if (value.Length <= Model.Constantes.AppUsers_Cst.MAX_LEN_PASS &&
+                    value.Length >= Model.Constantes.AppUsers_Cst.MIN_LEN_PASS)
                 {
                     _isPasswordAdminCentraleOK = true;
                 }               

@@ -100,7 +100,7 @@ namespace m2000bt.ViewModel.FormulaireView
 				canal = SimpleVwMdl.canalRelais2;
 			}
 
-            int mask = 0x01;
+            int mask = CHANNEL1MASK;
 
 			if ((canal & mask) != 0)
 			{
@@ -110,7 +110,7 @@ namespace m2000bt.ViewModel.FormulaireView
 			{
 				_isChannel1Enable = false;
 			}
-			mask = 0x02;
+			mask = CHANNEL2MASK;
 			if ((canal & mask) != 0)
 			{
 				_isChannel2Enable = true;
@@ -119,7 +119,7 @@ namespace m2000bt.ViewModel.FormulaireView
 			{
 				_isChannel2Enable = false;
 			}
-			mask = 0x04;
+			mask = CHANNEL3MASK;
 			if ((canal & mask) != 0)
 			{
 				_isChannel3Enable = true;
@@ -128,7 +128,7 @@ namespace m2000bt.ViewModel.FormulaireView
 			{
 				_isChannel3Enable = false;
 			}
-			mask = 0x08;
+			mask = CHANNEL4MASK;
 			if ((canal & mask) != 0)
 			{
 				_isChannel4Enable = true;
@@ -137,7 +137,7 @@ namespace m2000bt.ViewModel.FormulaireView
 			{
 				_isChannel4Enable = false;
 			}
-			mask = 0x10;
+			mask = BADGE1MASK;
 			if ((canal & mask) != 0)
 			{
 				_isBadge1Enable = true;
@@ -146,7 +146,7 @@ namespace m2000bt.ViewModel.FormulaireView
 			{
 				_isBadge1Enable = false;
 			}
-			mask = 0x20;
+			mask = BADGE2MASK;
 			if ((canal & mask) != 0)
 			{
 				_isBadge2Enable = true;
@@ -155,7 +155,7 @@ namespace m2000bt.ViewModel.FormulaireView
 			{
 				_isBadge2Enable = false;
 			}
-			if (SimpleVwMdl.groupTempSave._typeIdentifiant == 0 || SimpleVwMdl.groupTempSave._typeIdentifiant == ConfGroup_Cst.E_TypeIdentifiant.BADGE_EMETTEUR)
+			if (SimpleVwMdl.groupTempSave._typeIdentifiant == ConfGroup_Cst.E_TypeIdentifiant.BADGE || SimpleVwMdl.groupTempSave._typeIdentifiant == ConfGroup_Cst.E_TypeIdentifiant.BADGE_EMETTEUR)
 			{
 				IsBadgeEnable = true;
 			}
@@ -171,27 +171,27 @@ namespace m2000bt.ViewModel.FormulaireView
 
 			if (_isChannel1Enable)
 			{
-				newSelectionRelay |= 0x01;
+				newSelectionRelay |= CHANNEL1MASK;
 			}
 			if (_isChannel2Enable)
 			{
-				newSelectionRelay |= 0x02;
+				newSelectionRelay |= CHANNEL2MASK;
 			}
 			if (_isChannel3Enable)
 			{
-				newSelectionRelay |= 0x04;
+				newSelectionRelay |= CHANNEL3MASK;
 			}
 			if (_isChannel4Enable)
 			{
-				newSelectionRelay |= 0x08;
+				newSelectionRelay |= CHANNEL4MASK;
 			}
 			if (_isBadge1Enable)
 			{
-				newSelectionRelay |= 0x10;
+				newSelectionRelay |= BADGE1MASK;
 			}
 			if (_isBadge2Enable)
 			{
-				newSelectionRelay |= 0x20;
+				newSelectionRelay |= BADGE2MASK;
 			}
 
             if (SimpleVwMdl.canalRelais2Selected)

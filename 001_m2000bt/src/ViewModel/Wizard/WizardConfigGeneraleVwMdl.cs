@@ -93,11 +93,11 @@ namespace m2000bt.ViewModel.Wizard
 
             MessagingCenter.Subscribe<FormConfigGeneraleVwMdl, ConfGenerale>
                 (this, "FormConfigGeneraleDataRESULT", (sender, arg) => { 
-                _configFormulaire._generale = (ConfGenerale)arg;
+                _configFormulaire._generale = arg;
                 _isFormConfigGeneraleReceived = true; });
             MessagingCenter.Subscribe<FormConfigUserAdminVwMdl, ConfAppUsers>
                 (this, "FormConfigUserAdminDataRESULT", (sender, arg) => { 
-                _configFormulaire._appUsers = (ConfAppUsers)arg; 
+                _configFormulaire._appUsers = arg; 
                 _isFormConfigUserReceived = true; });
 
             MessagingCenter.Subscribe<FormConfigGeneraleVwMdl>
@@ -188,7 +188,7 @@ namespace m2000bt.ViewModel.Wizard
                     var encapsulatedData = new List<byte>();
                     ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_CONFIG_GENERALE, generaleData, encapsulatedData);
                     var reponse = await _sessionBle.SendZenvinixDataOverBle(encapsulatedData);
-                    if (reponse.ElementAt(0) == 0x15)
+                    if (reponse.ElementAt(0) == ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02, FicLangue.S_Question03, "OK");
                         isCommandBusy = false;
@@ -201,7 +201,7 @@ namespace m2000bt.ViewModel.Wizard
                     encapsulatedData = new List<byte>();
                     ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_CONFIG_USERS, appUsersData, encapsulatedData);
                     reponse = await _sessionBle.SendZenvinixDataOverBle(encapsulatedData);
-                    if (reponse.ElementAt(0) == 0x15)
+                    if (reponse.ElementAt(0) == ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02, FicLangue.S_Question04, "OK");
                         isCommandBusy = false;

@@ -82,7 +82,7 @@ namespace m2000bt.ViewModel.Wizard
 
             MessagingCenter.Send<object, ConfGroup>(this, "FormConfigGroupesInitCMD", _currConfig._groups._confGroups.ElementAtOrDefault(0) ?? new ConfGroup());
             MessagingCenter.Subscribe<FormConfigGroupesVwMdl, ConfGroup>
-                (this, "FormConfigGroupesDataRESULT", (sender, arg) => { _group = (ConfGroup)arg; _isFormConfigGroupesReceived = true; });
+                (this, "FormConfigGroupesDataRESULT", (sender, arg) => { _group = arg; _isFormConfigGroupesReceived = true; });
             MessagingCenter.Subscribe<FormConfigGroupesVwMdl>
                 (this, "FormConfigGroupesValidButtonCMD", (sender) => { IsValidButtonEnabled = sender.IsValidButtonEnabled; });
         }
@@ -135,7 +135,7 @@ namespace m2000bt.ViewModel.Wizard
                     ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_GROUPE, groupData, encapsulatedData);
 
                     var ack02 = await _sessionBle.SendZenvinixDataOverBle(encapsulatedData);
-                    if (ack02.ElementAt(0) == 0x15)
+                    if (ack02.ElementAt(0) == ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         string messageErreur = FicLangue.S_Question13 + ((ack02.ElementAt(1) << 8) + ack02.ElementAt(2));
                         await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, messageErreur, "OK");

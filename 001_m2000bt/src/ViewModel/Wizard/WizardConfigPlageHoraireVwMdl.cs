@@ -124,7 +124,7 @@ namespace m2000bt.ViewModel.Wizard
 
             MessagingCenter.Subscribe<FormConfigPlageHoraireVwMdl, PlageHoraire>
                 (this, "FormConfigPlageHoraireDataRESULT", (sender, arg) => 
-            { _PlageHoraire = (PlageHoraire)arg; _isFormConfigPlageHoraireReceived = true; });
+            { _PlageHoraire = arg; _isFormConfigPlageHoraireReceived = true; });
         }
 
         #region CLOSE PAGE
@@ -156,7 +156,7 @@ namespace m2000bt.ViewModel.Wizard
                     var encapsulatedData = new List<byte>();
                     ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_PLAGE_HORAIRE, plageData, encapsulatedData);
                     var ack02 = await _sessionBle.SendZenvinixDataOverBle(encapsulatedData);
-                    if (ack02.ElementAt(0) == 0x15)
+                    if (ack02.ElementAt(0) == ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         await Application.Current.MainPage.DisplayAlert("ERREUR CONNECTIVITE CENTRALE", "ERREUR DE CONFIGURATION DE LA CENTRALE", "OK");
                         isCommandBusy = false;

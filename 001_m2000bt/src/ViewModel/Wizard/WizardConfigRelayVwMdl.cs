@@ -163,7 +163,7 @@ namespace m2000bt.ViewModel.Wizard
                     switch (ret.ElementAt(0))
                     {
                         ///Code d'erreur de connectivite
-                        case 0x15://Erreur
+                        case ProtocolZenvinix_Cst.CMD_NACK://Erreur
                             await Application.Current.MainPage.DisplayAlert(
                                     "ERREUR CONNECTIVITE CENTRALE",
                                     "ERREUR DE CONFIGURATION DES RELAIS",

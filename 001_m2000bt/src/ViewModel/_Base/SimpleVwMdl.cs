@@ -59,7 +59,7 @@ namespace m2000bt.ViewModel._Base
 
         protected void RaisePropertyChanged<T>(Expression<Func<T>> propExpr)
         {
-            var Property = (System.Reflection.PropertyInfo)((MemberExpression)((LambdaExpression)propExpr).Body).Member;
+            var Property = (System.Reflection.PropertyInfo)((MemberExpression)propExpr.Body).Member;
             RaisePropertyChanged(Property.Name);
         }
 
@@ -77,7 +77,7 @@ namespace m2000bt.ViewModel._Base
             //update the field with the new value.
             storageField = newValue;
             //raise the NotifyPropertyChanged event
-            var Property = (System.Reflection.PropertyInfo)((MemberExpression)((LambdaExpression)propExpr).Body).Member;
+            var Property = (System.Reflection.PropertyInfo)((MemberExpression)propExpr.Body).Member;
             RaisePropertyChanged(Property.Name);
             return true;
         }

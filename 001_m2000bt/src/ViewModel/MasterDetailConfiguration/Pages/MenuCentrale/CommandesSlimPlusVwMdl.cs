@@ -353,7 +353,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
 
                             SimpleVwMdl.isCommandBusy = false;
                             _sessionBle.DisconnectToDevice();
-                            if (s.ElementAt(0) == 21)
+                            if (s.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                             {
                                 if (s.Count == 2)
                                 {
@@ -361,7 +361,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
                                     byte u8NumError = s.ElementAt(1);
                                     messageErreur = (u8NumError).ToString();
 
-                                    int errortemp = (int)s.ElementAt(1);
+                                    int errortemp = s.ElementAt(1);
                                     if (errortemp < FicLangue.S_EvenementsMessage.Count())
                                     {
                                         await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_EvenementsMessage[errortemp], "OK");

@@ -386,7 +386,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
 
 				int ra1 = buffRetourlist.ElementAt(0);
 
-                if (ra1 == 21)
+                if (ra1 == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                 {
 					string mesg = "Activation relai numéro " + numRelai + " échouée";
 					await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, mesg, "OK");

@@ -145,7 +145,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale
 
                         Model.Communication.ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_CONFIG_RELAY, datasent, payload);
 
-                        if (((await _sessionBle.SendZenvinixDataOverBle(payload)).ElementAt(0) == 21))
+                        if (((await _sessionBle.SendZenvinixDataOverBle(payload)).ElementAt(0) == ProtocolZenvinix_Cst.CMD_NACK))
                         {
                             await Application.Current.MainPage.DisplayAlert("ERREUR CONNECTIVITE CENTRALE", "ERREUR DE CONFIGURATION DES RELAIS", "OK");
                         }

@@ -206,7 +206,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     var ret = await _sessionBle.SendZenvinixDataOverBle(sendTrame);
 
                     //la centrale renvoi une erreur
-                    if (ret.ElementAt(0) == 0x15)
+                    if (ret.ElementAt(0) == ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02, FicLangue.S_Question03, "OK");
                         SimpleVwMdl.isCommandBusy = false;
@@ -223,7 +223,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     ret = await _sessionBle.SendZenvinixDataOverBle(sendTrame);
 
                     //La centrale renvoi une erreur.
-                    if (ret.ElementAt(0) == 0x15)
+                    if (ret.ElementAt(0) == ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02, FicLangue.S_Question04, "OK");
                         SimpleVwMdl.isCommandBusy = false;
@@ -265,7 +265,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     var ret = await _sessionBle.SendZenvinixDataOverBle(bufferTosend);
 
                     //La centrale ne renvoie pas d'erreur
-                    if (ret.ElementAt(0) != 0x15)
+                    if (ret.ElementAt(0) != ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         await Application.Current.MainPage.DisplayAlert(FicLangue.S_Avertissement, FicLangue.S_Question49 + " OK", FicLangue.S_OUI);
                     }

@@ -95,7 +95,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
             {
                 SimpleVwMdl.isCommandBusy = true;
 
-                if (_currConfig._groups._confGroups.Count < 32)
+                if (_currConfig._groups._confGroups.Count < ConfGroup_Cst.NB_MAX_GROUP)
                 {
 
                     ConfGroup newGroup = new ConfGroup();
@@ -121,7 +121,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                 else
                 {
 
-                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(m2000bt.Model.FicLangue.S_Avertissement, m2000bt.Model.FicLangue.S_Groupe + " > " + 32, "OK");
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(m2000bt.Model.FicLangue.S_Avertissement, m2000bt.Model.FicLangue.S_Groupe + " > " + ConfGroup_Cst.NB_MAX_GROUP, "OK");
 
                 }
                 SimpleVwMdl.isCommandBusy = false;

@@ -170,7 +170,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     var ret = await _sessionBle.SendZenvinixDataOverBle(sendTrame);
 
                     //la centrale renvois une erreur
-                    if (ret.ElementAt(0) == 0x15)
+                    if (ret.ElementAt(0) == ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         int numError = (ret.ElementAt(1) << 8) + ret.ElementAt(2);
                         string strMessage = FicLangue.S_Question13;

@@ -137,7 +137,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     {
                         List<byte> dataToSend = ProtocolZenvinix.getEvenements(DateDebut, NbJourToView, indexLot);
                         List<byte> dataReceived = await _sessionBle.SendZenvinixDataOverBle(dataToSend);
-                        if (dataReceived.ElementAt(0) == 0x15)
+                        if (dataReceived.ElementAt(0) == ProtocolZenvinix_Cst.CMD_NACK)
                         {
                             await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question26, "OK");
                             flagDernierLot = true;

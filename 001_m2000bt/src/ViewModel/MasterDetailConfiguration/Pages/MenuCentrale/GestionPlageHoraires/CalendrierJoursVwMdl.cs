@@ -105,7 +105,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 					}
 					if (element._enable && ((element._jour == DateJour) || ((element._jour.Day == DateJour.Day) && (element._jour.Month == DateJour.Month) && (element._permanent || IsPermanent)))) { isFound = true; }
 				}
-				if (index < 15)
+				if (index < PlgHoraire_Cst.NB_MAX_JOURS_FERIER_SPECIAUX)
 				{
 					if (!isFound)
 					{
@@ -125,7 +125,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 							List<byte> dataOutputEncap = new List<byte>();
 							ProtocolZenvinix.EncapsulationZenvinix(cmd, bytes, dataOutputEncap);
 							List<byte> frameReponse = await _sessionBle.SendZenvinixDataOverBle(dataOutputEncap);
-							if (frameReponse.ElementAt(0) == 21)
+							if (frameReponse.ElementAt(0) == CMD_NACK)
 							{
 								_confjp._joursList.Remove(conf);
 								await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "Jour non ajouté", "OK");

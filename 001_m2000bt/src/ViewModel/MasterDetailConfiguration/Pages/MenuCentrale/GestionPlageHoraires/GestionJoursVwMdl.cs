@@ -183,7 +183,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 						List<byte> dataOutputEncap = new List<byte>();
 						ProtocolZenvinix.EncapsulationZenvinix(_cmd, bytes, dataOutputEncap);
 						List<byte> frameReponse = await _sessionBle.SendZenvinixDataOverBle(dataOutputEncap);
-						if (frameReponse.ElementAt(0) == 21)
+						if (frameReponse.ElementAt(0) == CMD_NACK)
 						{
 							dateItem._dateItem._enable = true;
 							await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question97, "OK");

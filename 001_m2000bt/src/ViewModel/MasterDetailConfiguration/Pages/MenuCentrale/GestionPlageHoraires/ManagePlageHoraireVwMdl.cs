@@ -164,7 +164,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                         List<byte> dataReceived = await _sessionBle.SendZenvinixDataOverBle(confZenvinix);
 
-                        if (dataReceived.ElementAt(0) == 0x15)
+                        if (dataReceived.ElementAt(0) == ProtocolZenvinix_Cst.CMD_NACK)
                         {
                             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_DonneesErronee, "OK");
                         }

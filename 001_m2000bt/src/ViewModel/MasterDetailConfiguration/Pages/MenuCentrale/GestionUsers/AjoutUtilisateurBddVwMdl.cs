@@ -124,7 +124,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     dataByte.AddRange(_utilisateurFormulaire.toByte());
                     List<Byte> cmd = ProtocolZenvinix.AddNewsUsers(dataByte,NombreUserToInsert);
                     response = await _sessionBle.SendZenvinixDataOverBle(cmd);
-                    if (response.ElementAt(0) == 0x15)
+                    if (response.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         UInt32 nError = ((UInt32)response.ElementAt(1) << 8) + (UInt32)response.ElementAt(2);
                         string strError = FicLangue.S_Question13;
@@ -154,7 +154,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                 {
                     List<Byte> dataToSend = new List<Byte>();
                     response = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.SearchUsersByNum(_utilisateurFormulaire._numeroId));
-                    if (response.ElementAt(0) == 0x15)
+                    if (response.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         sauvegarder = true;
                     }
@@ -166,7 +166,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         {
                             sauvegarder = true;
                             response = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.DeleteBlocUsers(_utilisateurFormulaire._numeroId, 1));
-                            if (response.ElementAt(0) == 0x15)
+                            if (response.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                             {
                                 await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question11, "OK");
                                 sauvegarder = false;
@@ -178,7 +178,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         dataToSend.AddRange(_utilisateurFormulaire.toByte());
                         List<Byte> cmd = ProtocolZenvinix.AddNewsUsers(dataToSend, NombreUserToInsert);
                         response = await _sessionBle.SendZenvinixDataOverBle(cmd);
-                        if (response.ElementAt(0) == 0x15)
+                        if (response.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                         {
                             string strError = FicLangue.S_Question13 + ((response.ElementAt(1) << 8) + response.ElementAt(2));
                             await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, strError, "OK");
@@ -231,7 +231,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
             try
             {
                 List<Byte> response = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.getUserId());
-                if (response.ElementAt(0) == 0x15)
+                if (response.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                 {
                     String NumeroUser = "0";
                     response = await _sessionBle.ReadZenvinixDataOverBle();

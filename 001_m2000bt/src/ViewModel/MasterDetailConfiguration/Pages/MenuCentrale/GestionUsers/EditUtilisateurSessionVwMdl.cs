@@ -33,12 +33,12 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 				usernomenable = true;
 			usernom = tempedit._nom;
 			usermotdepasse = tempedit._motdepasse;
-			IsFlag1on = checkflagstatus(tempedit._conf1, tempedit._conf2, 0);
-			IsFlag2on = checkflagstatus(tempedit._conf1, tempedit._conf2, 1);
-			IsFlag3on = checkflagstatus(tempedit._conf1, tempedit._conf2, 2);
-			IsFlag4on = checkflagstatus(tempedit._conf1, tempedit._conf2, 3);
-			IsFlag5on = checkflagstatus(tempedit._conf1, tempedit._conf2, 4);
-			IsFlag6on = checkflagstatus(tempedit._conf1, tempedit._conf2, 5);
+			IsFlag1on = checkflagstatus(tempedit._conf1, tempedit._conf2, ConfSession_Cst.USERMANAGEMENTFLAG);
+			IsFlag2on = checkflagstatus(tempedit._conf1, tempedit._conf2, ConfSession_Cst.BACKUPFLAG);
+			IsFlag3on = checkflagstatus(tempedit._conf1, tempedit._conf2, ConfSession_Cst.BACKUPLOGFLAG);
+			IsFlag4on = checkflagstatus(tempedit._conf1, tempedit._conf2, ConfSession_Cst.RELAYACTIVATIONFLAG);
+			IsFlag5on = checkflagstatus(tempedit._conf1, tempedit._conf2, ConfSession_Cst.TIMESLOTMANAGEMENTFLAG);
+			IsFlag6on = checkflagstatus(tempedit._conf1, tempedit._conf2, ConfSession_Cst.GROUPMANAGEMENTFLAG);
 			Device.StartTimer(TimeSpan.FromSeconds(1), () =>
 			{
 				flagmonitorswitch = true;
@@ -80,10 +80,9 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 				}
 				else
 				{
-					if (value.Length > 20)
+					if (value.Length > ConfSession_Cst.MAX_LEN_MOTDEPASSE_SESSION)
 					{
-						var value0 = value.Substring(0, 20);
-						value = value0;
+						value = value.Substring(0, ConfSession_Cst.MAX_LEN_MOTDEPASSE_SESSION);
 					}
 					_isusermotdepasse = m2000bt.Model.FicLangue.formatM2000nom(value);
 				}
@@ -104,10 +103,9 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 				}
 				else
 				{
-					if (value.Length > 20)
+					if (value.Length > ConfSession_Cst.MAX_LEN_NOM_SESSION)
 					{
-						var value0 = value.Substring(0, 20);
-						value = value0;
+						value = value.Substring(0, ConfSession_Cst.MAX_LEN_NOM_SESSION);
 					}
 					_isusernom = m2000bt.Model.FicLangue.formatM2000nom(value);
 				}
@@ -135,7 +133,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 			set
 			{
 				_isIsFlag1on = value;
-				setflagstatus(tempedit, 0, _isIsFlag1on);
+				setflagstatus(tempedit, ConfSession_Cst.USERMANAGEMENTFLAG, _isIsFlag1on);
 				if (flagmonitorswitch)
 				{
 					FocusOnFlag = true;
@@ -151,7 +149,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 			set
 			{
 				_isIsFlag2on = value;
-				setflagstatus(tempedit, 1, _isIsFlag2on);
+				setflagstatus(tempedit, ConfSession_Cst.BACKUPFLAG, _isIsFlag2on);
 				if (flagmonitorswitch)
 				{
 					FocusOnFlag = true;
@@ -167,7 +165,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 			set
 			{
 				_isIsFlag3on = value;
-				setflagstatus(tempedit, 2, _isIsFlag3on);
+				setflagstatus(tempedit, ConfSession_Cst.BACKUPLOGFLAG, _isIsFlag3on);
 				if (flagmonitorswitch)
 				{
 					FocusOnFlag = true;
@@ -183,7 +181,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 			set
 			{
 				_isIsFlag4on = value;
-				setflagstatus(tempedit, 3, _isIsFlag4on);
+				setflagstatus(tempedit, ConfSession_Cst.RELAYACTIVATIONFLAG, _isIsFlag4on);
 				if (flagmonitorswitch)
 				{
 					FocusOnFlag = true;
@@ -199,7 +197,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 			set
 			{
 				_isIsFlag5on = value;
-				setflagstatus(tempedit, 4, _isIsFlag5on);
+				setflagstatus(tempedit, ConfSession_Cst.TIMESLOTMANAGEMENTFLAG, _isIsFlag5on);
 				if (flagmonitorswitch)
 				{
 					FocusOnFlag = true;
@@ -215,7 +213,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 			set
 			{
 				_isIsFlag6on = value;
-				setflagstatus(tempedit, 5, _isIsFlag6on);
+				setflagstatus(tempedit, ConfSession_Cst.GROUPMANAGEMENTFLAG, _isIsFlag6on);
 				if (flagmonitorswitch)
 				{
 					FocusOnFlag = true;
@@ -261,7 +259,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 					List<byte> formattedDatatoSend = new List<byte>();
 					ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_CONFIG_USERS, dataToEcrire, formattedDatatoSend);
 					var  dataReceived = await _sessionBle.SendZenvinixDataOverBle(formattedDatatoSend);
-					if (dataReceived.ElementAt(0) == (byte)ProtocolZenvinix_Cst.CMD_NACK)
+					if (dataReceived.ElementAt(0) == ProtocolZenvinix_Cst.CMD_NACK)
 					{
 						await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02, FicLangue.S_Question04, "OK");
 					}
@@ -313,13 +311,13 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 				if (bitposn < 32)
 				{
 					valueset <<= bitposn;
-					tempeditlocal._conf1 = (uint)(tempeditlocal._conf1 | (uint)valueset);
+					tempeditlocal._conf1 = tempeditlocal._conf1 | (uint)valueset;
 				}
 				else if (bitposn < 64)
 				{
 					bitposn -= 32;
 					valueset <<= bitposn;
-					tempeditlocal._conf2 = (uint)(tempeditlocal._conf2 | (uint)valueset);
+					tempeditlocal._conf2 = tempeditlocal._conf2 | (uint)valueset;
 				}
 			}
 			else
@@ -329,14 +327,14 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 				{
 					valueset <<= bitposn;
 					valueset = (int)(maxuint ^ valueset);
-					tempeditlocal._conf1 = (uint)(tempeditlocal._conf1 & (uint)valueset);
+					tempeditlocal._conf1 = tempeditlocal._conf1 & (uint)valueset;
 				}
 				else if (bitposn < 64)
 				{
 					bitposn -= 32;
 					valueset <<= bitposn;
 					valueset = (int)(maxuint ^ valueset);
-					tempeditlocal._conf2 = (uint)(tempeditlocal._conf2 & (uint)valueset);
+					tempeditlocal._conf2 = tempeditlocal._conf2 & (uint)valueset;
 				}
 			}
 			return tempeditlocal;
@@ -358,7 +356,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 					List<byte> formattedDatatoSend = new List<byte>();
 					ProtocolZenvinix.EncapsulationZenvinix(ProtocolZenvinix_Cst.CMD_ZENVINIX.SET_CONFIG_USERS, dataToEcrire, formattedDatatoSend);
 					var dataReceived = await _sessionBle.SendZenvinixDataOverBle(formattedDatatoSend);
-					if (dataReceived.ElementAt(0) == (byte)ProtocolZenvinix_Cst.CMD_NACK)
+					if (dataReceived.ElementAt(0) == ProtocolZenvinix_Cst.CMD_NACK)
 					{
 						await Application.Current.MainPage.DisplayAlert(FicLangue.S_Question02, FicLangue.S_Question04, "OK");
 					}

@@ -298,11 +298,11 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                                 if ((UsSplit[0] == "") || SimpleVwMdl.quitCommandActual) { break; }
 
-                                if (UsSplit[0].Length <= 20) { uPart._nom = UsSplit[0]; }
-                                else { uPart._nom = UsSplit[0].Substring(0, 20); }
+                                if (UsSplit[0].Length <= CentralUser_Cst.MAX_LEN_NOM) { uPart._nom = UsSplit[0]; }
+                                else { uPart._nom = UsSplit[0].Substring(0, CentralUser_Cst.MAX_LEN_NOM); }
 
-                                if (UsSplit[1].Length <= 20) { uPart._prenom = UsSplit[1]; }
-                                else { uPart._prenom = UsSplit[1].Substring(0, 20); }
+                                if (UsSplit[1].Length <= CentralUser_Cst.MAX_LEN_PRENOM) { uPart._prenom = UsSplit[1]; }
+                                else { uPart._prenom = UsSplit[1].Substring(0, CentralUser_Cst.MAX_LEN_PRENOM); }
 
                                 Int32.TryParse(UsSplit[2], out Num);
                                 uPart._numeroId = (uint)Num;
@@ -556,11 +556,11 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                         if (SimpleVwMdl.quitCommandActual) { break; }
 
-                        if (UsSplit[0].Length <= 20) { uPart._nom = UsSplit[0]; }
-                        else { uPart._nom = UsSplit[0].Substring(0, 20); }
+                        if (UsSplit[0].Length <= CentralUser_Cst.MAX_LEN_NOM) { uPart._nom = UsSplit[0]; }
+                        else { uPart._nom = UsSplit[0].Substring(0, CentralUser_Cst.MAX_LEN_NOM); }
 
-                        if (UsSplit[1].Length <= 20) { uPart._prenom = UsSplit[1]; }
-                        else { uPart._prenom = UsSplit[1].Substring(0, 20); }
+                        if (UsSplit[1].Length <= CentralUser_Cst.MAX_LEN_PRENOM) { uPart._prenom = UsSplit[1]; }
+                        else { uPart._prenom = UsSplit[1].Substring(0, CentralUser_Cst.MAX_LEN_PRENOM); }
 
                         Int32.TryParse(UsSplit[2], out Num);
                         uPart._numeroId = (uint)Num;
@@ -687,7 +687,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             UserInfo specialUserForCompare = new UserInfo();
 
                             dataToSend.AddRange(specialUserForCompare.toByte());
-                            trameToSend = ProtocolZenvinix.AddNewsBlocUsers(dataToSend, (ushort)(0));
+                            trameToSend = ProtocolZenvinix.AddNewsBlocUsers(dataToSend, 0);
 
                             // envoi du premier gestion    
                             if (ChargerFlag)
@@ -899,7 +899,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                     // ERREUR
-                    if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                    if ((dataReceived.ElementAtOrDefault(0) == ProtocolZenvinix_Cst.CMD_NACK)
                         || (dataReceived.Count == 0))
                     {
                         await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "Check SIGNAL POWER", "OK");
@@ -1013,7 +1013,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                     // ERREUR
-                    if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                    if ((dataReceived.ElementAtOrDefault(0) == ProtocolZenvinix_Cst.CMD_NACK)
                         || (dataReceived.Count == 0))
                     {
                         await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "Check SIGNAL POWER", "OK");
@@ -1125,8 +1125,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                         if (UsSplit[0] == "") { continue; }
 
-                        int tmp = (int)Lines.Length;
-                        Double Value2 = ((Double)k) / ((Double)tmp);
+                        Double Value2 = ((Double)k) / ((Double)Lines.Length);
                         ProgressLoadBar((0.0 + Value2), 50);
 
                         bool flagFerieOuvert = false;
@@ -1178,7 +1177,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                             // ERREUR
-                            if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                            if ((dataReceived.ElementAtOrDefault(0) == ProtocolZenvinix_Cst.CMD_NACK)
                                 || (dataReceived.Count == 0))
                             {
                                 if (typeDonnee == 0)
@@ -1354,11 +1353,11 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                         nombreJour++;
 
-                        if (nombreJour == 5) { break; }
+                        if (nombreJour == PlgHoraire_Cst.NB_MAX_PERIODES_FERIER_SPECIAUX) { break; }
                     }
 
                     // reponse
-                    if (confPeriodesNotOrdered._periodesList.Count == 5)
+                    if (confPeriodesNotOrdered._periodesList.Count == PlgHoraire_Cst.NB_MAX_PERIODES_FERIER_SPECIAUX)
                     {
                         dataToSend.Clear();
                         dataReceived.Clear();
@@ -1383,7 +1382,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                             // ERREUR
-                            if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                            if ((dataReceived.ElementAtOrDefault(0) == ProtocolZenvinix_Cst.CMD_NACK)
                                 || (dataReceived.Count == 0))
                             {
                                 if (typeDonnee == 0)
@@ -1470,7 +1469,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
 
                 MList<MList<TrancheHoraire>> TabListeJoursTranchesHorairesTemp =
-                    new MList<MList<TrancheHoraire>>(9);
+                    new MList<MList<TrancheHoraire>>(PlgHoraire_Cst.NB_MAX_JOUR_PLAGE_HORAIRE);
 
                 PlageHoraire plageHoraireUn = new PlageHoraire();
                 plageHoraireUn.initPlageHoraire();
@@ -1502,14 +1501,14 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                         int lienk = 0;
                         int indexCourant = 0;
-                        for (int lienj = 0; lienj < 9; lienj++)
+                        for (int lienj = 0; lienj < PlgHoraire_Cst.NB_MAX_JOUR_PLAGE_HORAIRE; lienj++)
                         {
                             lienk = 4 + lienj * (4 * 4 + 1);
                             string trucTest = UsSplit[lienk];
 
                             MList<TrancheHoraire> confTrancheH1 = new MList<TrancheHoraire>();
 
-                            for (int i = 0; i < 4; i++)
+                            for (int i = 0; i < PlgHoraire_Cst.NB_MAX_TRANCHE_HORAIRE; i++)
                             {
                                 int subIndex = 2 + i * 4;
                                 indexCourant = lienk + subIndex;
@@ -1568,7 +1567,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
 
                             dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
-                            if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                            if ((dataReceived.ElementAtOrDefault(0) == ProtocolZenvinix_Cst.CMD_NACK)
                                 || (dataReceived.Count == 0))
                             {
                                 await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "CMD_ZENVINIX("
@@ -1586,9 +1585,9 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         }
                         nombrePlages++;
 
-                        value = ((double)nombrePlages) / 8;
+                        value = ((double)nombrePlages) / PlgHoraire_Cst.NB_MAX_PLAGE_HORAIRE;
                         ProgressLoadBar(value, 50);
-                        if (nombrePlages == 8) { break; }
+                        if (nombrePlages == PlgHoraire_Cst.NB_MAX_PLAGE_HORAIRE) { break; }
                     }
                 }
 
@@ -1700,7 +1699,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                             confgroup._recepteurs[j] = Num3;
                         }
 
-                        if (confgroup._numGroupMemoire < 32)
+                        if (confgroup._numGroupMemoire < ConfGroup_Cst.NB_MAX_GROUP)
                         {
                             dataToSend.Clear();
                             dataReceived.Clear();
@@ -1720,7 +1719,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                                 dataReceived = await _sessionBle.SendZenvinixDataOverBle(trameToSend);
 
                                 // ERREUR
-                                if ((dataReceived.ElementAtOrDefault(0) == (Byte)(ProtocolZenvinix_Cst.CMD_NACK))
+                                if ((dataReceived.ElementAtOrDefault(0) == ProtocolZenvinix_Cst.CMD_NACK)
                                     || (dataReceived.Count == 0))
                                 {
                                     await App.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, "CMD_ZENVINIX("
@@ -1751,7 +1750,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                         value = (nombreGroup) / 32.0;
                         ProgressLoadBar(value, 50);
-                        if (nombreGroup == 32) { break; }
+                        if (nombreGroup == ConfGroup_Cst.NB_MAX_GROUP) { break; }
                     }
                 }
 

@@ -350,16 +350,16 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         s = _currConfig._plageHorairesList.Count;
                         for (x = 0; x < s; x++)
                         {
-                            MList<MList<ConfPlagesHoraires.TrancheHoraire>> _plage = new MList<MList<ConfPlagesHoraires.TrancheHoraire>>(9);
+                            MList<MList<ConfPlagesHoraires.TrancheHoraire>> _plage = new MList<MList<ConfPlagesHoraires.TrancheHoraire>>(Model.Constantes.PlgHoraire_Cst.NB_MAX_JOUR_PLAGE_HORAIRE);
                             _plage = _currConfig._plageHorairesList[x]._plage;
                             String liste_tranches_str = "";
 
-                            for (byte conJour = 0; conJour < 9; conJour++)
+                            for (byte conJour = 0; conJour < Model.Constantes.PlgHoraire_Cst.NB_MAX_JOUR_PLAGE_HORAIRE; conJour++)
                             {
                                 liste_tranches_str = liste_tranches_str + " J" + conJour.ToString() + ";";
                                 MList<ConfPlagesHoraires.TrancheHoraire> tmpList = _plage.ElementAt(conJour);
 
-                                for (int conTranche = 0; conTranche < 4; conTranche++)
+                                for (int conTranche = 0; conTranche < Model.Constantes.PlgHoraire_Cst.NB_MAX_TRANCHE_HORAIRE; conTranche++)
                                 {
                                     ConfPlagesHoraires.TrancheHoraire tmpTran = tmpList.ElementAt(conTranche);
                                     String datatmp = " T" + conTranche.ToString() + ";" + tmpTran._debut.ToString() + ";" + tmpTran._fin.ToString() + ";" + (tmpTran._isEnable ? "1" : "0") + ";";
@@ -388,7 +388,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         }
 
                         DependencyService.Get<InterfaceFichierManipulation>().saveUserData("#PERIODESFERIEES", nom_fichier_str, true);
-                        for (byte pfCpt = 0; pfCpt < 5; pfCpt++)
+                        for (byte pfCpt = 0; pfCpt < Model.Constantes.PlgHoraire_Cst.NB_MAX_PERIODES_FERIER_SPECIAUX; pfCpt++)
                         {
                             ConfPlagesHoraires.ConfPeriode tmpPeriode = _currConfig._feriers._periodesList.ElementAt(pfCpt);
                             String sauvPeriodeFerieStr = pfCpt.ToString() + ";" +
@@ -415,7 +415,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         }
 
                         DependencyService.Get<InterfaceFichierManipulation>().saveUserData("#PERIODESPECIAUX", nom_fichier_str, true);
-                        for (byte psCpt = 0; psCpt < 5; psCpt++)
+                        for (byte psCpt = 0; psCpt < Model.Constantes.PlgHoraire_Cst.NB_MAX_PERIODES_FERIER_SPECIAUX; psCpt++)
                         {
                             ConfPlagesHoraires.ConfPeriode tmpPeriode = _currConfig._speciaux._periodesList.ElementAt(psCpt);
                             String sauvPeriodeSpecStr = psCpt.ToString() + ";" +

@@ -117,9 +117,8 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 		public async Task SearchUserById()
 		{
 			UserInfo userTmp = new UserInfo();
-			var tempUser = 0;
-			var dataReceived = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.SearchUsersByIdx((uint)tempUser));
-			if (dataReceived.ElementAt(0) == (byte)ProtocolZenvinix_Cst.CMD_NACK)
+			var dataReceived = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.SearchUsersByIdx(0));
+			if (dataReceived.ElementAt(0) == ProtocolZenvinix_Cst.CMD_NACK)
 			{
 				await Application.Current.MainPage.DisplayAlert(FicLangue.S_Avertissement, FicLangue.S_Question12, "OK");
 			}
@@ -159,7 +158,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 				return;
 			List<byte> tempbytelog = ProtocolZenvinix.SetEtatMixte();
 			List<byte> tempsendretbytelog = await _sessionBle.SendZenvinixDataOverBle(tempbytelog);
-			if (tempsendretbytelog.ElementAt(0) == (byte)ProtocolZenvinix_Cst.CMD_NACK)
+			if (tempsendretbytelog.ElementAt(0) == ProtocolZenvinix_Cst.CMD_NACK)
 			{
 				await Application.Current.MainPage.DisplayAlert(FicLangue.S_Avertissement, FicLangue.S_Question12, "OK");
 				return;

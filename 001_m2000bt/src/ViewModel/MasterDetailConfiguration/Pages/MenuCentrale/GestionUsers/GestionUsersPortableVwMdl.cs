@@ -67,7 +67,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 		{
 			_navigation = nav;
 			var listSessionstr = new ObservableCollection<ConfSessionDisplay>();
-			for (int i = 0; i < 6; i++)
+			for (int i = 0; i < Model.Constantes.ConfSession_Cst.NB_MAX_SESSION; i++)
 			{
 				ConfSession confSession = _currConfig._sessions._confSessions.ElementAt(i);
 				listSessionstr.Add(new ConfSessionDisplay (confSession._nom, confSession._numSession));
@@ -77,7 +77,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 			MessagingCenter.Subscribe<EditUtilisateurSessionVwMdl>(this, "ManageUserSessionShutDownCommand", (sender) =>
 			{
 				listSessionstr.Clear();
-				for (int i=0;i< 6; i++)
+				for (int i=0;i< Model.Constantes.ConfSession_Cst.NB_MAX_SESSION; i++)
 				{
 					ConfSession confSession = _currConfig._sessions._confSessions.ElementAt(i);
 					listSessionstr.Add(new ConfSessionDisplay(confSession._nom, confSession._numSession));

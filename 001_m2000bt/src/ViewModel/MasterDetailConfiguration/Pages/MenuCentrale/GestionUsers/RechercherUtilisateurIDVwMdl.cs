@@ -154,7 +154,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     List<Byte> commandTMP = ProtocolZenvinix.EditUser(_utilisateurFormulaire.toByte());
                     List<Byte> resultGenerale = await _sessionBle.SendZenvinixDataOverBle(commandTMP);
 
-                    if (resultGenerale.ElementAt(0) == 0x15)
+                    if (resultGenerale.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         string lres;
                         lres = FicLangue.S_Question13 + ((resultGenerale.ElementAt(1) << 8) + resultGenerale.ElementAt(2));
@@ -192,7 +192,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     List<Byte> commandTMP = ProtocolZenvinix.EditUser(_utilisateurFormulaire.toByte());
                     List<Byte> resultGenerale = await _sessionBle.SendZenvinixDataOverBle(commandTMP);
 
-                    if (resultGenerale.ElementAt(0) == 0x15)
+                    if (resultGenerale.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         string lres;
                         lres = FicLangue.S_Question13 + ((resultGenerale.ElementAt(1) << 8) + resultGenerale.ElementAt(2));
@@ -232,7 +232,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         List<Byte> commandTMP = ProtocolZenvinix.DeleteBlocUsers(_utilisateurFormulaire._numeroId, 1);
                         List<Byte> resultGenerale = await _sessionBle.SendZenvinixDataOverBle(commandTMP);
 
-                        if (resultGenerale.ElementAt(0) == 0x15)
+                        if (resultGenerale.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                         {
                             await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question11, "OK");
                         }
@@ -269,7 +269,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 
                     List<Byte> commandTMP = ProtocolZenvinix.SearchUsersByNum((uint)newId);
                     List<Byte> resultGenerale = await _sessionBle.SendZenvinixDataOverBle(commandTMP);
-                    if (resultGenerale.ElementAt(0) == 0x15)
+                    if (resultGenerale.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         UserInfo tmpu = new UserInfo();
                         MessagingCenter.Send<object, UserInfo>(this, "FormCentralUserInitCMD", tmpu);
@@ -299,7 +299,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     UserInfo userTmp = new UserInfo();
                     List<Byte> commandTMP = ProtocolZenvinix.SearchUsersByNum((uint)numeroIDRX);
                     List<Byte> resultGenerale = await _sessionBle.SendZenvinixDataOverBle(commandTMP);
-                    if (resultGenerale.ElementAt(0) == 0x15)
+                    if (resultGenerale.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question12, "OK");
                     }
@@ -331,7 +331,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     List<Byte> commandTMP = ProtocolZenvinix.getUserId();
                     List<Byte> resultGenerale = await _sessionBle.SendZenvinixDataOverBle(commandTMP);
 
-                    if (resultGenerale.ElementAt(0) == 0x15)
+                    if (resultGenerale.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         var NumeroUser = "0";
                         //Purge data
@@ -349,9 +349,9 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         var NumeroUser = Convert.ToString(newNumeroUser);
                         IdUserEmeteur = NumeroUser;
                         UserInfo userTmp = new UserInfo();
-                        commandTMP = ProtocolZenvinix.SearchUsersByNum((uint)newNumeroUser);
+                        commandTMP = ProtocolZenvinix.SearchUsersByNum(newNumeroUser);
                         resultGenerale = await _sessionBle.SendZenvinixDataOverBle(commandTMP);
-                        if (resultGenerale.ElementAt(0) == 0x15)
+                        if (resultGenerale.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                         {
                             await Application.Current.MainPage.DisplayAlert(FicLangue.S_Erreur, FicLangue.S_Question12, "OK");
                         }
@@ -391,7 +391,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     }
                     List<Byte> commandTMP = ProtocolZenvinix.SearchUsersByIdx(_utilisateurFormulaire._IndexMemoire);
                     List<Byte> resultGenerale = await _sessionBle.SendZenvinixDataOverBle(commandTMP);
-                    if (resultGenerale.ElementAt(0) == 0x15)
+                    if (resultGenerale.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         UserInfo tmpu = new UserInfo();
                         tmpu._numeroId = _utilisateurFormulaire._numeroId;
@@ -436,7 +436,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                     }
                     List<Byte> commandTMP = ProtocolZenvinix.SearchUsersByIdx(_utilisateurFormulaire._IndexMemoire);
                     List<Byte> resultGenerale = await _sessionBle.SendZenvinixDataOverBle(commandTMP);
-                    if (resultGenerale.ElementAt(0) == 0x15)
+                    if (resultGenerale.ElementAt(0) == Model.Constantes.ProtocolZenvinix_Cst.CMD_NACK)
                     {
                         UserInfo tmpu = new UserInfo();
                         tmpu._numeroId = _utilisateurFormulaire._numeroId;

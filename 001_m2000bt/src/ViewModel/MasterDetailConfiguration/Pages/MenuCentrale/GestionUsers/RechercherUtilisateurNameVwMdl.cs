@@ -153,15 +153,15 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
                         RaisePropertyChanged(nameof(NomUserTrouve));
                     }
                     else
-                        if (value.Length <= 20)
+                        if (value.Length <= Model.Constantes.CentralUser_Cst.MAX_LEN_NOM)
                     {
                         _isNomUserTrouveOK = FicLangue.formatM2000nom(value);
                         RaisePropertyChanged(nameof(NomUserTrouve));
                     }
                     else
-                       if (value.Length > 20)
+                       if (value.Length > Model.Constantes.CentralUser_Cst.MAX_LEN_NOM)
                     {
-                        value = value.Substring(0, 20);
+                        value = value.Substring(0, Model.Constantes.CentralUser_Cst.MAX_LEN_NOM);
                         _isNomUserTrouveOK = FicLangue.formatM2000nom(value);
                         RaisePropertyChanged(nameof(NomUserTrouve));
                     }

@@ -190,7 +190,7 @@ namespace m2000bt.ViewModel.MasterDetailConfiguration.Pages.MenuCentrale.Gestion
 				{
 					List<byte> frameReponse = await _sessionBle.SendZenvinixDataOverBle(ProtocolZenvinix.getUserId());
 					string NumeroUser;
-					if (frameReponse.ElementAt(0) == 21)
+					if (frameReponse.ElementAt(0) == ProtocolZenvinix_Cst.CMD_NACK)
 					{
 						NumeroUser = "0";
 						frameReponse = await _sessionBle.ReadZenvinixDataOverBle();
