@@ -75,15 +75,19 @@ namespace Xamarin.Forms.Internals
             while (Now < end) RunOne(end);
         }
 
+        // Work the app queued on the thread pool and not yet started, such as the task that waits for the central's
+        // reply (PendingWorkItemCount is not in netstandard2.0's surface; the runtimes that run the app have it).
+        static readonly System.Reflection.PropertyInfo PoolPending = typeof(ThreadPool).GetProperty("PendingWorkItemCount");
+
         /// <summary>Blocks until the main thread has had nothing but timer ticks to do, and deviceBusy (a device the app
-        /// waits for) has been false, for ~300 ms, or maxMs passed.</summary>
+        /// waits for) has been false and the thread pool has had no work waiting, for ~300 ms, or maxMs passed.</summary>
         public static void WaitIdle(int maxMs, Func<bool> deviceBusy = null)
         {
             Start();
             long end = Now + maxMs, lastBusy = 0;
             while (Now < end)
             {
-                if (deviceBusy?.Invoke() == true) lastBusy = Now;
+                if (deviceBusy?.Invoke() == true || (long)(PoolPending?.GetValue(null) ?? 0L) > 0) lastBusy = Now;
                 lock (Gate)
                     if ((!_busy || IsMainThread) && Work.Count == 0 && Now - Math.Max(_lastWork, lastBusy) >= QuietMs) return;
                 if (IsMainThread) RunOne(Math.Min(end, Now + 20)); else Thread.Sleep(10);
